@@ -1,0 +1,95 @@
+namespace ET9300Utilities.ET9300Project.ESI {
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class DeviceTypeFmmu {
+        
+        private bool opOnlyField;
+        
+        private bool opOnlyFieldSpecified;
+        
+        private int smField;
+        
+        private bool smFieldSpecified;
+        
+        private int suField;
+        
+        private bool suFieldSpecified;
+        
+        private string valueField;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool OpOnly {
+            get {
+                return this.opOnlyField;
+            }
+            set {
+                this.opOnlyField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool OpOnlySpecified {
+            get {
+                return this.opOnlyFieldSpecified;
+            }
+            set {
+                this.opOnlyFieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int Sm {
+            get {
+                return this.smField;
+            }
+            set {
+                this.smField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SmSpecified {
+            get {
+                return this.smFieldSpecified;
+            }
+            set {
+                this.smFieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int Su {
+            get {
+                return this.suField;
+            }
+            set {
+                this.suField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SuSpecified {
+            get {
+                return this.suFieldSpecified;
+            }
+            set {
+                this.suFieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value {
+            get {
+                return this.valueField;
+            }
+            set {
+                this.valueField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace ET9300Utilities.ApplicationHandler
+{
+    /// <param name="ei"></param>
+    public delegate void EntryRemovedHandler(EntryInfo ei);
+}
