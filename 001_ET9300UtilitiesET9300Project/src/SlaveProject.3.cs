@@ -57,7 +57,7 @@ namespace ET9300Utilities.ET9300Project
       oiObject = new ObjectInfo();
       eiEntry = new EntryInfo(oiObject);
       oiObject.Index = 0x1001;
-      oiObject.ReqObjectCode = ObjectCode.Var;
+      oiObject.ReqObjectCode = ObjectCode.Variable;
       oiObject.Name = "Error register";
       eiEntry.Subindex = 0;
       DataType = "UINT8";
@@ -71,7 +71,7 @@ namespace ET9300Utilities.ET9300Project
       oiObject = new ObjectInfo();
       eiEntry = new EntryInfo(oiObject);
       oiObject.Index = 0x1008;
-      oiObject.ReqObjectCode = ObjectCode.Var;
+      oiObject.ReqObjectCode = ObjectCode.Variable;
       oiObject.Name = "Device name";
       eiEntry.Subindex = 0;
       // The string length becomes the declared type size, so "Dev" gives STRING(3). The setting
@@ -88,7 +88,7 @@ namespace ET9300Utilities.ET9300Project
       oiObject = new ObjectInfo();
       eiEntry = new EntryInfo(oiObject);
       oiObject.Index = 0x1009;
-      oiObject.ReqObjectCode = ObjectCode.Var;
+      oiObject.ReqObjectCode = ObjectCode.Variable;
       oiObject.Name = "Hardware version";
       eiEntry.Subindex = 0;
       // Same length-derived STRING type as the device name, built from the hardware version text.
@@ -103,7 +103,7 @@ namespace ET9300Utilities.ET9300Project
       oiObject = new ObjectInfo();
       eiEntry = new EntryInfo(oiObject);
       oiObject.Index = 0x100A;
-      oiObject.ReqObjectCode = ObjectCode.Var;
+      oiObject.ReqObjectCode = ObjectCode.Variable;
       oiObject.Name = "Software version";
       eiEntry.Subindex = 0;
       // Same length-derived STRING type as the device name, built from the software version text.
@@ -777,7 +777,7 @@ namespace ET9300Utilities.ET9300Project
           eiEntry = new EntryInfo(oiObject);
           // This entry is added without a subindex being set and is marked optional, with Read
           // added to its default flags.
-          eiEntry.Required = EntryRequired.Optional;
+          eiEntry.Required = EntryRequired.o;
           eiEntry.Flags |= EntryFlags.Read;
           oiObject.AddEntry(eiEntry);
           oiObject.AddEntry(new EntryInfo(oiObject, 0x01, string.Empty, "UINT32", EntryFlags.Read, "20003070"));
@@ -793,7 +793,7 @@ namespace ET9300Utilities.ET9300Project
 
           oiObject = new ObjectInfo(0x1A02, "TxPDO-Map", ObjectCode.Record);
           eiEntry = new EntryInfo(oiObject);
-          eiEntry.Required = EntryRequired.Optional;
+          eiEntry.Required = EntryRequired.o;
           eiEntry.Flags |= EntryFlags.Read;
           oiObject.AddEntry(eiEntry);
           oiObject.AddEntry(new EntryInfo(oiObject, 0x01, string.Empty, "UINT32", EntryFlags.Read, "10002060"));
@@ -805,7 +805,7 @@ namespace ET9300Utilities.ET9300Project
           {
             oiObject = new ObjectInfo(0x1AFF, "TxPDO-Map Esm variables", ObjectCode.Record);
             eiEntry = new EntryInfo(oiObject);
-            eiEntry.Required = EntryRequired.Optional;
+            eiEntry.Required = EntryRequired.o;
             eiEntry.Flags |= EntryFlags.Read;
             oiObject.AddEntry(eiEntry);
             oiObject.AddEntry(new EntryInfo(oiObject, 0x01, string.Empty, "UINT32", EntryFlags.Read, "0xA0000110"));

@@ -47,13 +47,13 @@ namespace ET9300Utilities.ApplicationHandler {
 			}
 		}
 
-		internal BaseDataTypeInfo(UInt16 id, string coename, string esiexpression, string sscinfosyntax, string sscVarDt, int bitlength) {
+		internal BaseDataTypeInfo(UInt16 id, string name, string coename, string ecatName, string ecathelperdefaulttype, int bitlen) {
 			this._DtIndex = id;
-			this._ESIExpression = esiexpression;
-			this._SSCEntryInfoSyntax = sscinfosyntax;
-			this._CoEName = coename;
-			this._SscSourceCodeType = sscVarDt;
-			this._BitLength = bitlength;
+			this._ESIExpression = coename;
+			this._SSCEntryInfoSyntax = ecatName;
+			this._CoEName = name;
+			this._SscSourceCodeType = ecathelperdefaulttype;
+			this._BitLength = bitlen;
 		}
 
 		public override string ToString() {

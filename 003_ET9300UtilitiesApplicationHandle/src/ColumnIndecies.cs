@@ -29,59 +29,59 @@ namespace ET9300Utilities.ApplicationHandler {
 				// column wins.
 				switch (dr[i].ToUpper()) {
 					case "INDEX":
-						this._ColumnIndices[(int)ColumnType.index] = i;
+						this._ColumnIndices[(int)ColumnType.Index] = i;
 						break;
 					case "SI":
-						this._ColumnIndices[(int)ColumnType.subIndex] = i;
+						this._ColumnIndices[(int)ColumnType.Subindex] = i;
 						break;
 					case "NAME":
-						this._ColumnIndices[(int)ColumnType.name] = i;
+						this._ColumnIndices[(int)ColumnType.Name] = i;
 						break;
 					case "DESCRIPTION":
-						this._ColumnIndices[(int)ColumnType.description] = i;
+						this._ColumnIndices[(int)ColumnType.Comment] = i;
 						break;
 					case "M/O/C":
-						this._ColumnIndices[(int)ColumnType.moc] = i;
+						this._ColumnIndices[(int)ColumnType.Category] = i;
 						break;
 					case "DATATYPE":
-						this._ColumnIndices[(int)ColumnType.datatype] = i;
+						this._ColumnIndices[(int)ColumnType.DataType] = i;
 						break;
 					case "ACCESS":
-						this._ColumnIndices[(int)ColumnType.access] = i;
+						this._ColumnIndices[(int)ColumnType.Access] = i;
 						break;
 					case "RX/TX":
 					case "TX/RX":
-						this._ColumnIndices[(int)ColumnType.txPdo] = i;
+						this._ColumnIndices[(int)ColumnType.RxTxMappable] = i;
 						break;
 
 					// Both titles fill nvStore and bStore with the same column, so the two types
 					// always read the same cell.
 					case "NV":
 					case "B/S":
-						this._ColumnIndices[(int)ColumnType.nvStore] = i;
-						this._ColumnIndices[(int)ColumnType.bStore] = i;
+						this._ColumnIndices[(int)ColumnType.Backup] = i;
+						this._ColumnIndices[(int)ColumnType.Setting] = i;
 						break;
 
 					case "DEFAULT":
-						this._ColumnIndices[(int)ColumnType.defaultValue] = i;
+						this._ColumnIndices[(int)ColumnType.DefaultData] = i;
 						break;
 					case "MAX":
-						this._ColumnIndices[(int)ColumnType.max] = i;
+						this._ColumnIndices[(int)ColumnType.MaxData] = i;
 						break;
 					case "MIN":
-						this._ColumnIndices[(int)ColumnType.min] = i;
+						this._ColumnIndices[(int)ColumnType.MinData] = i;
 						break;
 					case "OBJECTCODE":
-						this._ColumnIndices[(int)ColumnType.objectCode] = i;
+						this._ColumnIndices[(int)ColumnType.ObjectCode] = i;
 						break;
 					case "COEREAD":
-						this._ColumnIndices[(int)ColumnType.coeReadable] = i;
+						this._ColumnIndices[(int)ColumnType.CoEReadCallback] = i;
 						break;
 					case "COEWRITE":
-						this._ColumnIndices[(int)ColumnType.coeWriteable] = i;
+						this._ColumnIndices[(int)ColumnType.CoEWriteCallback] = i;
 						break;
 					case "TESTFLAGS":
-						this._ColumnIndices[(int)ColumnType.testFlags] = i;
+						this._ColumnIndices[(int)ColumnType.TestFlags] = i;
 						break;
 					default:
 						break;

@@ -31,7 +31,29 @@ namespace ET9300Utilities.ApplicationHandler
         mapRxPDO = wO << 1,
         mapTxPDO = mapRxPDO << 1,
         backup = mapTxPDO << 1,
-        setting = backup << 1
+        setting = backup << 1,
+        /// <summary>
+        /// Subindex 0 of the object may not be changed (the PDO is fixed).
+        /// </summary>
+        NonVariableSubIndex = setting << 1,
+
+        /// <summary>
+        /// Names the project model uses for the same bits.
+        /// </summary>
+        Read = ronly,
+        ReadPreop = rP,
+        ReadSafeop = rS,
+        ReadOp = rO,
+        Write = wonly,
+        WritePreop = wP,
+        WriteSafeop = wS,
+        WriteOp = wO,
+        AllAccessRights = rw,
+        WritePdo = mapRxPDO,
+        ReadPdo = mapTxPDO,
+        PdoFlags = mapRxPDO | mapTxPDO,
+        Backup = backup,
+        Setting = setting
     }
 }
 

@@ -750,7 +750,7 @@ namespace ET9300Utilities.ApplicationHandler
                             OleDbCommand myCommand = new OleDbCommand();
                             myCommand.Connection = myCon;
 
-                            foreach(DataRow row in myCon.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null).Rows)
+                            foreach(System.Data.DataRow row in myCon.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null).Rows)
                             {
                                 String tableName = row["TABLE_NAME"].ToString();
 

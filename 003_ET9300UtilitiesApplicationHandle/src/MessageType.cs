@@ -6,10 +6,12 @@ namespace ET9300Utilities.ApplicationHandler
     public enum MessageType
     {
         /// <summary>
-        /// Severity rises with the value, from Info 0 to Error 2.
+        /// Severity rises with the value, from None -1 (a plain line) to Critical 3.
         /// </summary>
+        None = -1,
         Info = 0,
         Warning,
-        Error
+        Error,
+        Critical
     }
 }

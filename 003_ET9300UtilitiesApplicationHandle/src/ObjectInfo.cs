@@ -69,7 +69,7 @@ namespace ET9300Utilities.ApplicationHandler
         // and the requested code otherwise.
         if ( ReqObjectCode == ObjectCode.Record )
           return ObjectCode.Record;
-        if( _ObjCode == ObjectCode.EMPTY )
+        if( _ObjCode == ObjectCode.NotSet )
           return ReqObjectCode;
         return _ObjCode; 
       }
@@ -315,7 +315,7 @@ namespace ET9300Utilities.ApplicationHandler
           }
           else if (_Entries.First().ModuleInc > 0)
           {
-            if (ReqObjectCode == ObjectCode.EMPTY || ReqObjectCode == ObjectCode.Variable)
+            if (ReqObjectCode == ObjectCode.NotSet || ReqObjectCode == ObjectCode.Variable)
               _ObjCode = ObjectCode.Record;
           }
           // An explicitly requested Record overrides a derived Array, but a derived Record is
@@ -745,7 +745,7 @@ namespace ET9300Utilities.ApplicationHandler
           }
         }
       }
-      else if (ObjCode == ObjectCode.EMPTY)
+      else if (ObjCode == ObjectCode.NotSet)
       {
         // Only 0x800-0xFFF (enum types) produce a DataType here. Any other EMPTY object returns
         // null instead of a list.
@@ -926,7 +926,7 @@ namespace ET9300Utilities.ApplicationHandler
     {
       XmlElement unitNode = xParentDoc.CreateElement("UnitType");
 
-      if (ObjCode == ObjectCode.EMPTY)
+      if (ObjCode == ObjectCode.NotSet)
       {
         if (Index < 0x400 || Index > 0x4FF)
         {
@@ -981,7 +981,7 @@ namespace ET9300Utilities.ApplicationHandler
     /// </summary>
     public XmlElement CreateObjectNode(XmlDocument xParentDoc, bool bSkipSi0DefVal, bool enhancedInformation)
     {
-      if (Index < 0x1000 || ObjCode == ObjectCode.EMPTY)
+      if (Index < 0x1000 || ObjCode == ObjectCode.NotSet)
         return null;
 
       XmlElement objectNode = xParentDoc.CreateElement("Object");

@@ -16,7 +16,7 @@ namespace ET9300Utilities.Sii
         internal List<string> StringList { get { return _StringList; } }
 
         internal StringCategory()
-            : base( CategoryType.Strings )
+            : base( CategoryType.STRINGS )
         {
             _StringList = new List<string>();
         }

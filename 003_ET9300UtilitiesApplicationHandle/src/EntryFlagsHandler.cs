@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using ET9300Utilities.ApplicationHandler.Tests;
+
+namespace ET9300Utilities.ApplicationHandler
+{
+    /// <summary>
+    /// Converts between entry flags and their text: the access text of EDS, ESI and tables, and the
+    /// access expression of the generated C code.
+    /// </summary>
+    internal static class EntryFlagsHandler
+    {
+        /// <summary>
+        /// Reads an access text ("ro", "rw", "wo", "const", EDS's "rwr"/"rww"), optionally followed
+        /// by state restrictions such as "rw_PreOP" or "ro_PreOP_SafeOP" that limit the access to
+        /// those states.
+        /// </summary>
+        public static EntryFlags GetAccessFlags(string access, out TestFlags testFlags)
+        {
+            testFlags = 0;
+            string[] parts = access.Trim().Split(new char[] { '_', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+            {
+                throw new ArgumentException("Empty access '" + access + "'");
+            }
+
+            EntryFlags flags;
+            switch (parts[0].ToLower())
+            {
+                case "ro":
+                case "const":
+                    flags = EntryFlags.ronly;
+                    break;
+                case "wo":
+                    flags = EntryFlags.wonly;
+                    break;
+                case "rw":
+                case "rwr":
+                case "rww":
+                    flags = EntryFlags.rw;
+                    break;
+                default:
+                    throw new ArgumentException("Unknown access '" + access + "'");
+            }
+
+            if (parts.Length > 1)
+            {
+                EntryFlags states = EntryFlags.none;
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    switch (parts[i].ToLower())
+                    {
+                        case "preop":
+                            states |= EntryFlags.rP | EntryFlags.wP;
+                            break;
+                        case "safeop":
+                            states |= EntryFlags.rS | EntryFlags.wS;
+                            break;
+                        case "op":
+                            states |= EntryFlags.rO | EntryFlags.wO;
+                            break;
+                        default:
+                            throw new ArgumentException("Unknown access restriction '" + parts[i] + "' in '" + access + "'");
+                    }
+                }
+                flags &= states;
+            }
+            return flags;
+        }
+
+        /// <summary>
+        /// Gives the C access expression of the flags, e.g. "ACCESS_READWRITE | OBJACCESS_RXPDOMAPPING".
+        /// </summary>
+        public static string GetEntryFlagsCodeSyntax(EntryFlags flags)
+        {
+            List<string> parts = new List<string>();
+            EntryFlags read = flags & EntryFlags.ronly;
+            EntryFlags write = flags & EntryFlags.wonly;
+
+            if (read == EntryFlags.ronly && write == EntryFlags.wonly)
+            {
+                parts.Add("ACCESS_READWRITE");
+            }
+            else
+            {
+                AddAccess(parts, read, EntryFlags.ronly, "ACCESS_READ", EntryFlags.rP, EntryFlags.rS, EntryFlags.rO);
+                AddAccess(parts, write, EntryFlags.wonly, "ACCESS_WRITE", EntryFlags.wP, EntryFlags.wS, EntryFlags.wO);
+            }
+            if (parts.Count == 0)
+            {
+                parts.Add("0");
+            }
+
+            if (flags.HasFlag(EntryFlags.mapRxPDO))
+            {
+                parts.Add("OBJACCESS_RXPDOMAPPING");
+            }
+            if (flags.HasFlag(EntryFlags.mapTxPDO))
+            {
+                parts.Add("OBJACCESS_TXPDOMAPPING");
+            }
+            if ((flags & EntryFlags.PdoFlags) == 0)
+            {
+                parts.Add("OBJACCESS_NOPDOMAPPING");
+            }
+            if (flags.HasFlag(EntryFlags.backup))
+            {
+                parts.Add("OBJACCESS_BACKUP");
+            }
+            if (flags.HasFlag(EntryFlags.setting))
+            {
+                parts.Add("OBJACCESS_SETTINGS");
+            }
+            return String.Join(" | ", parts);
+        }
+
+        /// <summary>
+        /// Adds the access of one direction: the plain name for all states, else one name per state.
+        /// </summary>
+        private static void AddAccess(List<string> parts, EntryFlags flags, EntryFlags all, string name, EntryFlags preop, EntryFlags safeop, EntryFlags op)
+        {
+            if (flags == all)
+            {
+                parts.Add(name);
+                return;
+            }
+            if (flags.HasFlag(preop))
+            {
+                parts.Add(name + "_PREOP");
+            }
+            if (flags.HasFlag(safeop))
+            {
+                parts.Add(name + "_SAFEOP");
+            }
+            if (flags.HasFlag(op))
+            {
+                parts.Add(name + "_OP");
+            }
+        }
+    }
+}
