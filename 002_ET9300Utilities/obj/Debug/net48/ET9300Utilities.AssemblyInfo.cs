@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("ET9300Utilities")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+0c70aaa5c3cd79f41443f6e5ffa0b0b26a046289")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+7c1838b4b453df7009e925082746c419de83b568")]
 [assembly: System.Reflection.AssemblyProductAttribute("ET9300Utilities")]
 [assembly: System.Reflection.AssemblyTitleAttribute("ET9300Utilities")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
