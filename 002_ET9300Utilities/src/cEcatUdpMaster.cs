@@ -693,8 +693,8 @@ namespace ET9300Utilities
         }
 
         /// <summary>
-        /// The first Receive is discarded and the second taken as the reply, so every exchange
-        /// expects two packets.
+        /// A first packet equal to the sent frame is the system handing back the own broadcast
+        /// (Windows does, Linux does not); it is skipped and the next one taken as the reply.
         /// </summary>
         private bool SyncCommunicate(ref byte[] Data, Int32 Length)
         {
@@ -709,8 +709,9 @@ namespace ET9300Utilities
                 int len = 0;
                 try
                 {
-                    _LocalSocket.Receive(_RxBuffer);
                     len = _LocalSocket.Receive(_RxBuffer);
+                    if (_RxBuffer.Take(len).SequenceEqual(Data.Take(Length)))
+                        len = _LocalSocket.Receive(_RxBuffer);
                     RxCounter++;
                     OnPacketRxTxEvent();
                 }
