@@ -46,7 +46,17 @@ namespace ET9300Utilities.ApplicationHandler
             get
             {
                 // Only the ProgID registration is looked up; no Excel instance is started.
-                if (Type.GetTypeFromProgID("Excel.Application") != null)
+                Type excelType;
+                try
+                {
+                    excelType = Type.GetTypeFromProgID("Excel.Application");
+                }
+                catch (NotImplementedException)
+                {
+                    // Without COM (Mono) the ProgID is looked up among the managed types of the interop assembly.
+                    excelType = Array.Find(typeof(Workbook).Assembly.GetTypes(), t => System.Runtime.InteropServices.Marshal.GenerateProgIdForType(t) == "Excel.Application");
+                }
+                if (excelType != null)
                 {
                     return true;
                 }
@@ -141,7 +151,7 @@ namespace ET9300Utilities.ApplicationHandler
                     {
                         // The reference is released in finally, so it is released even when Quit
                         // throws.
-                        if (_ExcelObj != null)
+                        if (_ExcelObj != null && System.Runtime.InteropServices.Marshal.IsComObject(_ExcelObj))
                             System.Runtime.InteropServices.Marshal.ReleaseComObject(_ExcelObj);
 
                         _Workbook = null;
@@ -249,7 +259,7 @@ namespace ET9300Utilities.ApplicationHandler
             {
                 // Errors from Close are swallowed, but the COM reference is always released and
                 // the field cleared.
-                if (_Workbook != null)
+                if (_Workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_Workbook))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(_Workbook);
                 }
@@ -459,7 +469,8 @@ namespace ET9300Utilities.ApplicationHandler
             ObjectInfoCollection od = GetObjectDictionary(worksheet);
 
             //Release com object to avoid exception
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(worksheet))
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
 
             return od;
         }

@@ -66,7 +66,10 @@ namespace Microsoft.Office.Interop.Excel
                     while (reader.Read())
                     {
                         object[] row = new object[reader.FieldCount];
-                        reader.GetValues(row);
+                        for (int c = 0; c < row.Length; c++)
+                        {
+                            row[c] = reader.GetValue(c);
+                        }
                         rows.Add(row);
                         columns = Math.Max(columns, row.Length);
                     }
