@@ -339,9 +339,10 @@ namespace ET9300Utilities.ApplicationHandler
 		#region - Internal Interfaces -
 
 		/// <summary>
-		/// Converts a file value to an even-length hex string without byte swapping. Values with a
-		/// "0x" prefix are taken as hex as written, whatever the type. Parse and lookup failures
-		/// are rethrown as one Exception that carries the value and the type id.
+		/// Converts a file value to an even-length hex string in little-endian byte order, as the
+		/// table parser stores it; VISIBLE_STRING keeps its character order. Values with a "0x"
+		/// prefix are taken as hex, whatever the type. Parse and lookup failures are rethrown as
+		/// one Exception that carries the value and the type id.
 		/// </summary>
 		internal static string GetData(UInt16 id, string value)
 		{
@@ -500,6 +501,8 @@ namespace ET9300Utilities.ApplicationHandler
 			// Pads to whole bytes: 10 for UNSIGNED8 gives "A", which is returned as "0A".
 			if (strRet.Length % 2 > 0)
 				strRet = "0" + strRet;
+			if (id != 9)
+				strRet = DataTable.GetHexString("0x" + strRet);
 			return strRet; 
 			#endregion - Implementation -
 		}

@@ -913,8 +913,9 @@ namespace ET9300Utilities.ApplicationHandler
 						}
 					}
 					// Padding entries (data type 0) only advance the offset; they are never
-					// checked for alignment themselves.
-					if (entry.DataTypeId == 0)
+					// checked for alignment themselves. A subindex 0 without data type (as read
+					// from an offline dictionary) is no padding: its width is in the start value.
+					if (entry.DataTypeId == 0 && entry.Subindex > 0)
 					{
 						bitoffset += entry.Bitlength;
 					}
