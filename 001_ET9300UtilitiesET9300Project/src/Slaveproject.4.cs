@@ -60,10 +60,10 @@ namespace ET9300Utilities.ET9300Project
             // Rounds the output process data length up to a multiple of 4 before writing it as
             // hex, for example 13 gives (13+3)/4*4 = 16, written "0x10". Convert.ToUInt16 throws
             // if the rounded value exceeds 65535.
-            SlaveSettings[SettingNames.MaxPdOutSize].Value = String.Format("0x{0:X}", Convert.ToUInt16((selApplication.ObjectDictionary.GetProcessDataLength(0x1C02) + 3) / 4 * 4));
+            SlaveSettings[SettingNames.MaxPdOutSize].Value = String.Format("0x{0:X}", Convert.ToUInt16((selApplication.ObjectDictionary.GetProcessDataLength(0x1C12) + 3) / 4 * 4));
             // Same rounding for the input process data length, for example 4 stays 4 and 5 becomes
             // 8.
-            SlaveSettings[SettingNames.MaxPdInSize].Value = String.Format("0x{0:X}", Convert.ToUInt16((selApplication.ObjectDictionary.GetProcessDataLength(0x1C03) + 3) / 4 * 4));
+            SlaveSettings[SettingNames.MaxPdInSize].Value = String.Format("0x{0:X}", Convert.ToUInt16((selApplication.ObjectDictionary.GetProcessDataLength(0x1C13) + 3) / 4 * 4));
 
 
 

@@ -448,7 +448,7 @@ namespace ET9300Utilities.ApplicationHandler
                     xRefElem = xDevice.SelectSingleNode("Mailbox");
                     if (xRefElem == null)
                     {
-                        xRefElem = xDevice.SelectSingleNode("DC");
+                        xRefElem = xDevice.SelectSingleNode("Dc");
                         if (xRefElem == null)
                         {
                             xRefElem = xDevice.SelectSingleNode("Slots");
@@ -457,7 +457,7 @@ namespace ET9300Utilities.ApplicationHandler
                                 xRefElem = xDevice.SelectSingleNode("ESC");
                                 if (xRefElem == null)
                                 {
-                                    xRefElem = xDevice.SelectSingleNode("EEPROM");
+                                    xRefElem = xDevice.SelectSingleNode("Eeprom");
                                 }
                             }
                         }

@@ -805,17 +805,17 @@ namespace ET9300Utilities.ApplicationHandler
 		}
 		public void AutoCreateSmAssignObjects(ILogger logger, bool OverwriteExisting)
 		{
-			// Rebuilds assignment objects 0x1C02 and 0x1C03 from the mapping objects currently
+			// Rebuilds assignment objects 0x1C12 and 0x1C13 from the mapping objects currently
 			// present. Subindex 0 is UINT8, and each following subindex holds a mapping index,
 			// byte-swapped and written as 4 hex digits.
-			if (OverwriteExisting || !Contains(0x1C02))
+			if (OverwriteExisting || !Contains(0x1C12))
 			{
 
 				if (OverwriteExisting)
 				{
-					Remove(0x1C02);
+					Remove(0x1C12);
 				}
-				ObjectInfo smAssignObj = new ObjectInfo(0x1C02, "SyncManager 2 assignment", ObjectCode.Array);
+				ObjectInfo smAssignObj = new ObjectInfo(0x1C12, "SyncManager 2 assignment", ObjectCode.Array);
 				smAssignObj.AddEntry(new EntryInfo(smAssignObj, 0, "UINT8", EntryFlags.ronly));
 				UInt16 cnt = 1;
 				for (UInt16 i = 0x1600; i <= 0x17FF; i++)
@@ -831,13 +831,13 @@ namespace ET9300Utilities.ApplicationHandler
 				}
 				Add(smAssignObj);
 			}
-			if (OverwriteExisting || !Contains(0x1C03))
+			if (OverwriteExisting || !Contains(0x1C13))
 			{
 				if (OverwriteExisting)
 				{
-					Remove(0x1C03);
+					Remove(0x1C13);
 				}
-				ObjectInfo smAssignObj = new ObjectInfo(0x1C03, "SyncManager 3 assignment", ObjectCode.Array);
+				ObjectInfo smAssignObj = new ObjectInfo(0x1C13, "SyncManager 3 assignment", ObjectCode.Array);
 				smAssignObj.AddEntry(new EntryInfo(smAssignObj, 0, "UINT8", EntryFlags.ronly));
 				UInt16 cnt = 1;
 				for (UInt16 i = 0x1A00; i <= 0x1BFF; i++)

@@ -344,6 +344,7 @@ namespace ET9300Utilities.SscApplicationParser
                         try
                         {
                             string OfflineObjectFile = Path.Combine(Path.GetDirectoryName(OdFilePath), "output\\" + ApplicationSuffix + "Objects.xml");
+                            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(OdFilePath), "output\\"));
                             if (File.Exists(OfflineObjectFile))
                                 File.Copy(OfflineObjectFile, OfflineObjectFile + ".bak", true);
                             Logger.NewMessage("Create offline object dictionary '" + OfflineObjectFile + "' ...");
