@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml;
+using ET9300Utilities.ApplicationHandler;
 using ET9300Utilities.SscApplicationParser;
 using Xunit;
 
@@ -40,6 +44,159 @@ namespace ET9300.Tests
             string dictionary = File.ReadAllText(Path.Combine(output, "MyDeviceObjects.xml"));
             Assert.Contains("EtherCATDict", dictionary);
             Assert.Contains("Input1", dictionary);
+        }
+
+        [Fact]
+        public void ExcelWorkbookWithOneSheetParsesStraightAway()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.xls"));
+            string output = Path.Combine(Path.GetDirectoryName(odFile), "output");
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+            CreateSscApplication.Dispose();
+
+            string objects = File.ReadAllText(Path.Combine(output, "MyDeviceObjects.h"));
+            Assert.Contains("Output2", objects);
+            Assert.Contains("0x1A00", objects);
+            Assert.Contains("EtherCATDict", File.ReadAllText(Path.Combine(output, "MyDeviceObjects.xml")));
+        }
+
+        [Fact]
+        public void ExcelWorkbookWithSeveralSheetsListsThemAndParsesTheSelectedOne()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "TwoSheets.xlsx"));
+
+            using (ExcelParser parser = new ExcelParser())
+            {
+                Assert.True(parser.Open(odFile));
+                Assert.Equal(new string[] { "Device", "Other" }, parser.Worksheets);
+                parser.SelectedWorksheet = 1;
+                ObjectInfoCollection od = parser.ParseFile(odFile);
+                Assert.True(od.Contains(0x6010));
+                Assert.False(od.Contains(0x6000));
+            }
+        }
+
+        /// <summary>
+        /// EDS values come out in the C initialiser as written in the file.
+        /// </summary>
+        [Fact]
+        public void EdsFileGivesObjectHeaderWithItsValues()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyEds.eds"));
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+
+            string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "MyEdsObjects.h"));
+            Assert.Contains("= 0x00001389", objects);
+            Assert.Contains("={2,0x1234,0x00}", objects);
+            Assert.Contains("= 0x03E8", objects);
+        }
+
+        /// <summary>
+        /// The offline dictionary the parser writes reads back with all its objects.
+        /// </summary>
+        [Fact]
+        public void OfflineDictionaryReadsBackWithItsRecords()
+        {
+            string csvFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            CreateSscApplication.CreateApplication(new string[] { csvFile });
+            string odFile = Path.Combine(Path.GetDirectoryName(CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"))), "Dict.xml");
+            File.Copy(Path.Combine(Path.GetDirectoryName(csvFile), "output", "MyDeviceObjects.xml"), odFile);
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+
+            string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "DictObjects.h"));
+            foreach (string index in new string[] { "0x1600", "0x1A00", "0x1C12", "0x1C13", "0x6000", "0x7000", "0x8000" })
+                Assert.Contains("/* Object " + index + " */", objects);
+        }
+
+        /// <summary>
+        /// The ESI is kept as .bak and updated: its dictionary object is taken over, the process data
+        /// sync managers get the PDO sizes and the PDOs their sync manager.
+        /// </summary>
+        [Fact]
+        public void EsiFileIsBackedUpAndUpdated()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            string esiFile = Path.Combine(Path.GetDirectoryName(odFile), "MyDeviceEsi.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Parser", "MyDeviceEsi.xml"), esiFile);
+
+            CreateSscApplication.CreateApplication(new string[] { odFile, "/esi", esiFile });
+
+            Assert.True(File.Exists(esiFile + ".bak"));
+            XmlDocument esi = new XmlDocument();
+            esi.Load(esiFile);
+            XmlNode device = esi.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device");
+            Assert.Equal("4", device.SelectSingleNode("Sm[.='Outputs']/@DefaultSize").Value);
+            Assert.Equal("1", device.SelectSingleNode("Sm[.='Outputs']/@Enable").Value);
+            Assert.Equal("4", device.SelectSingleNode("Sm[.='Inputs']/@DefaultSize").Value);
+            Assert.Equal("2", device.SelectSingleNode("RxPdo[Index='#x1600']/@Sm").Value);
+            Assert.Equal("3", device.SelectSingleNode("TxPdo[Index='#x1A00']/@Sm").Value);
+            Assert.NotNull(device.SelectSingleNode("Profile/Dictionary/Objects/Object[Index='#x1018']"));
+            Assert.NotNull(device.SelectSingleNode("Profile/Dictionary/Objects/Object[Index='#x1C12']"));
+        }
+
+        /// <summary>
+        /// A device without mailbox and PDOs gets its sync managers before its Dc element.
+        /// </summary>
+        [Fact]
+        public void EsiUpdateInsertsSyncManagersBeforeDc()
+        {
+            XmlDocument esi = new XmlDocument();
+            esi.LoadXml("<EtherCATInfo><Descriptions><Devices><Device><Type>A</Type><Sm>Outputs</Sm><Sm>Inputs</Sm><Dc/><Eeprom/></Device></Devices></Descriptions></EtherCATInfo>");
+
+            new EsiFileHandler().UpdateEsiFile(ref esi, 1, new ObjectInfoCollection(), true);
+
+            XmlNode device = esi.SelectSingleNode("//Device");
+            Assert.Equal("Type Sm Sm Dc Eeprom", string.Join(" ", device.ChildNodes.Cast<XmlNode>().Select(n => n.Name)));
+        }
+
+        [Fact]
+        public void OfflineDictionaryGoesToOutputFolderBesideTheOdFileWhenSourceFolderIsGiven()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            string folder = Path.GetDirectoryName(odFile);
+
+            CreateSscApplication.CreateApplication(new string[] { odFile, "/src", Path.Combine(folder, "gen") });
+
+            Assert.True(File.Exists(Path.Combine(folder, "gen", "MyDeviceObjects.h")));
+            Assert.True(File.Exists(Path.Combine(folder, "output", "MyDeviceObjects.xml")));
+        }
+
+        /// <summary>
+        /// Runs the program with the arguments and a key on its input; gives what it printed.
+        /// </summary>
+        private static string RunParser(string folder, string arguments)
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SscApplicationParser.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            ProcessStartInfo start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + arguments);
+            start.WorkingDirectory = folder;
+            start.UseShellExecute = false;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            using (Process process = Process.Start(start))
+            {
+                process.StandardInput.Write("x");
+                process.StandardInput.Close();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void ErrorPathsPrintTheirMessageAndEnd()
+        {
+            string folder = Path.GetDirectoryName(CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv")));
+            File.WriteAllText(Path.Combine(folder, "MyDevice.txt"), "");
+
+            Assert.Contains("SscApplicationParser.exe \"ObjectDictionary File\" [/esi \"Esi File\"] [/src \"Source file folder\"]", RunParser(folder, ""));
+            Assert.Contains("Critical | Invalid argument :/foo", RunParser(folder, "MyDevice.csv /foo bar"));
+            Assert.Contains("None | ObjectDictionary file '" + Path.Combine(folder, "Missing.csv") + "'  doesn't exists.", RunParser(folder, "Missing.csv"));
+            Assert.Contains("Critical | Invalid OD file type '.txt'", RunParser(folder, "MyDevice.txt"));
         }
     }
 }
