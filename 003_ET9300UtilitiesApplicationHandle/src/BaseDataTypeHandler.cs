@@ -340,9 +340,9 @@ namespace ET9300Utilities.ApplicationHandler
 
 		/// <summary>
 		/// Converts a file value to an even-length hex string in little-endian byte order, as the
-		/// table parser stores it; VISIBLE_STRING keeps its character order. Values with a "0x"
-		/// prefix are taken as hex, whatever the type. Parse and lookup failures are rethrown as
-		/// one Exception that carries the value and the type id.
+		/// OD data is kept (VISIBLE_STRING keeps its character order). Values with a "0x" prefix
+		/// are taken as hex, whatever the type. Parse and lookup failures are rethrown as one
+		/// Exception that carries the value and the type id.
 		/// </summary>
 		internal static string GetData(UInt16 id, string value)
 		{

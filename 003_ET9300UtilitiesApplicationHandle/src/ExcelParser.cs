@@ -53,7 +53,8 @@ namespace ET9300Utilities.ApplicationHandler
                 }
                 catch (NotImplementedException)
                 {
-                    // Without COM (Mono) the ProgID is looked up among the managed types of the interop assembly.
+                    // Without COM (Mono) the ProgID is looked up among the managed types of the
+                    // interop assembly.
                     excelType = Array.Find(typeof(Workbook).Assembly.GetTypes(), t => System.Runtime.InteropServices.Marshal.GenerateProgIdForType(t) == "Excel.Application");
                 }
                 if (excelType != null)
