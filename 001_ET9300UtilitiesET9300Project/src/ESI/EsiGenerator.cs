@@ -273,7 +273,7 @@ namespace ET9300Utilities.ET9300Project.ESI
                 List<XmlNode> SmElements = handler.CreatePdSmElements(ObjectDictionary, MAXESCconfigMappingAdress, ESCconfigPdSMStartaddresses);
 
                 // More than two process data SyncManagers, or none at all, are not used. Only the
-                // log differs between the two cases, and both fall through to the default SM2/SM3
+                // log differs between the two cases, and both fall through to the default process data SyncManagers
                 // below.
                 if (SmElements.Count > 2)
                 {
@@ -296,19 +296,19 @@ namespace ET9300Utilities.ET9300Project.ESI
             // DefaultSize is 0, and each one is enabled only if its maximum size is non-zero.
             if (!ESCconfigPdSupported) //no ESC defined SMs
             {
-                device.Sm[2] = new DeviceTypeSM();
-                device.Sm[2].ControlByte = "#x64";
-                device.Sm[2].Value = "Outputs";
-                device.Sm[2].DefaultSize = "0";
-                device.Sm[2].StartAddress = String.Format("#x{0:X}", (UInt16)project.SlaveSettings[SettingNames.OutPdSmAddress].FormattedValue);
-                device.Sm[2].Enable = (UInt16)project.SlaveSettings[SettingNames.MaxPdOutSize].FormattedValue > 0 ? "1" : "0";
+                device.Sm[smIndex] = new DeviceTypeSM();
+                device.Sm[smIndex].ControlByte = "#x64";
+                device.Sm[smIndex].Value = "Outputs";
+                device.Sm[smIndex].DefaultSize = "0";
+                device.Sm[smIndex].StartAddress = String.Format("#x{0:X}", (UInt16)project.SlaveSettings[SettingNames.OutPdSmAddress].FormattedValue);
+                device.Sm[smIndex].Enable = (UInt16)project.SlaveSettings[SettingNames.MaxPdOutSize].FormattedValue > 0 ? "1" : "0";
 
-                device.Sm[3] = new DeviceTypeSM();
-                device.Sm[3].ControlByte = "#x20";
-                device.Sm[3].Value = "Inputs";
-                device.Sm[3].DefaultSize = "0";
-                device.Sm[3].StartAddress = String.Format("#x{0:X}", (UInt16)project.SlaveSettings[SettingNames.InPdSmAddress].FormattedValue);
-                device.Sm[3].Enable = (UInt16)project.SlaveSettings[SettingNames.MaxPdInSize].FormattedValue > 0 ? "1" : "0";
+                device.Sm[smIndex + 1] = new DeviceTypeSM();
+                device.Sm[smIndex + 1].ControlByte = "#x20";
+                device.Sm[smIndex + 1].Value = "Inputs";
+                device.Sm[smIndex + 1].DefaultSize = "0";
+                device.Sm[smIndex + 1].StartAddress = String.Format("#x{0:X}", (UInt16)project.SlaveSettings[SettingNames.InPdSmAddress].FormattedValue);
+                device.Sm[smIndex + 1].Enable = (UInt16)project.SlaveSettings[SettingNames.MaxPdInSize].FormattedValue > 0 ? "1" : "0";
             }
             
             //RxPdo & TxPdo
