@@ -1,0 +1,5 @@
+#include "ecat_def.h"
+
+void MBX_Init(void)
+{
+}
