@@ -721,6 +721,8 @@ namespace ET9300Utilities.ET9300Project
                                             {
                                                 switch (attr.Name)
                                                 {
+                                                    case "Name":
+                                                        break;
                                                     case "DeviceProfile":
                                                         // This one variable is reused by all the profile and
                                                         // increment cases. Any value outside 0..65535 or not
@@ -1207,6 +1209,22 @@ namespace ET9300Utilities.ET9300Project
                 }
             }
 
+            //Save files
+            // Files come before the applications: selecting the application while the project is
+            // read keeps the application .c and .h files already read and only regenerates the
+            // object header.
+            parentnode = configDoc.CreateNode(XmlNodeType.Element, "Files", null);
+            childelement.AppendChild(parentnode);
+            foreach (SlaveFile file in _SlaveFiles)
+            {
+                // The second argument is the opposite of bCfgfile, so it is true for project
+                // files.
+                if (!file.CreateXmlElement(parentnode, !bCfgfile))
+                {
+                    throw new XmlException("Failed to create \"File\" element");
+                }
+            }
+
             // In a project file only the selected application is written, along with its name. If
             // no application is selected, no Applications element is written at all.
             if (bCfgfile || !string.IsNullOrEmpty(SelectedApplication))
@@ -1238,18 +1256,6 @@ namespace ET9300Utilities.ET9300Project
                 fragment.CreateXmlElement(childelement);
             }
 
-            //Save files
-            parentnode = configDoc.CreateNode(XmlNodeType.Element, "Files", null);
-            childelement.AppendChild(parentnode);
-            foreach (SlaveFile file in _SlaveFiles)
-            {
-                // The second argument is the opposite of bCfgfile, so it is true for project
-                // files.
-                if (!file.CreateXmlElement(parentnode, !bCfgfile))
-                {
-                    throw new XmlException("Failed to create \"File\" element");
-                }
-            }
             //Create the Filemanager file (xml) 
             configDoc.WriteConfiguratorFile(dstfile);
 
