@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Xml;
+using ET9300Utilities.ApplicationHandler;
+using ET9300Utilities.ET9300Project;
+using Xunit;
+
+namespace ET9300.Tests
+{
+    /// <summary>
+    /// The slave project made from a configuration, as the configurator makes it.
+    /// </summary>
+    public class ProjectTests
+    {
+        private static SlaveProject NewProject(out string folder)
+        {
+            string cfg = ParserTests.CopyToNewFolder(Path.Combine("Project", "SlaveConfigFile.escfg"));
+            folder = Path.GetDirectoryName(cfg);
+            return new SlaveProject(null, cfg);
+        }
+
+        [Fact]
+        public void NewProjectFromConfigurationHasItsSettingsFilesAndConflict()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+
+            Assert.Equal("5.12", project.Version);
+            Assert.Equal(4, project.SlaveSettings.Count);
+            Assert.Equal(true, project.SlaveSettings["COE_SUPPORTED"].FormattedValue);
+            Assert.Equal((UInt16)0x80, project.SlaveSettings["MAX_MBX_SIZE"].FormattedValue);
+            Assert.Equal("Slave/Mailbox", project.SlaveSettings["MAX_MBX_SIZE"].NodePath);
+            Assert.Equal(new string[] { "ecatappl.c", "mailbox.c" }, new string[] { project.SlaveFiles[0].Name, project.SlaveFiles[1].Name });
+            Assert.Equal("MAILBOX_SUPPORTED", project.SlaveFiles["mailbox.c"].ActiveExpression);
+            Assert.False(project.Conflicts[0].Active);
+            Assert.False(project.ProjectSaved);
+        }
+
+        [Fact]
+        public void GeneratedSourcesResolveTheIfBlocksAndEcatDefHoldsTheSettings()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            string output = Path.Combine(folder, "src");
+
+            project.CreateNewSourceFiles(output);
+
+            string appl = File.ReadAllText(Path.Combine(output, "ecatappl.c"));
+            Assert.Contains("#include \"mailbox.h\"", appl);
+            Assert.Contains("HW_Init();", appl);
+            Assert.DoesNotContain("#if", appl);
+            Assert.DoesNotContain("no mailbox", appl);
+            // FOE_SUPPORTED is no setting, so its block stays as it is.
+            string mailbox = File.ReadAllText(Path.Combine(output, "mailbox.c"));
+            Assert.Contains("COE_Init();", mailbox);
+            Assert.DoesNotContain("#if COE_SUPPORTED", mailbox);
+            Assert.Contains("#if FOE_SUPPORTED", mailbox);
+            string ecatDef = File.ReadAllText(Path.Combine(output, "ecat_def.h"));
+            Assert.Contains("SSC version : 5.12", ecatDef);
+            Assert.Contains("#define SSC_VERSION_MINOR 12", ecatDef);
+            Assert.Contains("#define MAILBOX_SUPPORTED 1", ecatDef);
+            Assert.Contains("#define MAX_MBX_SIZE 0x80", ecatDef);
+            Assert.DoesNotContain("[Mailbox]", ecatDef);
+        }
+
+        [Fact]
+        public void SavedProjectReopensWithTheSameSettingsAndFiles()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            project.SlaveSettings["MAX_MBX_SIZE"].Value = "0x100";
+            string esp = Path.Combine(folder, "MyProject.esp");
+
+            project.Save(esp);
+            SlaveProject reopened = new SlaveProject(null, esp);
+
+            Assert.True(reopened.ProjectSaved);
+            Assert.Equal(esp, reopened.ProjectFile);
+            foreach (SlaveSetting setting in project.SlaveSettings)
+            {
+                Assert.Equal(setting.Value, reopened.SlaveSettings[setting.Name].Value);
+                Assert.Equal(setting.Flags.bEvaluate, reopened.SlaveSettings[setting.Name].Flags.bEvaluate);
+            }
+            Assert.Equal(project.SlaveFiles.Count, reopened.SlaveFiles.Count);
+            foreach (SlaveFile file in project.SlaveFiles)
+            {
+                Assert.Equal((string[])file.Content, (string[])reopened.SlaveFiles[file.Name].Content);
+                Assert.Equal(file.ActiveExpression, reopened.SlaveFiles[file.Name].ActiveExpression);
+            }
+            Assert.Single(reopened.Conflicts);
+        }
+
+        [Fact]
+        public void ChangedSettingRecalculatesItsDependentAndTurnsTheConflictOnAndOff()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            SlaveSetting coe = project.SlaveSettings["COE_SUPPORTED"];
+
+            project.SlaveSettings["MAILBOX_SUPPORTED"].Value = "0";
+
+            Assert.Equal("0", coe.Value);
+            Assert.True(project.Conflicts[0].Active);
+            Assert.Contains(project.Conflicts[0], coe.ActiveConflicts);
+            Assert.Contains(project.Conflicts[0], project.SlaveSettings["EL9800_HW"].ActiveConflicts);
+            Assert.False(project.ProjectSaved);
+
+            project.SlaveSettings["MAILBOX_SUPPORTED"].Value = "1";
+
+            Assert.Equal("1", coe.Value);
+            Assert.False(project.Conflicts[0].Active);
+            Assert.Empty(coe.ActiveConflicts);
+        }
+
+        [Theory]
+        [InlineData("MAILBOX_SUPPORTED", true)]
+        [InlineData("!MAILBOX_SUPPORTED", false)]
+        [InlineData("EL9800_HW && !COE_SUPPORTED", false)]
+        [InlineData("EL9800_HW || COE_SUPPORTED", true)]
+        [InlineData("MAX_MBX_SIZE == 1", true)]
+        [InlineData("MAILBOX_SUPPORTED && UNKNOWN_DEFINE", false)]
+        public void ExpressionsReduceEachSettingToItsTruth(string expression, bool expected)
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+
+            Assert.Equal(expected, CodeGenerator.EvaluateBooleanExpression(null, expression, project.SlaveSettings));
+        }
+
+        [Fact]
+        public void ConfigurationOfANewerToolIsRefused()
+        {
+            string folder;
+            NewProject(out folder);
+            XmlDocument doc = new XmlDocument();
+            using (GZipStream gzip = new GZipStream(File.OpenRead(Path.Combine(folder, "SlaveConfigFile.escfg")), CompressionMode.Decompress))
+                doc.Load(gzip);
+            doc.DocumentElement.SetAttribute("ToolVersion", "9.0.0.0");
+            string newer = Path.Combine(folder, "Newer.escfg");
+            using (GZipStream gzip = new GZipStream(File.Create(newer), CompressionMode.Compress))
+                doc.Save(gzip);
+
+            XmlException e = Assert.Throws<XmlException>(() => new SlaveProject(null, newer));
+            Assert.Contains("9.0.0.0", e.Message);
+        }
+
+        [Fact]
+        public void ReopenedProjectKeepsTheEditedApplicationSource()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            ObjectInfoCollection od = new RawTableParser().ParseFile(ParserTests.CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv")));
+            project.Applications.Add(new SlaveApplication("MyDevice", od));
+            project.SelectedApplication = "MyDevice";
+            project.SlaveFiles["MyDevice.c"].UpdateSourceFileContent(new string[] { "/* edited */" });
+            string esp = Path.Combine(folder, "MyProject.esp");
+
+            project.Save(esp);
+            SlaveProject reopened = new SlaveProject(null, esp);
+
+            Assert.Equal("MyDevice", reopened.SelectedApplication);
+            Assert.Equal(new string[] { "/* edited */" }, (string[])reopened.SlaveFiles["MyDevice.c"].Content);
+            Assert.True(reopened.SlaveFiles.Contains("MyDeviceObjects.h"));
+        }
+    }
+}
