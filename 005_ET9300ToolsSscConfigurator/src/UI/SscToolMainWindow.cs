@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -104,6 +105,40 @@ namespace ET9300Tools.SscConfigurator.UI
             UpdateProjectState();
             UpdateStatusStrip("Project created from \"" + source + "\"", SystemColors.Control);
             return true;
+        }
+
+        /// <summary>
+        /// Extracts a stack archive with the packer the user selects into a new folder beside it and
+        /// creates the project from that folder. Cancel in the packer dialog creates no project.
+        /// </summary>
+        internal bool CreateProjectFromArchive(string archive)
+        {
+            SelectPackerDialog packerDialog = new SelectPackerDialog();
+            packerDialog.ShowSelectPackerDialog();
+            PackerSetup packer = packerDialog.GetCurrentPacker();
+            if (string.IsNullOrEmpty(packer.ExeFile))
+                return false;
+
+            string folder = Path.Combine(Path.GetDirectoryName(archive), Path.GetFileNameWithoutExtension(archive));
+            ProcessStartInfo startInfo = new ProcessStartInfo(packer.ExeFile, packer.Argument
+                .Replace(SelectPackerDialog.ArchivVariable, "\"" + archive + "\"")
+                .Replace(SelectPackerDialog.DstFolderVar, "\"" + folder + "\""));
+            startInfo.UseShellExecute = false;
+            try
+            {
+                using (Process process = Process.Start(startInfo))
+                {
+                    process.WaitForExit();
+                    if (process.ExitCode != 0)
+                        throw new Exception(packer.Name + " ended with exit code " + process.ExitCode + ".");
+                }
+            }
+            catch (Exception ex)
+            {
+                ConfigMessageBox.ShowDialog("Failed to extract \"" + archive + "\" with \"" + packer.ExeFile + "\"." + Environment.NewLine + ex.Message);
+                return false;
+            }
+            return CreateProject(folder + Path.DirectorySeparatorChar);
         }
 
         /// <summary>
@@ -319,13 +354,19 @@ namespace ET9300Tools.SscConfigurator.UI
                 return;
 
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Title = "New project from a configuration, or from any file of a folder holding one";
-            openFileDialog.Filter = Resources.ET9300ConfigFileExtension + "|All files|*.*";
+            openFileDialog.Title = "New project from a configuration, from any file of a folder holding one or from a stack archive";
+            openFileDialog.Filter = Resources.ET9300ConfigFileExtension + "|Stack archive|*.zip;*.rar;*.7z|All files|*.*";
             if (openFileDialog.ShowDialog(this) != DialogResult.OK)
                 return;
 
             // A file that is no configuration stands for its folder.
             string source = openFileDialog.FileName;
+            string extension = Path.GetExtension(source).ToLower();
+            if (extension == ".zip" || extension == ".rar" || extension == ".7z")
+            {
+                CreateProjectFromArchive(source);
+                return;
+            }
             if (!source.EndsWith(".escfg"))
                 source = Path.GetDirectoryName(source) + Path.DirectorySeparatorChar;
             CreateProject(source);
