@@ -130,7 +130,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 {
                     process.WaitForExit();
                     if (process.ExitCode != 0)
-                        throw new Exception(packer.Name + " ended with exit code " + process.ExitCode + ".");
+                        throw new Exception("The packer ended with exit code " + process.ExitCode + ".");
                 }
             }
             catch (Exception ex)
