@@ -70,6 +70,9 @@ namespace ET9300Tools.SscConfigurator.UI
             // collection. Both assignments raise DataSourceChanged, and the handler ignores the
             // null one.
             dgvFiles.DataSource = null;
+            // The collection raises no list events, so the currency manager of the grid may still
+            // point at a removed row; Refresh makes it follow the collection again.
+            ((CurrencyManager)dgvFiles.BindingContext[_Project.SlaveFiles]).Refresh();
             dgvFiles.DataSource = _Project.SlaveFiles;
         }
         private void _ProjectInterface_ProjectPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -21,6 +21,11 @@ namespace ET9300Tools.SscConfigurator.UI
         private DataGridViewTextBoxColumn colConflictText;
         private SplitContainer splitContainer;
         /// <summary>
+        /// Shown for settings without an active conflict; an empty image cell would show the
+        /// missing-image mark.
+        /// </summary>
+        private static readonly Image NoConflictImage = new Bitmap(16, 16);
+        /// <summary>
         /// Set while the rows are filled, so the filling is not taken as an edit.
         /// </summary>
         private bool _Filling;
@@ -83,7 +88,7 @@ namespace ET9300Tools.SscConfigurator.UI
             {
                 SlaveSetting setting = (SlaveSetting)row.Tag;
                 row.Cells[colValue.Index].Value = setting.Value;
-                row.Cells[colConflict.Index].Value = null;
+                row.Cells[colConflict.Index].Value = NoConflictImage;
                 if (setting.ActiveConflicts.Count > 0)
                     row.Cells[colConflict.Index].Value = setting.ActiveConflicts[0].ConflictImage;
 
@@ -177,7 +182,6 @@ namespace ET9300Tools.SscConfigurator.UI
             // 
             // colConflict
             // 
-            this.colConflict.DefaultCellStyle.NullValue = null;
             this.colConflict.HeaderText = string.Empty;
             this.colConflict.Name = "colConflict";
             this.colConflict.ReadOnly = true;
@@ -223,7 +227,6 @@ namespace ET9300Tools.SscConfigurator.UI
             // 
             // colConflictImage
             // 
-            this.colConflictImage.DefaultCellStyle.NullValue = null;
             this.colConflictImage.Name = "colConflictImage";
             this.colConflictImage.Width = 20;
             // 
