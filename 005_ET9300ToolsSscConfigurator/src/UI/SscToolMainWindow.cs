@@ -359,7 +359,6 @@ namespace ET9300Tools.SscConfigurator.UI
             if (openFileDialog.ShowDialog(this) != DialogResult.OK)
                 return;
 
-            // A file that is no configuration stands for its folder.
             string source = openFileDialog.FileName;
             string extension = Path.GetExtension(source).ToLower();
             if (extension == ".zip" || extension == ".rar" || extension == ".7z")
@@ -367,6 +366,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 CreateProjectFromArchive(source);
                 return;
             }
+            // A file that is no configuration stands for its folder.
             if (!source.EndsWith(".escfg"))
                 source = Path.GetDirectoryName(source) + Path.DirectorySeparatorChar;
             CreateProject(source);
