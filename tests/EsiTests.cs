@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Xml;
+using ET9300Utilities;
+using ET9300Utilities.ApplicationHandler;
+using ET9300Utilities.ET9300Project;
+using Xunit;
+
+namespace ET9300.Tests
+{
+    /// <summary>
+    /// The ESI device description and eeprom.h of a slave project with an application.
+    /// </summary>
+    public class EsiTests
+    {
+        private static SlaveProject NewProjectWithApplication(out string folder)
+        {
+            string cfg = ParserTests.CopyToNewFolder(Path.Combine("Esi", "SlaveConfigFile.escfg"));
+            folder = Path.GetDirectoryName(cfg);
+            SlaveProject project = new SlaveProject(null, cfg);
+
+            // The application import as a configuration with an application file does it.
+            ObjectInfoCollection od = new RawTableParser().ParseFile(ParserTests.CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv")));
+            od.AutoCreatePdoMappingObjects(od.DeviceProfile, 0x10, 0x1, null, false);
+            od.AutoCreateSmAssignObjects(null, false);
+            project.Applications.Add(new SlaveApplication("MyDevice", od));
+            project.SelectedApplication = "MyDevice";
+            project.UpdateApplicationRelatedProjectSettings();
+            return project;
+        }
+
+        [Fact]
+        public void DeviceDescriptionHoldsVendorDeviceProcessDataAndDictionaryAndReadsBack()
+        {
+            string folder;
+            SlaveProject project = NewProjectWithApplication(out folder);
+            string esi = Path.Combine(folder, "MyDevice.xml");
+
+            project.CreateDeviceDescription(esi);
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(esi);
+            Assert.Equal("#xE0000123", doc.SelectSingleNode("/EtherCATInfo/Vendor/Id").InnerText);
+            XmlNode device = doc.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device");
+            Assert.Equal("#x00012345", device.SelectSingleNode("Type/@ProductCode").Value);
+            Assert.Equal("TestDevice", device.SelectSingleNode("Name").InnerText);
+            Assert.Equal("MBoxOut MBoxIn Outputs Inputs", string.Join(" ", Texts(device.SelectNodes("Sm"))));
+            Assert.Equal("#x1000", device.SelectSingleNode("Sm[1]/@StartAddress").Value);
+            Assert.Equal("#x1600", device.SelectSingleNode("RxPdo/Index").InnerText);
+            Assert.Equal("#x7000", device.SelectSingleNode("RxPdo/Entry/Index").InnerText);
+            Assert.Equal("#x1A00", device.SelectSingleNode("TxPdo/Index").InnerText);
+            Assert.NotNull(device.SelectSingleNode("Mailbox/CoE[@SdoInfo='true']"));
+            Assert.Equal("2048", device.SelectSingleNode("Eeprom/ByteSize").InnerText);
+            Assert.Equal("8003006EFF00FF000000", device.SelectSingleNode("Eeprom/ConfigData").InnerText);
+
+            ObjectInfoCollection readBack = new EsiFileHandler().ParseFile(esi, 1);
+            Assert.Equal("Outputs", readBack[0x7000].Name);
+            Assert.True(readBack.Contains(0x1C12));
+            byte[] eeprom = EsiSiiHandler.GetEEPROMContent(EsiSiiHandler.GetDeviceDescriptions(esi)[0]);
+            Assert.Equal(2048, eeprom.Length);
+            // vendor id at byte 16, product code at byte 20, both little-endian
+            Assert.Equal(0xE0000123u, BitConverter.ToUInt32(eeprom, 16));
+            Assert.Equal(0x12345u, BitConverter.ToUInt32(eeprom, 20));
+        }
+
+        [Fact]
+        public void GeneratedSourcesHoldTheEepromContent()
+        {
+            string folder;
+            SlaveProject project = NewProjectWithApplication(out folder);
+            string output = Path.Combine(folder, "src");
+
+            project.CreateNewSourceFiles(output);
+
+            string eeprom = File.ReadAllText(Path.Combine(output, "eeprom.h"));
+            Assert.Contains("unsigned char aEepromData[] = {", eeprom);
+            // ESC config data with its checksum, then the vendor id
+            Assert.Contains("0x80,0x03,0x00,0x6E,0xFF,0x00,0xFF,0x00,0x00,0x00,0x00,0x00,0x00,0x00,0x22,0x00,", eeprom);
+            Assert.Contains("0x23,0x01,0x00,0xE0,0x45,0x23,0x01,0x00,", eeprom);
+        }
+
+        [Fact]
+        public void WithoutMailboxTheProcessDataSyncManagersComeFirst()
+        {
+            string folder;
+            SlaveProject project = NewProjectWithApplication(out folder);
+            project.SlaveSettings["MAILBOX_SUPPORTED"].Value = "0";
+            string esi = Path.Combine(folder, "MyDevice.xml");
+
+            project.CreateDeviceDescription(esi);
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(esi);
+            XmlNode device = doc.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device");
+            Assert.Equal("Outputs Inputs", string.Join(" ", Texts(device.SelectNodes("Sm"))));
+            Assert.Equal("#x1100", device.SelectSingleNode("Sm[1]/@StartAddress").Value);
+            Assert.Null(device.SelectSingleNode("Mailbox"));
+            Assert.NotNull(EsiSiiHandler.GetEEPROMContent(EsiSiiHandler.GetDeviceDescriptions(esi)[0]));
+        }
+
+        private static string[] Texts(XmlNodeList nodes)
+        {
+            string[] texts = new string[nodes.Count];
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                texts[i] = nodes[i].InnerText;
+            }
+            return texts;
+        }
+    }
+}
