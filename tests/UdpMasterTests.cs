@@ -43,7 +43,7 @@ namespace ET9300.Tests
                 Ip("link add " + card + " type veth peer name e93s" + id);
                 Ip("link set e93s" + id + " netns " + ns);
                 Ip("addr add " + net + "1/24 dev " + card);
-                Ip("addr add 239.136.164.1/32 dev " + card + " autojoin");
+                Ip("addr add 239.136.164.1/32 dev " + card);
                 Ip("link set " + card + " up");
                 Ip("netns exec " + ns + " ip addr add " + net + "2/24 dev e93s" + id);
                 Ip("netns exec " + ns + " ip link set e93s" + id + " up");
