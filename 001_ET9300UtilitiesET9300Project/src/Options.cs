@@ -518,7 +518,6 @@ namespace ET9300Utilities.ET9300Project
 			this.ParseOptionfile(optionfile);
 
 			string progfiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-			DirectoryInfo PrgInfo = new DirectoryInfo(progfiles);
 
 			//Get doxygen installation.
 			if (string.IsNullOrEmpty(this._DoxygenPath))
@@ -533,8 +532,9 @@ namespace ET9300Utilities.ET9300Project
 			}
 
 			//Get GraphViz installation.
-			if (string.IsNullOrEmpty(this.GraphVizPath))
+			if (string.IsNullOrEmpty(this.GraphVizPath) && Directory.Exists(progfiles))
 			{
+				DirectoryInfo PrgInfo = new DirectoryInfo(progfiles);
 				// If several Graphviz* folders exist, the first one returned by the directory
 				// listing is used. The stored value is the bin folder with a trailing backslash,
 				// not an executable.

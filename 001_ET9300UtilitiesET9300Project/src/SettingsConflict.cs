@@ -31,7 +31,7 @@ namespace ET9300Utilities.ET9300Project
         private SlaveSettingCollection _LinkedSettings;
         private string _LinkedExpression = string.Empty;
         private string _InfoText = string.Empty;
-        private bool _bActive = true;
+        private bool _bActive = false;
         private SlaveProject _SlvProject;
         private PropertyChangedEventHandler _SettingPropertyChanged;
         private Regex _RegExpression;

@@ -110,6 +110,14 @@ namespace ET9300Utilities.ET9300Project
         }
 
         /// <summary>
+        /// The description text of the setting.
+        /// </summary>
+        public string Description
+        {
+            get { return _Description; }
+        }
+
+        /// <summary>
         /// The conflicts that are active and name this setting.
         /// </summary>
         public List<SettingsConflict> ActiveConflicts
