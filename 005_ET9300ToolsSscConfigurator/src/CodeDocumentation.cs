@@ -210,7 +210,7 @@ namespace ET9300Tools.SscConfigurator
                             inputPath = inputPath.Substring(0, inputPath.Length - 1);
                         }
 
-                        DoxygenCnf[i] = "INPUT           = \"" + inputPath + "\"";
+                        DoxygenCnf[i] = "INPUT           = \"" + Path.GetFullPath(inputPath) + "\"";
                     }
                     else if (DoxygenCnf[i].StartsWith("HTML_OUTPUT "))
                     {
@@ -277,8 +277,9 @@ namespace ET9300Tools.SscConfigurator
 
             Process DocumentationProcess = new Process();
 
-            // get the doxygen executable + parameter
-            ProcessStartInfo DocuInfo = new ProcessStartInfo(option.DoxygenPath, "\"" + DoxyConfigPath + "\"");
+            // get the doxygen executable + parameter. GetFullPath gives the path in the form of the
+            // system Doxygen runs on.
+            ProcessStartInfo DocuInfo = new ProcessStartInfo(option.DoxygenPath, "\"" + Path.GetFullPath(DoxyConfigPath) + "\"");
             DocuInfo.RedirectStandardOutput = true;
             // Redirecting standard output requires UseShellExecute to be false. CreateNoWindow
             // hides Doxygen's console.
@@ -304,6 +305,7 @@ namespace ET9300Tools.SscConfigurator
 
             // Doxygen must have exited before the temp folder it writes into is deleted.
             DocumentationProcess.WaitForExit();
+            Result = (DocumentationProcess.ExitCode == 0);
 
             try
             {
