@@ -38,6 +38,7 @@ namespace ET9300Tools.SscConfigurator.UI
             this.miView = new System.Windows.Forms.ToolStripMenuItem();
             this.miShowAdvancedSettings = new System.Windows.Forms.ToolStripMenuItem();
             this.miConfigurations = new System.Windows.Forms.ToolStripMenuItem();
+            this.miGenerateFiles = new System.Windows.Forms.ToolStripMenuItem();
             this.splitContainer = new System.Windows.Forms.SplitContainer();
             this.tvSettings = new System.Windows.Forms.TreeView();
             this.panelControl = new System.Windows.Forms.Panel();
@@ -56,7 +57,8 @@ namespace ET9300Tools.SscConfigurator.UI
             this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.miFile,
             this.miView,
-            this.miConfigurations});
+            this.miConfigurations,
+            this.miGenerateFiles});
             this.menuStrip.Location = new System.Drawing.Point(0, 0);
             this.menuStrip.Name = "menuStrip";
             this.menuStrip.Size = new System.Drawing.Size(834, 24);
@@ -129,6 +131,12 @@ namespace ET9300Tools.SscConfigurator.UI
             // 
             this.miConfigurations.Name = "miConfigurations";
             this.miConfigurations.Text = "&Configurations";
+            // 
+            // miGenerateFiles
+            // 
+            this.miGenerateFiles.Name = "miGenerateFiles";
+            this.miGenerateFiles.Text = "&Generate Files...";
+            this.miGenerateFiles.Click += new System.EventHandler(this.miGenerateFiles_Click);
             // 
             // splitContainer
             // 
@@ -217,6 +225,7 @@ namespace ET9300Tools.SscConfigurator.UI
         private System.Windows.Forms.ToolStripMenuItem miView;
         private System.Windows.Forms.ToolStripMenuItem miShowAdvancedSettings;
         private System.Windows.Forms.ToolStripMenuItem miConfigurations;
+        private System.Windows.Forms.ToolStripMenuItem miGenerateFiles;
         private System.Windows.Forms.SplitContainer splitContainer;
         private System.Windows.Forms.TreeView tvSettings;
         private System.Windows.Forms.Panel panelControl;

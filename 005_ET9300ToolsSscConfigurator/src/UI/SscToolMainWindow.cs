@@ -227,6 +227,7 @@ namespace ET9300Tools.SscConfigurator.UI
             miSave.Enabled = projectLoaded;
             miSaveAs.Enabled = projectLoaded;
             miConfigurations.Enabled = projectLoaded;
+            miGenerateFiles.Enabled = projectLoaded;
 
             Text = "SSC Configurator";
             if (projectLoaded)
@@ -368,6 +369,19 @@ namespace ET9300Tools.SscConfigurator.UI
         private void miConfiguration_Click(object sender, EventArgs e)
         {
             ApplyConfiguration((PredefConfig)((ToolStripMenuItem)sender).Tag);
+        }
+
+        private void miGenerateFiles_Click(object sender, EventArgs e)
+        {
+            // The dialog saves the project before it generates, so a never saved project gets its
+            // file name first.
+            if (string.IsNullOrEmpty(_Project.ProjectFile))
+            {
+                SaveProjectAs();
+                if (string.IsNullOrEmpty(_Project.ProjectFile))
+                    return;
+            }
+            GenerateFilesDialog.ShowGenerateDialog(_Project, _Options);
         }
 
         private void tvSettings_BeforeSelect(object sender, TreeViewCancelEventArgs e)
