@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 
 namespace ET9300Tools.SscConfigurator.UI
@@ -19,8 +20,9 @@ namespace ET9300Tools.SscConfigurator.UI
         {
             InitializeComponent();
 
-            _OutputFolder = outputFolder;
-            linkLabelOutputFolder.Text = outputFolder;
+            // GetFullPath gives the folder in the form of the system, for the text and the shell.
+            _OutputFolder = Path.GetFullPath(outputFolder);
+            linkLabelOutputFolder.Text = _OutputFolder;
         }
 
         private void linkLabelOutputFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
