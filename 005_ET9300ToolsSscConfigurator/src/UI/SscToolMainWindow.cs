@@ -357,8 +357,13 @@ namespace ET9300Tools.SscConfigurator.UI
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = "New project from a configuration, from any file of a folder holding one or from a stack archive";
             openFileDialog.Filter = Resources.ET9300ConfigFileExtension + "|Stack archive|*.zip;*.rar;*.7z|All files|*.*";
+            // Without a choice the project is made from the registered default configuration,
+            // which SlaveProject reads itself.
             if (openFileDialog.ShowDialog(this) != DialogResult.OK)
+            {
+                CreateProject(string.Empty);
                 return;
+            }
 
             string source = openFileDialog.FileName;
             string extension = Path.GetExtension(source).ToLower();
