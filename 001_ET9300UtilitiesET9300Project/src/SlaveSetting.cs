@@ -267,8 +267,7 @@ namespace ET9300Utilities.ET9300Project
 
         internal void AddToActiveConflictList(SettingsConflict conflict)
         {
-            if (!_ActiveConflicts.Contains(conflict))
-                _ActiveConflicts.Add(conflict);
+            _ActiveConflicts.Add(conflict);
         }
 
         internal void RemoveFromActiveConflictList(SettingsConflict conflict)

@@ -15,11 +15,8 @@ namespace ET9300Utilities.ET9300Project
 
         internal static string GetValue(string value, DefineCollection defines, bool bEsiFormat)
         {
-            if (value == null)
-                return null;
-
             string result = value;
-            if (defines != null && defines.Contains(value.Trim()))
+            if (defines.Contains(value.Trim()))
             {
                 result = defines[value.Trim()].Value;
             }

@@ -273,8 +273,8 @@ namespace ET9300Utilities.ET9300Project.ESI
                 List<XmlNode> SmElements = handler.CreatePdSmElements(ObjectDictionary, MAXESCconfigMappingAdress, ESCconfigPdSMStartaddresses);
 
                 // More than two process data SyncManagers, or none at all, are not used. Only the
-                // log differs between the two cases, and both fall through to the default process data SyncManagers
-                // below.
+                // log differs between the two cases, and both fall through to the default process
+                // data SyncManagers below.
                 if (SmElements.Count > 2)
                 {
                     ProjectLogger.AppendToLogger(LogLevel.Error, "Only two process SyncManager shall be defined for the process data (the default process data SyncManager will be added).");

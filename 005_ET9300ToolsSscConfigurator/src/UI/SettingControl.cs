@@ -35,7 +35,6 @@ namespace ET9300Tools.SscConfigurator.UI
             : base(project, _LinkedNode, parent)
         {
             InitializeComponent();
-            TabStop = false;
         }
 
         //Controls visibility

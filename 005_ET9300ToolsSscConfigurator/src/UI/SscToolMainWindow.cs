@@ -152,7 +152,6 @@ namespace ET9300Tools.SscConfigurator.UI
             if (_RootNode != null)
                 _RootNode.Dispose();
             tvSettings.Nodes.Clear();
-            panelControl.Controls.Clear();
 
             _RootNode = new ConfiguratorTreeNode(_Project, this, typeof(ProjectControl));
             tvSettings.Nodes.Add(_RootNode);
@@ -212,7 +211,7 @@ namespace ET9300Tools.SscConfigurator.UI
         }
 
         /// <summary>
-        /// Saves the project; a project without a project file asks for one.
+        /// Saves the project to the given file and tells so in the status strip.
         /// </summary>
         internal bool SaveProject(string projectFile)
         {
@@ -373,7 +372,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 return;
             }
             // A file that is no configuration stands for its folder.
-            if (!source.EndsWith(".escfg"))
+            if (extension != ".escfg")
                 source = Path.GetDirectoryName(source) + Path.DirectorySeparatorChar;
             CreateProject(source);
         }
