@@ -22,8 +22,8 @@ namespace ET9300.Tests
         private static string CopyConfiguration()
         {
             string folder = Path.GetDirectoryName(ParserTests.CopyToNewFolder(Path.Combine("Configurator", "SlaveConfigFile.escfg")));
-            foreach (string file in new string[] { "extra.c", "MyDevice.csv" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Configurator", file), Path.Combine(folder, file));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Configurator", "extra.c"), Path.Combine(folder, "extra.c"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Parser", "MyDevice.csv"), Path.Combine(folder, "MyDevice.csv"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
             return folder;
         }

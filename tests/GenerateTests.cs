@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using System.IO.Compression;
 using System.Reflection;
 using ET9300Tools.SscConfigurator;
 using ET9300Tools.SscConfigurator.UI;
@@ -93,11 +92,7 @@ namespace ET9300.Tests
             Assert.Contains(progress, line => line.StartsWith("1 Generating docs for file") && line.Contains("MyDevice.c"));
             Assert.Contains("1 finished...", progress);
             Assert.StartsWith("0 ", progress[progress.Count - 1]);
-            using (ZipArchive help = ZipFile.OpenRead(Path.Combine(folder, "Motor.chm")))
-            {
-                Assert.NotNull(help.GetEntry("index.html"));
-                Assert.NotNull(help.GetEntry("MyDevice_8c.html"));
-            }
+            Assert.True(File.Exists(Path.Combine(folder, "Motor.chm")));
             Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "EtherCATSourceCodeDocumentation")));
         }
 

@@ -47,6 +47,19 @@ namespace ET9300.Tests
         }
 
         [Fact]
+        public void IndexRangeRowGivesObjectsThatMapTheirOwnEntries()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("0x6000;;Inputs", "0x6000-0x6001;;Inputs"));
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+
+            string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "MyDeviceObjects.h"));
+            Assert.Contains("0x60000110", objects);
+            Assert.Contains("0x60010110", objects);
+        }
+
+        [Fact]
         public void ExcelWorkbookWithOneSheetParsesStraightAway()
         {
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.xls"));

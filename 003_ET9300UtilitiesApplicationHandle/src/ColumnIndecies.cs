@@ -54,7 +54,7 @@ namespace ET9300Utilities.ApplicationHandler {
 						this._ColumnIndices[(int)ColumnType.RxTxMappable] = i;
 						break;
 
-					// Both titles fill nvStore and bStore with the same column, so the two types
+					// Both titles fill Backup and Setting with the same column, so the two types
 					// always read the same cell.
 					case "NV":
 					case "B/S":

@@ -33,12 +33,13 @@ namespace ET9300Utilities.ApplicationHandler
         backup = mapTxPDO << 1,
         setting = backup << 1,
         /// <summary>
-        /// Subindex 0 of the object may not be changed (the PDO is fixed).
+        /// Set on subindex 0 of a PDO mapping object whose mapping may be changed (the PDO is not
+        /// written as fixed).
         /// </summary>
         NonVariableSubIndex = setting << 1,
 
         /// <summary>
-        /// Names the project model uses for the same bits.
+        /// Names the project model and the EDS parser use for the same bits.
         /// </summary>
         Read = ronly,
         ReadPreop = rP,

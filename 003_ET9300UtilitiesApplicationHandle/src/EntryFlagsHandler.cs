@@ -11,61 +11,26 @@ namespace ET9300Utilities.ApplicationHandler
     internal static class EntryFlagsHandler
     {
         /// <summary>
-        /// Reads an access text ("ro", "rw", "wo", "const", EDS's "rwr"/"rww"), optionally followed
-        /// by state restrictions such as "rw_PreOP" or "ro_PreOP_SafeOP" that limit the access to
-        /// those states.
+        /// Reads an access text: "ro" and "const" give read access, "wo" write access, "rw" and
+        /// EDS's "rwr"/"rww" both.
         /// </summary>
         public static EntryFlags GetAccessFlags(string access, out TestFlags testFlags)
         {
             testFlags = 0;
-            string[] parts = access.Trim().Split(new char[] { '_', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0)
-            {
-                throw new ArgumentException("Empty access '" + access + "'");
-            }
-
-            EntryFlags flags;
-            switch (parts[0].ToLower())
+            switch (access.Trim().ToLower())
             {
                 case "ro":
                 case "const":
-                    flags = EntryFlags.ronly;
-                    break;
+                    return EntryFlags.ronly;
                 case "wo":
-                    flags = EntryFlags.wonly;
-                    break;
+                    return EntryFlags.wonly;
                 case "rw":
                 case "rwr":
                 case "rww":
-                    flags = EntryFlags.rw;
-                    break;
+                    return EntryFlags.rw;
                 default:
                     throw new ArgumentException("Unknown access '" + access + "'");
             }
-
-            if (parts.Length > 1)
-            {
-                EntryFlags states = EntryFlags.none;
-                for (int i = 1; i < parts.Length; i++)
-                {
-                    switch (parts[i].ToLower())
-                    {
-                        case "preop":
-                            states |= EntryFlags.rP | EntryFlags.wP;
-                            break;
-                        case "safeop":
-                            states |= EntryFlags.rS | EntryFlags.wS;
-                            break;
-                        case "op":
-                            states |= EntryFlags.rO | EntryFlags.wO;
-                            break;
-                        default:
-                            throw new ArgumentException("Unknown access restriction '" + parts[i] + "' in '" + access + "'");
-                    }
-                }
-                flags &= states;
-            }
-            return flags;
         }
 
         /// <summary>

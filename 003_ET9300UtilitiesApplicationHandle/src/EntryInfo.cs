@@ -59,7 +59,7 @@ namespace ET9300Utilities.ApplicationHandler
             return padding;
         }
 
-        public ObjectInfo Object { get; private set; }
+        public ObjectInfo Object { get; internal set; }
 
         public ushort Subindex { get; set; }
 
@@ -110,7 +110,7 @@ namespace ET9300Utilities.ApplicationHandler
         public int ModuleInc { get; set; }
 
         /// <summary>
-        /// Copies the entry; the copy belongs to the same object.
+        /// Copies the entry; adding the copy to an object makes it that object's entry.
         /// </summary>
         public EntryInfo Copy()
         {
@@ -120,11 +120,6 @@ namespace ET9300Utilities.ApplicationHandler
                 copy.AlternativeNames = new List<string>(AlternativeNames);
             }
             return copy;
-        }
-
-        public override string ToString()
-        {
-            return Subindex.ToString() + " - " + Name;
         }
     }
 }

@@ -379,6 +379,7 @@ namespace ET9300Utilities.ApplicationHandler
     public void AddEntry(EntryInfo ei)
     {
       int insertIndex = -1;
+      ei.Object = this;
 
       // A subindex 0 entry also sets the access flags used for the subindex 0 description and XML.
       if (ei.Subindex == 0)

@@ -94,9 +94,11 @@ namespace EcatUdpSlave
             int address = (int)BitConverter.ToUInt32(_Registers, 0x504) * 2;
             if (command == 0x01)
             {
-                if (address + 8 <= _Eeprom.Length)
+                if (address < _Eeprom.Length)
                 {
-                    Array.Copy(_Eeprom, address, _Registers, 0x508, 8);
+                    // Words past the image read as an erased EEPROM (0xFF).
+                    for (int i = 0; i < 8; i++)
+                        _Registers[0x508 + i] = address + i < _Eeprom.Length ? _Eeprom[address + i] : (byte)0xFF;
                 }
                 else
                 {

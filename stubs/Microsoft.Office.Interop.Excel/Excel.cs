@@ -14,9 +14,7 @@ namespace Microsoft.Office.Interop.Excel
     /// </summary>
     public enum XlPlatform
     {
-        xlMacintosh = 1,
-        xlWindows = 2,
-        xlMSDOS = 3
+        xlWindows = 2
     }
 
     /// <summary>
@@ -56,8 +54,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             Sheets sheets = new Sheets();
             using (FileStream stream = File.Open(Filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (IExcelDataReader reader = Path.GetExtension(Filename).Equals(".csv", StringComparison.OrdinalIgnoreCase)
-                ? ExcelReaderFactory.CreateCsvReader(stream) : ExcelReaderFactory.CreateReader(stream))
+            using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(stream))
             {
                 do
                 {
@@ -114,8 +111,6 @@ namespace Microsoft.Office.Interop.Excel
         {
             _Sheets.Add(sheet);
         }
-
-        public int Count { get { return _Sheets.Count; } }
 
         public object this[object Index] { get { return _Sheets[Convert.ToInt32(Index) - 1]; } }
 
