@@ -13,6 +13,7 @@ namespace ET9300.Tests
     /// <summary>
     /// The configurator's main window driven through its menu, tree and grids (needs an X display).
     /// </summary>
+    [Collection("Windows")]
     public class ConfiguratorTests
     {
         /// <summary>

@@ -15,6 +15,7 @@ namespace ET9300.Tests
     /// The slave files generated as the configurator's generate dialog makes them, and the
     /// documentation by Doxygen with the HTML Help compiler stand-in.
     /// </summary>
+    [Collection("Windows")]
     public class GenerateTests
     {
         /// <summary>

@@ -15,6 +15,7 @@ namespace ET9300.Tests
     /// A new project from a stack archive, extracted by Debian's 7z through the packer dialog (needs
     /// an X display and p7zip-full).
     /// </summary>
+    [Collection("Windows")]
     public class PackerTests
     {
         /// <summary>
