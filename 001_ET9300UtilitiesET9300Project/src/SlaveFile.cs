@@ -211,11 +211,11 @@ namespace ET9300Utilities.ET9300Project
                 }
                 else if (xsubNode.Name.Equals("Flags"))
                 {
-                    if (IsTrue(xsubNode.Attributes["UserFile"]))
+                    if (SlaveSetting.GetTristate(xsubNode.Attributes["UserFile"]) == Tristate.True)
                         _Flags |= FileFlags.UserFile;
-                    if (IsTrue(xsubNode.Attributes["ApplFile"]))
+                    if (SlaveSetting.GetTristate(xsubNode.Attributes["ApplFile"]) == Tristate.True)
                         _Flags |= FileFlags.ApplFile;
-                    if (IsTrue(xsubNode.Attributes["HwFile"]))
+                    if (SlaveSetting.GetTristate(xsubNode.Attributes["HwFile"]) == Tristate.True)
                         _Flags |= FileFlags.HardwareSpecific;
                 }
                 else if (xsubNode.Name.Equals("Content"))
@@ -233,12 +233,6 @@ namespace ET9300Utilities.ET9300Project
                 _Flags |= FileFlags.UserFile;
             if (bReadLocalFile)
                 ReadFileContent(_LocalFile);
-        }
-
-        private static bool IsTrue(XmlAttribute xatt)
-        {
-            bool value;
-            return xatt != null && bool.TryParse(xatt.Value, out value) && value;
         }
 
         /// <summary>

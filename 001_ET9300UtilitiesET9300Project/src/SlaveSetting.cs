@@ -174,7 +174,7 @@ namespace ET9300Utilities.ET9300Project
         /// <summary>
         /// "true" and "false" in any letter case; anything else, or no attribute, is Unspecified.
         /// </summary>
-        private static Tristate GetTristate(XmlAttribute xatt)
+        internal static Tristate GetTristate(XmlAttribute xatt)
         {
             bool value;
             if (xatt == null || !bool.TryParse(xatt.Value, out value))
