@@ -26,16 +26,21 @@ namespace ET9300.Tests
             return file;
         }
 
+        /// <summary>
+        /// A CSV table, one of its records ending in an unnamed padding entry, gives the object
+        /// header with that record, the application and the offline dictionary.
+        /// </summary>
         [Fact]
         public void CsvTableGivesObjectHeaderApplicationAndOfflineDictionary()
         {
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("0x7000;;Outputs", ";3;;PAD_16;;;;;;;;;\n0x7000;;Outputs"));
             string output = Path.Combine(Path.GetDirectoryName(odFile), "output");
 
             CreateSscApplication.CreateApplication(new string[] { odFile });
 
             string objects = File.ReadAllText(Path.Combine(output, "MyDeviceObjects.h"));
-            Assert.Contains("0x6000", objects);
+            Assert.Contains("/* Object 0x6000 */", objects);
             Assert.Contains("Output2", objects);
             Assert.Contains("0x1600", objects);
             Assert.Contains("0x1A00", objects);

@@ -877,7 +877,7 @@ namespace ET9300Utilities.ApplicationHandler
 					{
 						if (entry.Subindex > 0 || obj.ObjCode == ObjectCode.Variable)
 						{
-							if (!string.IsNullOrEmpty(entry.Name) && entry.Name.ToUpper() != "RESERVED")
+							if (entry.IsNameDefined && entry.Name.ToUpper() != "RESERVED")
 							{
 								if (logger != null) { logger.NewMessage(MessageType.Error, "Skip object 0x" + obj.Index.ToString("X") + ", Entry " + entry.Subindex.ToString() + " has the data type 0 (reserved entry) but the entry name is defined.."); }
 								if (!invalidentries.Contains(obj.Index))
