@@ -216,5 +216,14 @@ namespace ET9300.Tests
             Assert.Contains("None | ObjectDictionary file '" + Path.Combine(folder, "Missing.csv") + "'  doesn't exists.", RunParser(folder, "Missing.csv"));
             Assert.Contains("Critical | Invalid OD file type '.txt'", RunParser(folder, "MyDevice.txt"));
         }
+
+        [Fact]
+        public void CsvTableRowsThatAreDroppedArePrinted()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("Input2;UINT16", "Input2;UINT17"));
+
+            Assert.Contains("Warning | Data type \"UINT17\" not supported. Row 5", RunParser(Path.GetDirectoryName(odFile), "MyDevice.csv"));
+        }
     }
 }

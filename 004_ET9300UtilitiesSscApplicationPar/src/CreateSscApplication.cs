@@ -116,6 +116,11 @@ namespace ET9300Utilities.SscApplicationParser
 
             if (File.Exists(OdFilePath))
             {
+                // Parser messages and progress are routed to the console only while parsing. The
+                // handlers are removed again below.
+                OdFileHandler.NewMessageEvent += new NewParsingMessageHandler(FileParser_NewMessageEvent);
+                OdFileHandler.ParsingProgressChanged += new ParsingProgressHandler(FileParser_ParsingProgressChanged);
+
                 // The extension match is case-sensitive, so ".XLSX" falls through to the invalid
                 // type message.
                 switch (Path.GetExtension(OdFilePath))
@@ -173,16 +178,6 @@ namespace ET9300Utilities.SscApplicationParser
                         Logger.NewMessage(MessageType.Critical,"Invalid OD file type '" + Path.GetExtension(OdFilePath) + "'. Expect '.xlsx','.xlsm','.xls','.xlm','.eds','.xml'");
                         break;
                 }
-
-                // Either a parsed OD or a parser must exist to continue. Nothing after this point
-                // runs for an unsupported extension.
-                if ((FileParser == null)&&(defOD == null))
-                    return;
-
-                // Parser messages and progress are routed to the console only while parsing. The
-                // handlers are removed again below.
-                OdFileHandler.NewMessageEvent += new NewParsingMessageHandler(FileParser_NewMessageEvent);
-                OdFileHandler.ParsingProgressChanged += new ParsingProgressHandler(FileParser_ParsingProgressChanged);
 
                 if (FileParser is ExcelParser)
                 {
@@ -271,6 +266,11 @@ namespace ET9300Utilities.SscApplicationParser
 
                 OdFileHandler.NewMessageEvent -= new NewParsingMessageHandler(FileParser_NewMessageEvent);
                 OdFileHandler.ParsingProgressChanged -= new ParsingProgressHandler(FileParser_ParsingProgressChanged);
+
+                // Either a parsed OD or a parser must exist to continue. Nothing after this point
+                // runs for an unsupported extension.
+                if ((FileParser == null)&&(defOD == null))
+                    return;
 
                 if (defOD != null)
                 {
