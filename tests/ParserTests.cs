@@ -130,8 +130,9 @@ namespace ET9300.Tests
         }
 
         /// <summary>
-        /// The ESI is kept as .bak and updated: its dictionary object is taken over, the process data
-        /// sync managers get the PDO sizes and the PDOs their sync manager.
+        /// The ESI, its Device ending in VendorSpecific, is kept as .bak and updated: its dictionary
+        /// object is taken over, the process data sync managers get the PDO sizes and the PDOs their
+        /// sync manager.
         /// </summary>
         [Fact]
         public void EsiFileIsBackedUpAndUpdated()
@@ -139,6 +140,7 @@ namespace ET9300.Tests
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
             string esiFile = Path.Combine(Path.GetDirectoryName(odFile), "MyDeviceEsi.xml");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Parser", "MyDeviceEsi.xml"), esiFile);
+            File.WriteAllText(esiFile, File.ReadAllText(esiFile).Replace("</Device>", "<VendorSpecific /></Device>"));
 
             CreateSscApplication.CreateApplication(new string[] { odFile, "/esi", esiFile });
 

@@ -260,7 +260,7 @@ namespace ET9300Utilities.ApplicationHandler
                         xNextElement = xProfile.SelectSingleNode("DiagMessages");
                         if (xNextElement == null)
                         {
-                            xNextElement = xDevice.SelectSingleNode("VendorSpecific");
+                            xNextElement = xProfile.SelectSingleNode("VendorSpecific");
                         }
                     }
 
@@ -521,7 +521,7 @@ namespace ET9300Utilities.ApplicationHandler
                         xNextElement = xProfile.SelectSingleNode("DiagMessages");
                         if (xNextElement == null)
                         {
-                            xNextElement = xDevice.SelectSingleNode("VendorSpecific");
+                            xNextElement = xProfile.SelectSingleNode("VendorSpecific");
                         }
                     }
                     // The offline dictionary is always written as a full dictionary here, not
