@@ -93,6 +93,7 @@ namespace ET9300.Tests
 
                     byte data = 0;
                     Assert.True(master.WriteRegister((ushort)0x1234, 0x10, slave));
+                    Assert.False(master.WriteRegister((ushort)0x1234, 0x10, new cEcatSlave(3)));
                     Assert.True(master.ReadRegister(ref data, 0x11, slave));
                     Assert.Equal(0x12, data);
                 }

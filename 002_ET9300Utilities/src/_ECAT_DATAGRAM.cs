@@ -111,10 +111,8 @@ namespace ET9300Utilities
             _ecat_datagram.LengthFlags = BitConverter.ToUInt16(Bytes, 8);
             _ecat_datagram.Irq = BitConverter.ToUInt16(Bytes, 10);
             Array.Copy(Bytes, 12, _ecat_datagram.Data, 0, Bytes.Length - 14);
-            // Reads the counter from Length-3, then swaps its bytes; any non-zero result is taken
-            // as a slave having processed the datagram.
-            _ecat_datagram.Wc = BitConverter.ToUInt16(Bytes, Bytes.Length - 3);
-            _ecat_datagram.Wc = Convert.ToUInt16((UInt16)((_ecat_datagram.Wc & 0xFF) << 8) | (UInt16)(_ecat_datagram.Wc >> 8));
+            // Any non-zero counter is taken as a slave having processed the datagram.
+            _ecat_datagram.Wc = BitConverter.ToUInt16(Bytes, Bytes.Length - 2);
             return _ecat_datagram;
         }
 
