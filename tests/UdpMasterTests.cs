@@ -84,7 +84,9 @@ namespace ET9300.Tests
                 {
                     cEcatSlave slave = master.ScanNetwork().Single();
                     Assert.Equal(new uint[] { 0xE55, 0x1001, 1 }, new[] { slave.VendorID, slave.ProductCode, slave.RevisionNumber });
-                    Assert.Equal(File.ReadAllBytes(imageFile), master.ReadEEPROMContent(slave));
+                    // The content ends at byte 312 (the FMMU filler 0xFF at 263); the read goes on in
+                    // 8-byte blocks to the first ending in 0xFFFF.
+                    Assert.Equal(File.ReadAllBytes(imageFile).Take(320), master.ReadEEPROMContent(slave));
 
                     Assert.True(master.WriteEEPROMContent(slave, image), master.LastError);
                     Assert.Equal(image, master.ReadEEPROMContent(slave, 0, (ushort)image.Length));

@@ -344,8 +344,8 @@ namespace ET9300Utilities
         }
 
         /// <summary>
-        /// Reads from word 0 until at least 256 bytes are read and one of the last two bytes is
-        /// 0xFF. An EEPROM with no such bytes is read forever.
+        /// Reads from word 0 until at least 256 bytes are read and the last two bytes are 0xFF.
+        /// An EEPROM with no such bytes is read forever.
         /// </summary>
         public Byte[] ReadEEPROMContent(cEcatSlave Slv)
         {
@@ -414,7 +414,7 @@ namespace ET9300Utilities
                 lstrb.AddRange(ReadRegister(DatagramLength, 0x508, Slv));
                 WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
 
-            } while ((lstrb.Count < 256) || ((lstrb[(lstrb.Count - 1)] != 255) && (lstrb[(lstrb.Count - 2)] != 255)));
+            } while ((lstrb.Count < 256) || ((lstrb[(lstrb.Count - 1)] != 255) || (lstrb[(lstrb.Count - 2)] != 255)));
 
 
             return lstrb.ToArray();
