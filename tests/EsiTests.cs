@@ -61,6 +61,10 @@ namespace ET9300.Tests
             // vendor id at byte 16, product code at byte 20, both little-endian
             Assert.Equal(0xE0000123u, BitConverter.ToUInt32(eeprom, 16));
             Assert.Equal(0x12345u, BitConverter.ToUInt32(eeprom, 20));
+            // In 256 bytes it fits with the PDO categories left out.
+            DeviceDescription small = EsiSiiHandler.GetDeviceDescriptions(esi)[0];
+            small.DeviceNode.SelectSingleNode("Eeprom/ByteSize").InnerText = "256";
+            Assert.Equal(256, EsiSiiHandler.GetEEPROMContent(small).Length);
         }
 
         [Fact]

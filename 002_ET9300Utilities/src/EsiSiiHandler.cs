@@ -271,10 +271,9 @@ namespace ET9300Utilities
             PDOCategory pdoInCat = new PDOCategory( CategoryType.TxPDO, description );
             DCCategory dcCat = new DCCategory( description );
 
-            // Two bytes are held back for the end marker. The fixed header bytes already in
-            // siiData are not counted here, while the final check against siiData.Count does count
-            // them.
-            int eepromFreeSpace = ByteSize - 2;
+            // Two bytes are held back for the end marker, besides the header bytes already in
+            // siiData.
+            int eepromFreeSpace = ByteSize - 2 - siiData.Count;
             int nextFreeSpace = 0;
 
             eepromFreeSpace -= generalCat.GetSiiData().Length;
