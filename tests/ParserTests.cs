@@ -26,16 +26,21 @@ namespace ET9300.Tests
             return file;
         }
 
+        /// <summary>
+        /// A CSV table, one of its records ending in an unnamed padding entry, gives the object
+        /// header with that record, the application and the offline dictionary.
+        /// </summary>
         [Fact]
         public void CsvTableGivesObjectHeaderApplicationAndOfflineDictionary()
         {
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("0x7000;;Outputs", ";3;;PAD_16;;;;;;;;;\n0x7000;;Outputs"));
             string output = Path.Combine(Path.GetDirectoryName(odFile), "output");
 
             CreateSscApplication.CreateApplication(new string[] { odFile });
 
             string objects = File.ReadAllText(Path.Combine(output, "MyDeviceObjects.h"));
-            Assert.Contains("0x6000", objects);
+            Assert.Contains("/* Object 0x6000 */", objects);
             Assert.Contains("Output2", objects);
             Assert.Contains("0x1600", objects);
             Assert.Contains("0x1A00", objects);
@@ -125,8 +130,9 @@ namespace ET9300.Tests
         }
 
         /// <summary>
-        /// The ESI is kept as .bak and updated: its dictionary object is taken over, the process data
-        /// sync managers get the PDO sizes and the PDOs their sync manager.
+        /// The ESI, its Device ending in VendorSpecific, is kept as .bak and updated: its dictionary
+        /// object is taken over, the process data sync managers get the PDO sizes and the PDOs their
+        /// sync manager.
         /// </summary>
         [Fact]
         public void EsiFileIsBackedUpAndUpdated()
@@ -134,6 +140,7 @@ namespace ET9300.Tests
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
             string esiFile = Path.Combine(Path.GetDirectoryName(odFile), "MyDeviceEsi.xml");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Parser", "MyDeviceEsi.xml"), esiFile);
+            File.WriteAllText(esiFile, File.ReadAllText(esiFile).Replace("</Device>", "<VendorSpecific /></Device>"));
 
             CreateSscApplication.CreateApplication(new string[] { odFile, "/esi", esiFile });
 
@@ -210,6 +217,15 @@ namespace ET9300.Tests
             Assert.Contains("Critical | Invalid argument :/foo", RunParser(folder, "MyDevice.csv /foo bar"));
             Assert.Contains("None | ObjectDictionary file '" + Path.Combine(folder, "Missing.csv") + "'  doesn't exists.", RunParser(folder, "Missing.csv"));
             Assert.Contains("Critical | Invalid OD file type '.txt'", RunParser(folder, "MyDevice.txt"));
+        }
+
+        [Fact]
+        public void CsvTableRowsThatAreDroppedArePrinted()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("Input2;UINT16", "Input2;UINT17"));
+
+            Assert.Contains("Warning | Data type \"UINT17\" not supported. Row 5", RunParser(Path.GetDirectoryName(odFile), "MyDevice.csv"));
         }
     }
 }

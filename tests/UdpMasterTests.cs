@@ -84,7 +84,9 @@ namespace ET9300.Tests
                 {
                     cEcatSlave slave = master.ScanNetwork().Single();
                     Assert.Equal(new uint[] { 0xE55, 0x1001, 1 }, new[] { slave.VendorID, slave.ProductCode, slave.RevisionNumber });
-                    Assert.Equal(File.ReadAllBytes(imageFile), master.ReadEEPROMContent(slave));
+                    // The content ends at byte 312 (the FMMU filler 0xFF at 263); the read goes on in
+                    // 8-byte blocks to the first ending in 0xFFFF.
+                    Assert.Equal(File.ReadAllBytes(imageFile).Take(320), master.ReadEEPROMContent(slave));
 
                     Assert.True(master.WriteEEPROMContent(slave, image), master.LastError);
                     Assert.Equal(image, master.ReadEEPROMContent(slave, 0, (ushort)image.Length));
@@ -93,6 +95,7 @@ namespace ET9300.Tests
 
                     byte data = 0;
                     Assert.True(master.WriteRegister((ushort)0x1234, 0x10, slave));
+                    Assert.False(master.WriteRegister((ushort)0x1234, 0x10, new cEcatSlave(3)));
                     Assert.True(master.ReadRegister(ref data, 0x11, slave));
                     Assert.Equal(0x12, data);
                 }
