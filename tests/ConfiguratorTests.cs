@@ -232,5 +232,18 @@ namespace ET9300.Tests
                 Assert.Equal(4, Find<TreeView>(window, "tvSettings").Nodes[0].Nodes.Count);
             }
         }
+
+        [Fact]
+        public void FolderArgumentWithoutTrailingSeparatorOpensTheProject()
+        {
+            string folder = CopyConfiguration();
+            SscToolMainWindow window = null;
+            Assert.Empty(AnswerMessageBoxes(DialogResult.OK, delegate { window = new SscToolMainWindow(new string[] { folder }); }));
+            using (window)
+            {
+                window.Show();
+                Assert.Equal(4, Find<TreeView>(window, "tvSettings").Nodes[0].Nodes.Count);
+            }
+        }
     }
 }

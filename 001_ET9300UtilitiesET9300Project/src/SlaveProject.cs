@@ -421,14 +421,13 @@ namespace ET9300Utilities.ET9300Project
             if (Directory.Exists(prjsource))
             {
                 //Folder selected
-                string dirname = Path.GetFullPath(prjsource);
+                // The folder gets one trailing separator, so the file names can be joined to it.
+                string dirname = Path.GetFullPath(prjsource).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 string cfgname = "SlaveConfigFile.xml";
                 srcdir = dirname;
                 if (string.IsNullOrEmpty(cfgfile))
                 {
                     cfgname = "SlaveConfigFile.escfg";
-                    // The folder name is joined to the file name without a separator, so a match
-                    // needs a source path that ends in a backslash.
                     if (File.Exists(dirname + cfgname))
                     {
                         cfgfile = dirname + cfgname;
@@ -436,11 +435,12 @@ namespace ET9300Utilities.ET9300Project
                     else
                     {
                         string rootdir = dirname;
-                        // A source folder given as "...\src\" is stripped back to its root, so
+                        // A source folder given as "...\src" is stripped back to its root, so
                         // that "root\cfg\SlaveConfigFile.escfg" can be found and "root\src\"
                         // becomes the source folder.
-                        if (rootdir.EndsWith(@"\src\"))
-                            rootdir = rootdir.Replace(@"\src\", "");
+                        string srcname = Path.DirectorySeparatorChar + "src" + Path.DirectorySeparatorChar;
+                        if (rootdir.EndsWith(srcname))
+                            rootdir = rootdir.Replace(srcname, "");
                         if (File.Exists(rootdir + @"\cfg\" + cfgname))
                         {
                             cfgfile = rootdir + @"\cfg\" + cfgname;
