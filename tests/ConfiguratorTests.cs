@@ -245,5 +245,27 @@ namespace ET9300.Tests
                 Assert.Equal(4, Find<TreeView>(window, "tvSettings").Nodes[0].Nodes.Count);
             }
         }
+
+        [Fact]
+        public void MismatchingValueIsRefusedWithTheOptionOnAndTakenWithItOff()
+        {
+            string folder = CopyConfiguration();
+            using (SscToolMainWindow window = new SscToolMainWindow(new string[] { Path.Combine(folder, "SlaveConfigFile.escfg") }))
+            {
+                window.Show();
+                TreeView tree = Find<TreeView>(window, "tvSettings");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                DataGridViewRow row = Row(ShownGrid(window, "dgvSettings"), "MAX_MBX_SIZE");
+
+                List<string> messages = AnswerMessageBoxes(DialogResult.OK, delegate { row.Cells[2].Value = "12k"; });
+                Assert.StartsWith("\"12k\" is no valid value of MAX_MBX_SIZE.", Assert.Single(messages));
+                Assert.Equal("0x80", Project(tree).SlaveSettings["MAX_MBX_SIZE"].Value);
+                Assert.Equal("0x80", row.Cells[2].Value);
+
+                Project(tree).Options.BlockMismatchingValues = false;
+                Assert.Empty(AnswerMessageBoxes(DialogResult.OK, delegate { row.Cells[2].Value = "12k"; }));
+                Assert.Equal("12k", Project(tree).SlaveSettings["MAX_MBX_SIZE"].Value);
+            }
+        }
     }
 }

@@ -63,21 +63,29 @@ namespace ET9300Utilities.ET9300Project
         {
             get
             {
-                string value = Value;
-                int numberBase = value.StartsWith("0x") ? 16 : 10;
-                switch (_DataType)
-                {
-                    case "BOOL":
-                        return !(value == "0" || value == "0x0" || value == string.Empty);
-                    case "UINT8":
-                        return Convert.ToByte(value, numberBase);
-                    case "UINT16":
-                        return Convert.ToUInt16(value, numberBase);
-                    case "UINT32":
-                        return Convert.ToUInt32(value, numberBase);
-                    default:
-                        return value;
-                }
+                return FormatValue(Value);
+            }
+        }
+
+        /// <summary>
+        /// The text converted to the type of the setting as FormattedValue converts the value; a
+        /// number text that does not convert throws.
+        /// </summary>
+        public object FormatValue(string value)
+        {
+            int numberBase = value.StartsWith("0x") ? 16 : 10;
+            switch (_DataType)
+            {
+                case "BOOL":
+                    return !(value == "0" || value == "0x0" || value == string.Empty);
+                case "UINT8":
+                    return Convert.ToByte(value, numberBase);
+                case "UINT16":
+                    return Convert.ToUInt16(value, numberBase);
+                case "UINT32":
+                    return Convert.ToUInt32(value, numberBase);
+                default:
+                    return value;
             }
         }
 

@@ -104,7 +104,23 @@ namespace ET9300Tools.SscConfigurator.UI
 
             SlaveSetting setting = (SlaveSetting)dgvSettings.Rows[e.RowIndex].Tag;
             object value = dgvSettings.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
-            setting.Value = (value == null) ? string.Empty : value.ToString();
+            string text = (value == null) ? string.Empty : value.ToString();
+            // With BlockMismatchingValues a text that does not convert to the setting's type is
+            // refused and the old value is shown again.
+            if (_Project.Options.BlockMismatchingValues)
+            {
+                try
+                {
+                    setting.FormatValue(text);
+                }
+                catch (Exception ex)
+                {
+                    ConfigMessageBox.ShowDialog("\"" + text + "\" is no valid value of " + setting.Name + "." + Environment.NewLine + ex.Message);
+                    UpdateRows();
+                    return;
+                }
+            }
+            setting.Value = text;
 
             // Dependent settings and conflicts follow the new value.
             UpdateRows();
