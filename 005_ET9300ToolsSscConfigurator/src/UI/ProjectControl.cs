@@ -50,8 +50,10 @@ namespace ET9300Tools.SscConfigurator.UI
             tbBaseSscVersion.Text = _Project.Version;
             tbCfgFileVersion.Text = _Project.CfgVersion;
 
-            // Binding raises DataSourceChanged, which sets up the columns before the grid is first
-            // shown.
+            // Binding raises DataSourceChanged, which sets up the columns. Under Mono the grid
+            // builds its columns again when it is first shown; DataBindingComplete follows each
+            // build, so the columns are set up again then.
+            dgvFiles.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(dgvFiles_DataSourceChanged);
             dgvFiles.DataSource = _Project.SlaveFiles;
 
             _Project.SlaveFiles.CollectionChanged += new NotifyCollectionChangedEventHandler(SlaveFiles_CollectionChanged);
@@ -363,6 +365,8 @@ namespace ET9300Tools.SscConfigurator.UI
                         }
                     }
                 }
+                // Under Mono hiding a column does not widen the fill column; a layout does.
+                dgvFiles.PerformLayout();
             }
         }
 
