@@ -163,5 +163,17 @@ namespace ET9300.Tests
             Assert.Equal(new string[] { "/* edited */" }, (string[])reopened.SlaveFiles["MyDevice.c"].Content);
             Assert.True(reopened.SlaveFiles.Contains("MyDeviceObjects.h"));
         }
+
+        [Fact]
+        public void AdaptingToAConfigurationWithoutMigrationsIsNotDefined()
+        {
+            SlaveProject older = new SlaveProject(null, ParserTests.CopyToNewFolder(Path.Combine("Configurator", "Older.escfg")));
+            SlaveProject installed = new SlaveProject(null, ParserTests.CopyToNewFolder(Path.Combine("Configurator", "SlaveConfigFile.escfg")));
+
+            MigrationResult result = installed.AdaptProject(older);
+
+            Assert.False(result.succeed);
+            Assert.Equal("Settings adaption from 5.11 to 5.12 not defined.", result.ResultText);
+        }
     }
 }

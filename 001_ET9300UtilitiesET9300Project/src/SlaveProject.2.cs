@@ -171,9 +171,9 @@ namespace ET9300Utilities.ET9300Project
             srcProject.SlaveSettings.CopyTo(srcSettings, 0);
             List<SlaveSetting> orgSettingList = srcSettings.ToList();
             result.Steps = 0;
-            // Equal versions, or a missing chain, leave the result as not succeeded, with the text
-            // "not defined".
-            if ((srcProject.Version != this.Version) && (_SettingsMigration.IsMigrationDefined(srcProject.Version, this.Version)))
+            // Equal versions, or a missing chain (also a configuration without a Migrations element),
+            // leave the result as not succeeded, with the text "not defined".
+            if ((srcProject.Version != this.Version) && (_SettingsMigration != null) && (_SettingsMigration.IsMigrationDefined(srcProject.Version, this.Version)))
             {
                     //From Source version to New version the adaption of settings is necessary
                     SettingMigration curMigration = null;
