@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ET9300Tools.SscConfigurator.UI;
 using ET9300Utilities.ET9300Project;
+using Microsoft.Win32;
 using Xunit;
 
 namespace ET9300.Tests
@@ -14,7 +15,7 @@ namespace ET9300.Tests
     /// The configurator's main window driven through its menu, tree and grids (needs an X display).
     /// </summary>
     [Collection("Windows")]
-    public class ConfiguratorTests
+    public class ConfiguratorTests : IClassFixture<MonoRegistryFolder>
     {
         /// <summary>
         /// Copies the test configuration with its extra file and CSV table into a new folder, and
@@ -88,6 +89,7 @@ namespace ET9300.Tests
         public void NewProjectShowsSettingNodesAndAChangedValueShowsItsConflict()
         {
             string folder = CopyConfiguration();
+            ShowReadOnlySettings(folder);
             using (SscToolMainWindow window = new SscToolMainWindow(new string[] { Path.Combine(folder, "SlaveConfigFile.escfg") }))
             {
                 window.Show();
@@ -144,6 +146,7 @@ namespace ET9300.Tests
         public void SavedProjectOpensWithTheSameValues()
         {
             string folder = CopyConfiguration();
+            ShowReadOnlySettings(folder);
             string projectFile = Path.Combine(folder, "MyProject.esp");
             using (SscToolMainWindow window = new SscToolMainWindow(new string[] { Path.Combine(folder, "SlaveConfigFile.escfg") }))
             {
@@ -231,6 +234,102 @@ namespace ET9300.Tests
                 Assert.Contains("Invalid config file", Assert.Single(messages));
                 Assert.Equal(4, Find<TreeView>(window, "tvSettings").Nodes[0].Nodes.Count);
             }
+        }
+
+        /// <summary>
+        /// Writes the options file of the folder (see CopyConfiguration) with ShowReadOnlySettings on.
+        /// </summary>
+        private static void ShowReadOnlySettings(string folder)
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "config", "SscConfigurator"));
+            File.WriteAllText(Path.Combine(folder, "config", "SscConfigurator", "SscConfiguratorOptions.xml"),
+                "<ConfiguratorOptions ToolVersion=\"1.0.0.0\"><Option Name=\"ShowReadOnlySettings\" Value=\"True\" /></ConfiguratorOptions>");
+        }
+
+        [Fact]
+        public void StartWithoutArgumentOpensTheLastSavedProject()
+        {
+            string folder = CopyConfiguration();
+            using (SscToolMainWindow window = new SscToolMainWindow(new string[] { Path.Combine(folder, "SlaveConfigFile.escfg") }))
+            {
+                window.Show();
+                Assert.True(window.SaveProject(Path.Combine(folder, "MyProject.esp")));
+                window.Close();
+            }
+
+            using (SscToolMainWindow window = new SscToolMainWindow(new string[0]))
+            {
+                Assert.Equal("SSC Configurator - MyProject.esp", window.Text);
+            }
+        }
+
+        [Fact]
+        public void ReadOnlySettingIsLeftOutOfThePageWithoutTheOption()
+        {
+            string folder = CopyConfiguration();
+            using (SscToolMainWindow window = new SscToolMainWindow(new string[] { Path.Combine(folder, "SlaveConfigFile.escfg") }))
+            {
+                window.Show();
+                TreeView tree = Find<TreeView>(window, "tvSettings");
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                Assert.Equal(new string[] { "MAILBOX_SUPPORTED", "MAX_MBX_SIZE" },
+                    ShownGrid(window, "dgvSettings").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray());
+            }
+        }
+
+        [Fact]
+        public void OlderProjectOpensAdaptedToTheRegisteredInstalledConfiguration()
+        {
+            string folder = CopyConfiguration();
+            string projectFile = Path.Combine(folder, "Older.esp");
+            using (SscToolMainWindow window = new SscToolMainWindow(new string[] { ParserTests.CopyToNewFolder(Path.Combine("Configurator", "Older.escfg")) }))
+            {
+                window.Show();
+                TreeView tree = Find<TreeView>(window, "tvSettings");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Row(ShownGrid(window, "dgvSettings"), "MBX_SIZE").Cells[2].Value = "0x100";
+                Assert.True(window.SaveProject(projectFile));
+
+                // A read makes Mono's registry folder; it is the fixture's, never the machine's.
+                Registry.LocalMachine.OpenSubKey("SOFTWARE");
+                Assert.True(Directory.Exists(Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine")));
+                List<string> messages;
+                try
+                {
+                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Privalix\ET9300").SetValue("et9300configfile", ParserTests.CopyToNewFolder(Path.Combine("Configurator", "Installed.escfg")));
+                    messages = AnswerMessageBoxes(DialogResult.OK, delegate { window.CreateProject(projectFile); });
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Privalix");
+                }
+
+                Assert.Equal(string.Join(Environment.NewLine, "The project was adapted from SSC version 5.11 to 5.12.", "5.11 -> 5.12",
+                    "MBX_SIZE is named MAX_MBX_SIZE.", "The application interface has changed."), Assert.Single(messages));
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal("0x100", Row(ShownGrid(window, "dgvSettings"), "MAX_MBX_SIZE").Cells[2].Value);
+                Assert.Equal("SSC Configurator - Older.esp *", window.Text);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Mono's registry in a new folder for the window tests. Mono reads MONO_REGISTRY_PATH once, at
+    /// the first registry access of the process, and opening a project file reads the registry, so
+    /// the variable is set before the first test of the class and restored after the last.
+    /// </summary>
+    public class MonoRegistryFolder : IDisposable
+    {
+        private readonly string _Previous = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+
+        public MonoRegistryFolder()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "ET9300Tests", Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", _Previous);
         }
     }
 }

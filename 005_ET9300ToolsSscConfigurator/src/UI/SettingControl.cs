@@ -42,21 +42,22 @@ namespace ET9300Tools.SscConfigurator.UI
         {
             // The rows are built when the page is shown, so values changed elsewhere (other pages,
             // applied configurations) are shown.
-            FillRows();
+            FillRows(options);
             base.ShowControl(options);
         }
 
         /// <summary>
-        /// Lists the settings whose NodePath is the path of the linked node.
+        /// Lists the settings whose NodePath is the path of the linked node; read-only ones only with
+        /// the ShowReadOnlySettings option.
         /// </summary>
-        private void FillRows()
+        private void FillRows(Options options)
         {
             _Filling = true;
             dgvSettings.Rows.Clear();
 
             foreach (SlaveSetting setting in _Project.SlaveSettings)
             {
-                if (setting.NodePath != LinkedNode.CfgPath)
+                if (setting.NodePath != LinkedNode.CfgPath || (setting.Flags.bReadOnly == Tristate.True && !options.ShowReadOnlySettings))
                     continue;
 
                 int index = dgvSettings.Rows.Add(null, setting.Name, setting.Value, setting.Description);

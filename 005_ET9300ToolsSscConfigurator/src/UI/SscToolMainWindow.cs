@@ -50,6 +50,8 @@ namespace ET9300Tools.SscConfigurator.UI
 
             if (args != null && args.Length > 0)
                 CreateProject(args[0]);
+            else if (_Options.OpenLastProjectOnStartup && !string.IsNullOrEmpty(_Options.LastUsedProject))
+                CreateProject(_Options.LastUsedProject);
         }
 
         /// <summary>
@@ -77,6 +79,8 @@ namespace ET9300Tools.SscConfigurator.UI
             try
             {
                 project = new SlaveProject(_Options, source);
+                if (_Options.AutoUpdateLoadedProjects && !string.IsNullOrEmpty(project.ProjectFile))
+                    project = AdaptToInstalledConfiguration(project);
             }
             catch (Exception ex)
             {
@@ -103,8 +107,46 @@ namespace ET9300Tools.SscConfigurator.UI
             }
             CreateConfigurationsMenu();
             UpdateProjectState();
+            if (!string.IsNullOrEmpty(_Project.ProjectFile))
+                _Options.LastUsedProject = Path.GetFullPath(_Project.ProjectFile);
             UpdateStatusStrip("Project created from \"" + source + "\"", SystemColors.Control);
             return true;
+        }
+
+        /// <summary>
+        /// Carries a loaded project file of another SSC version than the registered installed
+        /// configuration over to a project made from that configuration and tells the result.
+        /// Gives the adapted project, else the loaded one as it is.
+        /// </summary>
+        private SlaveProject AdaptToInstalledConfiguration(SlaveProject loadedProject)
+        {
+            SlaveProject installedProject;
+            try
+            {
+                // Without a source the project is made from the registered configuration; with
+                // none registered this throws.
+                installedProject = new SlaveProject(_Options, string.Empty);
+            }
+            catch (Exception)
+            {
+                return loadedProject;
+            }
+            if (installedProject.Version == loadedProject.Version)
+                return loadedProject;
+
+            MigrationResult result = installedProject.AdaptProject(loadedProject);
+            if (!result.succeed)
+            {
+                ConfigMessageBox.ShowDialog("The project was not adapted to the installed SSC version " + installedProject.Version + "." + Environment.NewLine + result.ResultText);
+                return loadedProject;
+            }
+            string text = "The project was adapted from SSC version " + loadedProject.Version + " to " + installedProject.Version + "." + result.ResultText;
+            if (result.HwInterfaceChanged)
+                text += Environment.NewLine + "The hardware interface has changed.";
+            if (result.ApplInterfaceChanged)
+                text += Environment.NewLine + "The application interface has changed.";
+            ConfigMessageBox.ShowDialog(text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return installedProject;
         }
 
         /// <summary>
@@ -224,6 +266,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 ConfigMessageBox.ShowDialog("Failed to save the project." + Environment.NewLine + ex.Message);
                 return false;
             }
+            _Options.LastUsedProject = Path.GetFullPath(_Project.ProjectFile);
             UpdateStatusStrip("Project saved to \"" + _Project.ProjectFile + "\"", SystemColors.Control);
             return true;
         }
