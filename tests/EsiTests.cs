@@ -11,6 +11,9 @@ namespace ET9300.Tests
     /// <summary>
     /// The ESI device description and eeprom.h of a slave project with an application.
     /// </summary>
+    // Generating with EEPROM content writes, reads back and deletes one fixed temporary ESI file,
+    // as GenerateTests does, so both run one after the other in the same collection.
+    [Collection("Windows")]
     public class EsiTests
     {
         private static SlaveProject NewProjectWithApplication(out string folder)
