@@ -107,6 +107,42 @@ namespace ET9300.Tests
         }
 
         [Fact]
+        public void LostEepromDataRepliesGiveFailedReadsInsteadOfExceptions()
+        {
+            string esi = ParserTests.CopyToNewFolder(Path.Combine("UdpMaster", "UdpSlave.xml"));
+            string imageFile = Path.Combine(Path.GetDirectoryName(esi), "UdpSlave.bin");
+            File.WriteAllBytes(imageFile, EsiSiiHandler.GetEEPROMContent(EsiSiiHandler.GetDeviceDescriptions(esi)[0]));
+
+            WithNamespace(imageFile, card =>
+            {
+                // The stand-in's replies to the reads of the EEPROM data register are lost: a filter
+                // on its card sends them to an htb class whose queue holds nothing. From the IP
+                // header, bytes 30-31 are the datagram's command and index (1, 0x97) and bytes
+                // 34-35 its register, 0x0508 little-endian.
+                int id = Process.GetCurrentProcess().Id;
+                string tc = "netns exec et9300udp" + id + " tc ";
+                string dev = " dev e93s" + id + " ";
+                Ip(tc + "qdisc add" + dev + "root handle 1: htb");
+                Ip(tc + "class add" + dev + "parent 1: classid 1:10 htb rate 1kbit");
+                Ip(tc + "qdisc add" + dev + "parent 1:10 pfifo limit 0");
+                Ip(tc + "filter add" + dev + "parent 1: protocol ip u32 match u16 0x0197 0xffff at 30 match u32 0x0805 0xffff at 32 flowid 1:10");
+                cEcatUdpMaster master = new cEcatUdpMaster(card.Nic);
+                try
+                {
+                    // The identity reads fail and give 0.
+                    cEcatSlave slave = master.ScanNetwork().Single();
+                    Assert.Equal(new uint[] { 0, 0, 0 }, new[] { slave.VendorID, slave.ProductCode, slave.RevisionNumber });
+                    Assert.Null(master.ReadEEPROMContent(slave));
+                    Assert.Null(master.ReadEEPROMContent(slave, 0, 16));
+                }
+                finally
+                {
+                    master.Disconnect();
+                }
+            });
+        }
+
+        [Fact]
         public void ScanWithNoDeviceAnsweringGivesAnEmptyListAndTheReason()
         {
             WithNamespace(null, card =>

@@ -411,7 +411,10 @@ namespace ET9300Utilities
                     _LastError = "EEROM Error after read command : 0x" + bErrStatus.ToString("X");
                     return null;
                 }
-                lstrb.AddRange(ReadRegister(DatagramLength, 0x508, Slv));
+                byte[] data = ReadRegister(DatagramLength, 0x508, Slv);
+                if (data == null)
+                    return null;
+                lstrb.AddRange(data);
                 WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
 
             } while ((lstrb.Count < 256) || ((lstrb[(lstrb.Count - 1)] != 255) || (lstrb[(lstrb.Count - 2)] != 255)));
@@ -482,7 +485,10 @@ namespace ET9300Utilities
                     _LastError = "EEROM Error after read command : 0x" + bErrStatus.ToString("X");
                     return null;
                 }
-                lstrb.AddRange(ReadRegister(DatagramLength, 0x508, Slv));
+                byte[] data = ReadRegister(DatagramLength, 0x508, Slv);
+                if (data == null)
+                    return null;
+                lstrb.AddRange(data);
                 WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
 
             }
