@@ -39,9 +39,8 @@ namespace ET9300Utilities
 
         public DeviceDescription( XmlNode node, UInt32 vendorID, string file )
         {
-            // Name is set only when Type is the first child, otherwise it stays null. An element
-            // without children throws here.
-            if( node.FirstChild.Name == "Type" ) { _Name = node.FirstChild.InnerText; }
+            // Name is the text of the Type child; without one it stays null.
+            if( node["Type"] != null ) { _Name = node["Type"].InnerText; }
             _ESIFile = file;
             _VendorID = vendorID;
             _DeviceNode = node;

@@ -39,13 +39,13 @@ namespace ET9300Utilities
         }
 
         /// <summary>
-        /// Grows the data buffer to at least 48 bytes; the buffer must then match its new size or
-        /// false is returned, and only _Data.Length bytes are copied in.
+        /// Data of another length than the buffer gets a new buffer of at least 48 bytes; data
+        /// longer than 0x5B2 bytes returns false. Only _Data.Length bytes are copied in.
         /// </summary>
         internal bool SetData(byte[] _Data)
         {
             int _l = _Data.Length;           
-            if (((Data == null) || (_l < Data.Length)) && (_l <= 0x5B2))
+            if (((Data == null) || (_l != Data.Length)) && (_l <= 0x5B2))
             {
                 if (_l < 48)
                 {

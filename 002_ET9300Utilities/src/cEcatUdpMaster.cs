@@ -67,8 +67,17 @@ namespace ET9300Utilities
             _LocalSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 2);
             _LocalSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
             // Binds to the adapter's first IPv4 address on the same port as the broadcast target;
-            // the 500 ms timeout turns lost replies into exceptions.
-            _LocalSocket.Bind(new IPEndPoint(ip, 0x88A4));
+            // a failed bind closes the socket again. The 500 ms timeout turns lost replies into
+            // exceptions.
+            try
+            {
+                _LocalSocket.Bind(new IPEndPoint(ip, 0x88A4));
+            }
+            catch (SocketException)
+            {
+                _LocalSocket.Close();
+                throw;
+            }
             _LocalSocket.ReceiveTimeout = 500;
 
             // 1514 bytes is room for a full Ethernet frame.

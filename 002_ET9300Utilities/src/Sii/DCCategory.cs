@@ -26,10 +26,10 @@ namespace ET9300Utilities.Sii
     #region Constructors
 
     /// <summary>
-    /// This constructor passes CategoryType.FMMU, unlike the one that reads a description.
+    /// An empty distributed-clock category.
     /// </summary>
     internal DCCategory()
-      : base(CategoryType.FMMU)
+      : base(CategoryType.DC)
     {
       this._CycleTime0 = 0;
       this._ShiftTime0 = 0;
@@ -130,15 +130,15 @@ namespace ET9300Utilities.Sii
     }
 
     /// <summary>
-    /// Desc is counted even when empty, adding 1 byte that AddStringReferences never uses. _Name is
-    /// checked for empty first.
+    /// Counts the same non-empty strings that AddStringReferences adds.
     /// </summary>
     internal override UInt16 GetRequiredStringCatBytes()
     {
       UInt16 retVal = 0;
       if (!String.IsNullOrEmpty(_Name))
         retVal += Convert.ToUInt16(_Name.Length + 1);
-      retVal += Convert.ToUInt16(_Desc.Length + 1);
+      if (!String.IsNullOrEmpty(_Desc))
+        retVal += Convert.ToUInt16(_Desc.Length + 1);
       return retVal;
     }
 

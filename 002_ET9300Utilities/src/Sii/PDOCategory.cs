@@ -280,7 +280,7 @@ namespace ET9300Utilities.Sii
       {
         new CoEDataType("^BOOL$", 0x0001), new CoEDataType("^BIT$", 0x0001), new CoEDataType("^SINT$", 0x0002), new CoEDataType("^INT$", 0x0003), 
         new CoEDataType("^DINT$", 0x0004), new CoEDataType("^USINT$", 0x0005), new CoEDataType("^UINT$", 0x0006), new CoEDataType("^UDINT$", 0x0007), 
-        new CoEDataType("^REAL$", 0x0008), new CoEDataType("^STRING(n),$", 0x0009), new CoEDataType("^ARRAY \\[0..[0-9]+\\] OF BYTE$", 0x000A), 
+        new CoEDataType("^REAL$", 0x0008), new CoEDataType("^STRING\\([0-9]+\\)$", 0x0009), new CoEDataType("^ARRAY \\[0..[0-9]+\\] OF BYTE$", 0x000A), 
         new CoEDataType("^ARRAY \\[0..[0-9]+\\] OF UINT$", 0x000B), new CoEDataType("^INT24$", 0x0010), new CoEDataType("^LREAL$", 0x0011), 
         new CoEDataType("^INT40$", 0x0012), new CoEDataType("^INT48$", 0x0013), new CoEDataType("^INT56$", 0x0014), new CoEDataType("^LINT$", 0x0015), 
         new CoEDataType("^UINT24$", 0x0016), new CoEDataType("^UINT40$", 0x0018), new CoEDataType("^UINT48$", 0x0019), new CoEDataType("^UINT56$", 0x001A), 
