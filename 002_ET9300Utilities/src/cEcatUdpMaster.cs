@@ -67,8 +67,17 @@ namespace ET9300Utilities
             _LocalSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 2);
             _LocalSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
             // Binds to the adapter's first IPv4 address on the same port as the broadcast target;
-            // the 500 ms timeout turns lost replies into exceptions.
-            _LocalSocket.Bind(new IPEndPoint(ip, 0x88A4));
+            // a failed bind closes the socket again. The 500 ms timeout turns lost replies into
+            // exceptions.
+            try
+            {
+                _LocalSocket.Bind(new IPEndPoint(ip, 0x88A4));
+            }
+            catch (SocketException)
+            {
+                _LocalSocket.Close();
+                throw;
+            }
             _LocalSocket.ReceiveTimeout = 500;
 
             // 1514 bytes is room for a full Ethernet frame.
@@ -411,7 +420,10 @@ namespace ET9300Utilities
                     _LastError = "EEROM Error after read command : 0x" + bErrStatus.ToString("X");
                     return null;
                 }
-                lstrb.AddRange(ReadRegister(DatagramLength, 0x508, Slv));
+                byte[] data = ReadRegister(DatagramLength, 0x508, Slv);
+                if (data == null)
+                    return null;
+                lstrb.AddRange(data);
                 WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
 
             } while ((lstrb.Count < 256) || ((lstrb[(lstrb.Count - 1)] != 255) || (lstrb[(lstrb.Count - 2)] != 255)));
@@ -482,7 +494,10 @@ namespace ET9300Utilities
                     _LastError = "EEROM Error after read command : 0x" + bErrStatus.ToString("X");
                     return null;
                 }
-                lstrb.AddRange(ReadRegister(DatagramLength, 0x508, Slv));
+                byte[] data = ReadRegister(DatagramLength, 0x508, Slv);
+                if (data == null)
+                    return null;
+                lstrb.AddRange(data);
                 WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
 
             }
