@@ -62,7 +62,7 @@ namespace ET9300.Tests
         /// <summary>
         /// Runs the action and answers each message box it shows; gives the messages.
         /// </summary>
-        private static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
+        internal static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
         {
             List<string> messages = new List<string>();
             Timer timer = new Timer();

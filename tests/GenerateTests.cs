@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using ET9300Tools.SscConfigurator;
 using ET9300Tools.SscConfigurator.UI;
 using ET9300Utilities.ApplicationHandler;
@@ -82,6 +85,12 @@ namespace ET9300.Tests
             SlaveProject project = NewProject(true, out folder);
             string output = Path.Combine(folder, "Src");
             project.CreateNewSourceFiles(output);
+            // The help compiler prints an empty line after its banner, as hhc.exe does, into
+            // Doxygen's output.
+            string hhc = Path.Combine(folder, "hhc");
+            File.WriteAllText(hhc, "#!/bin/sh\nprintf 'HTML Help Compiler\\n\\n'\nexec \"" + project.Options.HtmlHelpWorkshopPath + "\" \"$@\"\n");
+            Run("chmod", "+x \"" + hhc + "\"");
+            project.Options.HtmlHelpWorkshopPath = hhc;
             CodeDocumentation documentation = new CodeDocumentation();
             List<string> progress = new List<string>();
             documentation.ProgressChanged += (cur, max, text) => progress.Add(cur + " " + text);
@@ -89,7 +98,8 @@ namespace ET9300.Tests
             Assert.True(CodeDocumentation.CheckDocumentationOptions(project.Options));
             Assert.True(documentation.CreateDocument(output, folder, project));
 
-            // Doxygen's output is passed on line by line to its end; the last report has 0.
+            // Doxygen's output is passed on line by line to its end, past the empty line; the last
+            // report has 0.
             Assert.Contains(progress, line => line.StartsWith("1 Generating docs for file") && line.Contains("MyDevice.c"));
             Assert.Contains("1 finished...", progress);
             Assert.StartsWith("0 ", progress[progress.Count - 1]);
@@ -118,6 +128,77 @@ namespace ET9300.Tests
             options.UserDoxygenConfigFile = Path.Combine(folder, "missing.cfg");
             Assert.False(CodeDocumentation.CheckDocumentationOptions(options));
             Assert.False(new CodeDocumentation().CreateDocument(folder, folder, project));
+        }
+
+        [Fact]
+        public void FailedRunIsNotReportedAsFinished()
+        {
+            string folder;
+            SlaveProject project = NewProject(false, out folder);
+            string output = Path.Combine(folder, "Src");
+            Directory.CreateDirectory(output);
+            // An immutable file can't be deleted, not even by root.
+            string locked = Path.Combine(output, "old.c");
+            File.WriteAllText(locked, string.Empty);
+            Run("chattr", "+i \"" + locked + "\"");
+            try
+            {
+                using (GenerateFilesDialog dialog = new GenerateFilesDialog(project, project.Options))
+                {
+                    Invoke(dialog, "fGenerateFile_Load", dialog, EventArgs.Empty);
+                    DoWorkEventArgs work = new DoWorkEventArgs(null);
+                    List<string> messages = ConfiguratorTests.AnswerMessageBoxes(DialogResult.OK, delegate { Invoke(dialog, "CreateFileBackgroundWorker_DoWork", dialog, work); });
+
+                    Assert.StartsWith("Source file directory is not empty.", Assert.Single(messages));
+                    // The run is cancelled, so completion unlocks the buttons instead of showing
+                    // the finished dialog.
+                    Assert.True(work.Cancel);
+                    Assert.False(File.Exists(Path.Combine(output, "ecatappl.c")));
+                }
+            }
+            finally
+            {
+                Run("chattr", "-i \"" + locked + "\"");
+            }
+
+            // The ESI file can't be written into a missing folder; the exception escapes the worker.
+            Directory.Delete(output, true);
+            using (GenerateFilesDialog dialog = new GenerateFilesDialog(project, project.Options))
+            {
+                dialog.Show();
+                dialog.Controls.Find("tbEsiFile", true)[0].Text = Path.Combine(folder, "ESI", "Motor.xml");
+                bool finishedShown = false;
+                Timer timer = new Timer();
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    foreach (CreateFileFinishedDialog finished in Application.OpenForms.OfType<CreateFileFinishedDialog>().ToArray())
+                    {
+                        finishedShown = true;
+                        finished.Close();
+                    }
+                };
+                timer.Start();
+                Invoke(dialog, "btnStart_Click", dialog, EventArgs.Empty);
+                Button cancel = (Button)dialog.Controls.Find("btnCancel", true)[0];
+                for (DateTime end = DateTime.Now.AddSeconds(60); !cancel.Enabled && DateTime.Now < end; System.Threading.Thread.Sleep(10))
+                    Application.DoEvents();
+                timer.Stop();
+
+                Assert.True(File.Exists(Path.Combine(output, "ecatappl.c")));
+                Assert.False(finishedShown);
+                Assert.Contains("Exception during file generation.", dialog.Controls.Find("rtbProgressLogger", true)[0].Text);
+                Assert.True(dialog.Controls.Find("btnStart", true)[0].Enabled);
+            }
+        }
+
+        private static void Run(string program, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+            }
         }
 
         private static void Invoke(object target, string method, params object[] args)

@@ -295,13 +295,14 @@ namespace ET9300Tools.SscConfigurator
             // runs, and progress events are raised on this thread.
             do
             {
-                // Read the doxygen output line by line so the progress can be reported.
+                // Read the doxygen output line by line so the progress can be reported. Empty
+                // lines are skipped, and reading goes on to the end of the output.
                 DocuLine = DocumentationProcess.StandardOutput.ReadLine();
                 if (string.IsNullOrEmpty(DocuLine) == false)
                 {
                     OnProgressChanged(DocuLine, true);
                 }
-            } while (string.IsNullOrEmpty(DocuLine) == false);
+            } while (DocuLine != null);
 
             // Doxygen must have exited before the temp folder it writes into is deleted.
             DocumentationProcess.WaitForExit();

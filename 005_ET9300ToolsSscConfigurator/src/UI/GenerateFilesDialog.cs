@@ -121,6 +121,8 @@ namespace ET9300Tools.SscConfigurator.UI
                     {
                         ProjectLogger.AppendToLogger(LogLevel.Error, "Failed to clear output directory '" + di.FullName + "'.");
                         AppendToLogger("Failed to clear output directory '" + di.FullName + "'.");
+                        // As after a refused prompt, RunWorkerCompleted unlocks the buttons.
+                        e.Cancel = true;
                         return;
                     }
                 }
@@ -530,6 +532,15 @@ namespace ET9300Tools.SscConfigurator.UI
         {
             if (e.Cancelled == true)
             {
+                _GenerateInProgress = false;
+                LockUserInput(false);
+            }
+            else if (e.Error != null)
+            {
+                // An exception that escaped the worker is logged as one of the file generation,
+                // and the buttons are unlocked as after a cancelled run.
+                ProjectLogger.AppendToLogger(LogLevel.Error, "Exception during file generation." + e.Error.Message);
+                AppendToLogger("Exception during file generation." + e.Error.Message);
                 _GenerateInProgress = false;
                 LockUserInput(false);
             }
