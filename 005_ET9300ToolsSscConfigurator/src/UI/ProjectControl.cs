@@ -244,6 +244,9 @@ namespace ET9300Tools.SscConfigurator.UI
                     // the program associated with its extension. The call does not wait for that
                     // program to close.
                     process = Process.Start(file.LocalFile);
+                    // Disposing releases only the handle; the started program keeps running.
+                    if (process != null)
+                        process.Dispose();
                     return;
                 }
             }
@@ -277,6 +280,7 @@ namespace ET9300Tools.SscConfigurator.UI
                         if (!currentRow.Flags.HasFlag(FileFlags.UserFile))
                         {
                             ConfigMessageBox.ShowDialog("This file can not be updated. Run Project update to update generic slave files");
+                            openFileDialog.Dispose();
                             return;
                         }
                         else
@@ -300,11 +304,19 @@ namespace ET9300Tools.SscConfigurator.UI
                                         currentRow.ReadFileContent(openFileDialog.FileName);
                                         prevDir = Path.GetDirectoryName(openFileDialog.FileName);
                                     }
+                                    else
+                                    {
+                                        // A cancelled dialog reads nothing, so the reload ends
+                                        // without a status message.
+                                        openFileDialog.Dispose();
+                                        return;
+                                    }
                                 }
                             }
                         }
                     }
                 }
+                openFileDialog.Dispose();
                 UpdateParentWindowStatusBar("File(s) reloaded");
             }
 

@@ -140,6 +140,7 @@ namespace ET9300Tools.SscConfigurator.UI
                     // A cancelled browse still closes with OK, leaving ExeFile empty.
                     this.CurPacker.ExeFile = "";
                 }
+                open.Dispose();
             }
             
             DialogResult = DialogResult.OK;
