@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using ET9300Utilities;
 using ET9300Utilities.ApplicationHandler;
@@ -16,14 +17,14 @@ namespace ET9300.Tests
     [Collection("Windows")]
     public class EsiTests
     {
-        private static SlaveProject NewProjectWithApplication(out string folder)
+        private static SlaveProject NewProjectWithApplication(out string folder, string table = null)
         {
             string cfg = ParserTests.CopyToNewFolder(Path.Combine("Esi", "SlaveConfigFile.escfg"));
             folder = Path.GetDirectoryName(cfg);
             SlaveProject project = new SlaveProject(null, cfg);
 
             // The application import as a configuration with an application file does it.
-            ObjectInfoCollection od = new RawTableParser().ParseFile(ParserTests.CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv")));
+            ObjectInfoCollection od = new RawTableParser().ParseFile(ParserTests.CopyToNewFolder(table ?? Path.Combine("Parser", "MyDevice.csv")));
             od.AutoCreatePdoMappingObjects(od.DeviceProfile, 0x10, 0x1, null, false);
             od.AutoCreateSmAssignObjects(null, false);
             project.Applications.Add(new SlaveApplication("MyDevice", od));
@@ -94,15 +95,56 @@ namespace ET9300.Tests
             project.SlaveSettings["MAILBOX_SUPPORTED"].Value = "0";
             string esi = Path.Combine(folder, "MyDevice.xml");
 
-            project.CreateDeviceDescription(esi);
+            XmlNode device = DescribeDevice(project, esi);
 
-            XmlDocument doc = new XmlDocument();
-            doc.Load(esi);
-            XmlNode device = doc.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device");
             Assert.Equal("Outputs Inputs", string.Join(" ", Texts(device.SelectNodes("Sm"))));
             Assert.Equal("#x1100", device.SelectSingleNode("Sm[1]/@StartAddress").Value);
             Assert.Null(device.SelectSingleNode("Mailbox"));
             Assert.NotNull(EsiSiiHandler.GetEEPROMContent(EsiSiiHandler.GetDeviceDescriptions(esi)[0]));
+        }
+
+        [Fact]
+        public void ModulesAndOptionalPdosAreDescribedAsTheDictionaryGivesThem()
+        {
+            string folder;
+            SlaveProject project = NewProjectWithApplication(out folder, Path.Combine("Esi", "Modules.csv"));
+            ObjectInfoCollection od = project.Applications["MyDevice"].ObjectDictionary;
+            od[0x1600].Entries[0].Required = EntryRequired.m;
+            od[0x1A00].Entries[0].Required = EntryRequired.o;
+
+            XmlNode device = DescribeDevice(project, Path.Combine(folder, "MyDevice.xml"));
+
+            // One channel per module with its profile: not the module count, not the module without one.
+            Assert.Equal("101 102", string.Join(" ", Texts(device.SelectNodes("Profile/ChannelInfo/AddInfo"))));
+            Assert.Equal("5001 5001", string.Join(" ", Texts(device.SelectNodes("Profile/ChannelInfo/ProfileNo"))));
+            Assert.Equal("true", device.SelectSingleNode("RxPdo/@Mandatory").Value);
+            Assert.Equal("false", device.SelectSingleNode("TxPdo/@Mandatory").Value);
+        }
+
+        [Fact]
+        public void ConfigurationFragmentsWithAnEmptyOneAreSavedAndSetAllTheirAttributes()
+        {
+            string folder;
+            SlaveProject project = NewProjectWithApplication(out folder);
+            Assert.True(project.Configurations.First(c => c.Name == "Device fragments").ApplyConfiguration(null));
+            string esp = Path.Combine(folder, "MyProject.esp");
+
+            project.Save(esp);
+            XmlNode type = DescribeDevice(new SlaveProject(null, esp), Path.Combine(folder, "MyDevice.xml")).SelectSingleNode("Type");
+
+            Assert.Equal("#x00054321", type.Attributes["ProductCode"].Value);
+            Assert.Equal("#x00000007", type.Attributes["RevisionNo"].Value);
+        }
+
+        /// <summary>
+        /// Writes the project's device description into the file and gives its Device element.
+        /// </summary>
+        private static XmlNode DescribeDevice(SlaveProject project, string esi)
+        {
+            project.CreateDeviceDescription(esi);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(esi);
+            return doc.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device");
         }
 
         private static string[] Texts(XmlNodeList nodes)

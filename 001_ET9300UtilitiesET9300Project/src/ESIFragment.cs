@@ -102,10 +102,6 @@ namespace ET9300Utilities.ET9300Project
                     // present, the last one wins.
                     if (childNode.Name == "Value")
                     {
-                        if (_FragmentValues == null)
-                        {
-                            _FragmentValues = new List<EsiFragmentValue>();
-                        }
                         _FragmentValues.Add(new EsiFragmentValue(childNode, settings));
                     }
                     else if (childNode.Name == "#comment")
@@ -119,7 +115,7 @@ namespace ET9300Utilities.ET9300Project
         private void SetDefaultValues()
         {
             _Path = null;
-            _FragmentValues = null;
+            _FragmentValues = new List<EsiFragmentValue>();
             _Comment = string.Empty;
             _bUserFragment = false;
         }
@@ -152,8 +148,6 @@ namespace ET9300Utilities.ET9300Project
                 esiNode.Attributes.Append(fragment);
             }
 
-            // This throws when the ESI element had no Value children, because the list is only
-            // created when the first Value child is found.
             foreach (EsiFragmentValue fragmentvalue in _FragmentValues)
             {
                 fragmentvalue.CreateXmlElement(xDocument, esiNode);
@@ -177,15 +171,14 @@ namespace ET9300Utilities.ET9300Project
 
             XmlDocument xDocument;
 
-            // A document node has no OwnerDocument, so passing an XmlDocument itself fails here,
-            // and the message text dereferences null.
+            // A document node has no OwnerDocument, so passing an XmlDocument itself is refused.
             if (xDocNode.OwnerDocument != null)
             {
                 xDocument = xDocNode.OwnerDocument;
             }
             else
             {
-                OnDumpToLogStream(LogLevel.Error, "Invalid xml document type " + xDocNode.OwnerDocument.ToString());
+                OnDumpToLogStream(LogLevel.Error, "Invalid xml document type " + xDocNode.ToString());
                 throw new ArgumentException("Invalid xml document type");
             }
 
@@ -220,11 +213,11 @@ namespace ET9300Utilities.ET9300Project
                     // onto the target node instead.
                     if (fragmentnode.Name == "AttributeNode")
                     {
-                        // Append moves each attribute out of the imported node, which shrinks the
-                        // collection, so this index loop visits only every other attribute.
-                        for (int i = 0; i < fragmentnode.Attributes.Count; i++)
+                        // Append moves each attribute out of the imported node, so the first one
+                        // is taken until none is left.
+                        while (fragmentnode.Attributes.Count > 0)
                         {
-                            parent.Attributes.Append(fragmentnode.Attributes[i]);
+                            parent.Attributes.Append(fragmentnode.Attributes[0]);
                         }
                     }
                     else

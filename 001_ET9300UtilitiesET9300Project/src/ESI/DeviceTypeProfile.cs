@@ -51,7 +51,7 @@ namespace ET9300Utilities.ET9300Project.ESI {
             else if(profileObjectRef != null) {
                 if(addInfoKeyMask == 0) {
                     for(int i = 0; i < profileObjectRef.Entries.Count; i++) {
-                        if(profileObjectRef.Entries[i].Subindex == 0 && string.IsNullOrEmpty(profileObjectRef.Entries[i].DefaultData)){
+                        if(profileObjectRef.Entries[i].Subindex == 0 || string.IsNullOrEmpty(profileObjectRef.Entries[i].DefaultData)){
                             continue;
                         }
                         string profileAddInfoKey = BaseDataTypeHandler.GetDataSscSyntax(profileObjectRef.Entries[i].DataTypeId, profileObjectRef.Entries[i].DefaultData);

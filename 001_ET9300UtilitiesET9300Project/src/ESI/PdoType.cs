@@ -521,7 +521,7 @@ namespace ET9300Utilities.ET9300Project.ESI
                 if (info.Entries.Count > 0)
                 {
                     entry = info.Entries.First();
-                    pdoElement.Mandatory = ((entry.Subindex != 0) || (entry.Required != ApplicationHandler.EntryRequired.m));
+                    pdoElement.Mandatory = ((entry.Subindex != 0) || (entry.Required != ApplicationHandler.EntryRequired.o));
                     pdoElement.Fixed =  !info.Si0Flags.HasFlag(ApplicationHandler.EntryFlags.NonVariableSubIndex);
                 }
 
