@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Xml;
 using ET9300Utilities.ApplicationHandler;
 using ET9300Utilities.ET9300Project;
@@ -162,6 +164,46 @@ namespace ET9300.Tests
             Assert.Equal("MyDevice", reopened.SelectedApplication);
             Assert.Equal(new string[] { "/* edited */" }, (string[])reopened.SlaveFiles["MyDevice.c"].Content);
             Assert.True(reopened.SlaveFiles.Contains("MyDeviceObjects.h"));
+        }
+
+        /// <summary>
+        /// Says yes to each question and picks the given file.
+        /// </summary>
+        private class Answers : IApplyCfgUi
+        {
+            public string Pick;
+            public readonly List<string> Messages = new List<string>();
+            public bool ProceedYesNo(string message) { Messages.Add(message); return true; }
+            public void ShowAbortDialog(string message) { Messages.Add(message); }
+            public string ShowFileSelectDialog(string title) { return Pick; }
+            public string ShowFolderSelectDialog(string[] paths) { return string.Empty; }
+        }
+
+        [Fact]
+        public void AppliedConfigurationsTakeTheirOutputFolderAndAskForAMissingFile()
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            Answers answers = new Answers { Pick = Path.Combine(folder, "elsewhere", "user.c") };
+            Directory.CreateDirectory(Path.GetDirectoryName(answers.Pick));
+            File.WriteAllText(answers.Pick, "/* user */");
+
+            Assert.True(project.Configurations.First(c => c.Name == "Output folder").ApplyConfiguration(answers));
+            Assert.Equal(Path.Combine(folder, "out"), project.SourceCodeOutputDir);
+
+            Assert.True(project.Configurations.First(c => c.Name == "User file").ApplyConfiguration(answers));
+            Assert.True(project.SlaveFiles.Contains("user.c"));
+            Assert.Contains("The file \"user.c\" is required for the selected configuration.", answers.Messages.Last());
+        }
+
+        [Fact]
+        public void ToolConfigurationSavedIntoAMissingFolderFails()
+        {
+            string folder;
+            NewProject(out folder);
+
+            Exception e = Assert.Throws<Exception>(() => new SscToolConfiguration().Save(Path.Combine(folder, "missing", "Vendor.xml")));
+            Assert.IsType<DirectoryNotFoundException>(e.InnerException);
         }
 
         [Fact]

@@ -189,7 +189,7 @@ namespace ET9300Utilities.ET9300Project
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.Key.GetHashCode();
         }
         #endregion ----- public Methodes -----
 
@@ -524,9 +524,10 @@ namespace ET9300Utilities.ET9300Project
             // apply additional saveFile path
             if (!string.IsNullOrEmpty(_SrcDefaultOutput))
             {
+                string srcDefaultOutput = _SrcDefaultOutput;
                 try
                 {
-                    GetAbsoluteDirectoryPath(_SrcDefaultOutput);
+                    srcDefaultOutput = GetAbsoluteDirectoryPath(_SrcDefaultOutput);
                 }
                 catch (Exception ex)
                 {
@@ -534,7 +535,7 @@ namespace ET9300Utilities.ET9300Project
                         + _SrcDefaultOutput + "' | " + ex.Message);
                 }
 
-                _SlvProject.SourceCodeOutputDir = _SrcDefaultOutput;
+                _SlvProject.SourceCodeOutputDir = srcDefaultOutput;
             }
 
             if (_SettingList != null && _SettingList.Count > 0)
@@ -904,7 +905,7 @@ namespace ET9300Utilities.ET9300Project
                             string notfound_str = string.Empty;
                             path = string.Empty;
 
-                            if (fileNode.LastChild.NodeType == XmlNodeType.Text)
+                            if (fileNode.LastChild != null && fileNode.LastChild.NodeType == XmlNodeType.Text)
                                 notfound_str = fileNode.LastChild.Value;
 
                             if (gui.ProceedYesNo("The file \"" + fileNode.Attributes["Name"].Value + "\" is required for the selected configuration." + 
@@ -1149,7 +1150,7 @@ namespace ET9300Utilities.ET9300Project
                             {
                                 if (paths[ii].StartsWith(altDir))
                                 {
-                                    return paths[ii] + "\\" + Path.GetFileName(path);
+                                    return paths[ii];
                                 }
                             }
                         }

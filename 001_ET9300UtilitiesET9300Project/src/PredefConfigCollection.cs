@@ -146,7 +146,7 @@ namespace ET9300Utilities.ET9300Project
             {
                 throw new FileLoadException("Exception during document attribute parsing \"" + configFile + "\"",ex);
             }
-            if ((sSSC_Version == null) || (uVendorId==0) || string.IsNullOrEmpty(sVendorName))
+            if (string.IsNullOrEmpty(sSSC_Version) || (uVendorId==0) || string.IsNullOrEmpty(sVendorName))
             {
                 throw new FileLoadException("Failed to parse document attributes\"" + configFile + "\"");
             }
@@ -276,9 +276,9 @@ namespace ET9300Utilities.ET9300Project
                 fs = new System.IO.FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None);
                 serializer.Serialize(fs, this);
             }
-            catch
+            catch (Exception ex)
             {
-                return;
+                throw new Exception("Failed to save SSC Tool Configuration file", ex);
             }
             finally
             {
