@@ -346,6 +346,7 @@ namespace ET9300Utilities.ET9300Project
                     }
                     catch
                     { }
+                    MyKeyLM.Close();
                 }
                 if (string.IsNullOrEmpty(cfgfile))
                 {
@@ -360,6 +361,7 @@ namespace ET9300Utilities.ET9300Project
                         }
                         catch
                         { }
+                        MyKeyLM.Close();
                     }
                 }
             }
@@ -481,9 +483,8 @@ namespace ET9300Utilities.ET9300Project
                         if (srcdir.EndsWith(@"\cfg"))
                         {
                             srcdir = srcdir.Replace(@"\cfg", @"\src");
-                            // A file count is never negative, so this check never fires and the
-                            // src folder is kept even when it holds no C files.
-                            if (Directory.GetFiles(srcdir, "*.c").Length <0)
+                            // A src folder that is missing or holds no C files is not used.
+                            if (!Directory.Exists(srcdir) || Directory.GetFiles(srcdir, "*.c").Length == 0)
                             {
                                 srcdir = string.Empty; // use the default...
                             }
