@@ -35,8 +35,7 @@ namespace ET9300Utilities.ApplicationHandler
 				throw new ArgumentNullException("'file' shall not be null.");
 			if (File.Exists(file) == false)
 				throw new ArgumentException("'file' (" + file + ") shall reference an existing file.");
-			// The extension check is case-sensitive, so ".EDS" is rejected.
-			if (Path.GetExtension(file) != ".eds")
+			if (Path.GetExtension(file).ToLower() != ".eds")
 				throw new ArgumentException("'file'(" + file + ") shall reference an *.eds file.");
 			#endregion - Detect eds -
 
@@ -101,9 +100,13 @@ namespace ET9300Utilities.ApplicationHandler
 			EntryInfo ent = null;
 			string DataTypeString = null;
 			string AccessTypeString = null;
+			string defString = null;
+			string lowString = null;
+			string highString = null;
 			retVal.Index = index;
 			// Reads keys until the next section header. DataType and AccessType may come before
-			// ObjectType, so they are held as strings until an entry exists.
+			// ObjectType, so they are held as strings until an entry exists. DefaultValue,
+			// LowLimit and HighLimit are held until all keys are read.
 			for (int n = curline + 1; n < edsLines.Length; n++)
 			{
 				if (edsLines[n].StartsWith("[") && edsLines[n].EndsWith("]")) // we reached the next object
@@ -121,9 +124,12 @@ namespace ET9300Utilities.ApplicationHandler
 						ent = new EntryInfo(retVal);
 						if (DataTypeString != null)
 						{
-							// A held DataType here must be hex; its "0x" prefix was already
-							// removed when it was read.
-							ent.DataTypeId = UInt16.Parse(DataTypeString, System.Globalization.NumberStyles.AllowHexSpecifier);
+							// A held DataType is read as below: hex after a "0x" prefix, else
+							// decimal.
+							if (DataTypeString.StartsWith("0x"))
+								ent.DataTypeId = UInt16.Parse(DataTypeString.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
+							else
+								ent.DataTypeId = UInt16.Parse(DataTypeString);
 							DataTypeString = null;
 						}
 						if(AccessTypeString!=null)
@@ -150,7 +156,7 @@ namespace ET9300Utilities.ApplicationHandler
 				else if (edsLines[n].StartsWith("DataType="))
 				{
 					if (ent == null)
-						DataTypeString = edsLines[n].Replace("DataType=0x", "");
+						DataTypeString = edsLines[n].Replace("DataType=", "");
 					else
 					{
 						string str=edsLines[n].Replace("DataType=", "");
@@ -209,76 +215,70 @@ namespace ET9300Utilities.ApplicationHandler
 						ent.Flags |= EntryFlags.PdoFlags;
 				}
 				else if (edsLines[n].StartsWith("DefaultValue="))
-				{
-					string defString = edsLines[n].Replace("DefaultValue=", "");
-					if (!string.IsNullOrEmpty(defString))
-					{
-						// A plain "0" becomes one zero byte directly, with no type conversion.
-						// Other values that fail to convert are reported and leave the field
-						// unset. ent can still be null here if no ObjectType 0x7 came first.
-						if (defString == "0")
-							ent.DefaultData = "00";
-						else
-						{
-							try
-							{
-								ent.DefaultData  = BaseDataTypeHandler.GetData(ent.DataTypeId , defString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-							}
-						}
-					}
-				}
+					defString = edsLines[n].Replace("DefaultValue=", "");
 				else if (edsLines[n].StartsWith("LowLimit="))
-				{
-					string lowString = edsLines[n].Replace("LowLimit=", "");
-					if (!string.IsNullOrEmpty(lowString))
-					{
-						if (lowString == "0")
-							ent.MinData = "00";
-						else
-						{
-							try
-							{
-								ent.MinData = BaseDataTypeHandler.GetData(ent.DataTypeId , lowString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-							}
-						}
-					}
-				}
+					lowString = edsLines[n].Replace("LowLimit=", "");
 				else if (edsLines[n].StartsWith("HighLimit="))
-				{
-					string highString = edsLines[n].Replace("HighLimit=", "");
-					if (!string.IsNullOrEmpty(highString))
-					{
-						if (highString == "0")
-							ent.MaxData = "00";
-						else
-						{
-							try
-							{
-								ent.MaxData = BaseDataTypeHandler.GetData(ent.DataTypeId , highString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-							}
-						}
-					}
-				}
+					highString = edsLines[n].Replace("HighLimit=", "");
 				else
 					OnNewMessage("Not supported Information (line " + n + ") : '" + edsLines[n] + "'.");
 			}
-			// The bit length is worked out only after all keys are read, because DataType may
-			// appear at any point in the section.
+			// The bit length and the values are worked out only after all keys are read, because
+			// DataType may appear at any point in the section.
 			if (ent != null)
 			{
 				ent.Bitlength = BaseDataTypeHandler.GetBitLength(ent);
+				if (!string.IsNullOrEmpty(defString))
+				{
+					// A plain "0" becomes one zero byte directly, with no type conversion.
+					// Other values that fail to convert are reported and leave the field
+					// unset.
+					if (defString == "0")
+						ent.DefaultData = "00";
+					else
+					{
+						try
+						{
+							ent.DefaultData  = BaseDataTypeHandler.GetData(ent.DataTypeId , defString);
+						}
+						catch (Exception e)
+						{
+							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
+						}
+					}
+				}
+				if (!string.IsNullOrEmpty(lowString))
+				{
+					if (lowString == "0")
+						ent.MinData = "00";
+					else
+					{
+						try
+						{
+							ent.MinData = BaseDataTypeHandler.GetData(ent.DataTypeId , lowString);
+						}
+						catch (Exception e)
+						{
+							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
+						}
+					}
+				}
+				if (!string.IsNullOrEmpty(highString))
+				{
+					if (highString == "0")
+						ent.MaxData = "00";
+					else
+					{
+						try
+						{
+							ent.MaxData = BaseDataTypeHandler.GetData(ent.DataTypeId , highString);
+						}
+						catch (Exception e)
+						{
+							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
+						}
+					}
+				}
 				retVal.AddEntry(ent);
 			}
 			return retVal;
