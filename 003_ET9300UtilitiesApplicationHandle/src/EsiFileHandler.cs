@@ -1003,7 +1003,7 @@ namespace ET9300Utilities.ApplicationHandler
             }
 
             //  Look whether the optional 'PdoAssign' flag exists, and set it accordingly
-            XmlNode pdoAssign = xDeviceNode.SelectSingleNode("/EtherCATInfo/Descriptions/Devices/Device/Mailbox/CoE/@PdoAssign");
+            XmlNode pdoAssign = xDeviceNode.SelectSingleNode("Mailbox/CoE/@PdoAssign");
 
             bool bPdoAssign = pdoAssign != null && (pdoAssign.Value.ToUpper() == "TRUE" || pdoAssign.Value == "1");
 
@@ -1329,7 +1329,7 @@ namespace ET9300Utilities.ApplicationHandler
 
                     entryInfo.DataTypeId = BaseDataTypeHandler.GetDataTypeID(xType.SelectSingleNode("Name").InnerText);
 
-                    if (BaseDataTypeHandler.IsEnumType(entryInfo.DataTypeId)) { objCol.Add(CreateEnumObject(xType)); }
+                    if (BaseDataTypeHandler.IsEnumType(entryInfo.DataTypeId) && !objCol.Contains(entryInfo.DataTypeId)) { objCol.Add(CreateEnumObject(xType)); }
 
                     entryInfo.Flags = GetEntryFlags(xObject);
 
@@ -1523,7 +1523,8 @@ namespace ET9300Utilities.ApplicationHandler
                                 xTemp = xObject.SelectSingleNode("Info/SubItem[Name='" + entry.Name + "']/Info/MaxData");
                                 if (xTemp != null) { entry.MaxData = xTemp.InnerText; }
 
-                                if (BaseDataTypeHandler.IsEnumType(entry.DataTypeId))
+                                // The enum object is created once, for the first element.
+                                if (BaseDataTypeHandler.IsEnumType(entry.DataTypeId) && !objCol.Contains(entry.DataTypeId))
                                 {
                                     ObjectInfo tempOi = CreateEnumObject(xDictionary.SelectSingleNode("DataTypes/DataType[Name='" + baseDataTypeName + "']"));
 
@@ -1594,17 +1595,17 @@ namespace ET9300Utilities.ApplicationHandler
 
                             if (entry.Subindex > 0)
                             {
-                                // Names with an apostrophe are escaped before being placed in the
+                                // Names with an apostrophe are quoted with double quotes in the
                                 // XPath filter.
                                 string entryName = GetXpathString(entry.Name);
 
-                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name='" + entryName + "']/Info/DefaultData");
+                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name=" + entryName + "]/Info/DefaultData");
                                 if (xTemp != null) { entry.DefaultData = xTemp.InnerText; }
 
-                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name='" + entryName + "']/Info/MinData");
+                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name=" + entryName + "]/Info/MinData");
                                 if (xTemp != null) { entry.MinData = xTemp.InnerText; }
 
-                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name='" + entryName + "']/Info/MaxData");
+                                xTemp = xObject.SelectSingleNode("Info/SubItem[Name=" + entryName + "]/Info/MaxData");
                                 if (xTemp != null) { entry.MaxData = xTemp.InnerText; }
 
                             }
@@ -1624,7 +1625,7 @@ namespace ET9300Utilities.ApplicationHandler
                                     }
                                 }
 
-                                if (!bInserted) { objCol.Add(tempOi); }
+                                if (!bInserted && !objCol.Contains(tempOi.Index)) { objCol.Add(tempOi); }
                             }
 
                             currentObject.AddEntry(entry);
@@ -1663,13 +1664,13 @@ namespace ET9300Utilities.ApplicationHandler
         }
 
         /// <summary>
-        /// Replace the ' with &apos;
+        /// Quotes the string as an XPath literal: in double quotes when it holds a ', else in '
         /// </summary>
-        /// <param name="input">string to be modified</param>
+        /// <param name="input">string to be quoted</param>
         /// <returns></returns>
         private static string GetXpathString(string input)
         {
-            return input.Replace("'", "&apos;");
+            return input.Contains("'") ? "\"" + input + "\"" : "'" + input + "'";
         }
 
         /// <summary>
