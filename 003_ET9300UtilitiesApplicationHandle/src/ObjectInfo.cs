@@ -348,8 +348,9 @@ namespace ET9300Utilities.ApplicationHandler
     }
 
     /// <summary>
-    /// Copies the fields and deep-copies the entries. _ReqObjectCode, the callbacks and TestFlags
-    /// are not copied, and the copied _ObjCode is recomputed by each AddEntry on the copy.
+    /// Copies the fields and deep-copies the entries. The callbacks and TestFlags are not copied,
+    /// and the copied _ObjCode is recomputed from the copied _ReqObjectCode by each AddEntry on
+    /// the copy.
     /// </summary>
     public ObjectInfo Copy()
     {
@@ -357,6 +358,7 @@ namespace ET9300Utilities.ApplicationHandler
       oi._Index = _Index;
       oi._Name = _Name;
       oi._ObjCode = _ObjCode;
+      oi._ReqObjectCode = _ReqObjectCode;
       oi._Si0Flags = _Si0Flags;
       oi._Comment = _Comment;
       if (AlternativeNames != null)
@@ -1364,17 +1366,17 @@ namespace ET9300Utilities.ApplicationHandler
         string dataString = _Entries.ElementAt(i).DefaultData;
         if (dataString.StartsWith("0x"))
         {
-          dataString = dataString.Substring(2).PadLeft(8, '0');
+          // The hex value is turned into its bytes low byte first and padded to 8 digits, as in
+          // the branch below: value "0x0102" becomes "02010000".
+          dataString = DataTable.GetHexString(dataString).PadRight(8, '0');
           while (!string.IsNullOrEmpty(dataString))
           {
             // Convert.ToByte throws on a non-hex pair, and the loop takes two characters at a
             // time, so a value longer than 8 digits still gives one escape per byte.
             int data = Convert.ToByte(dataString.Substring(0, 2), 16);
             dataString = dataString.Substring(2);
-            // Each byte of the hex value becomes a three-digit C octal escape, and every new
-            // escape is put in front of the earlier ones, so the byte order is reversed. With
-            // padding to 8 hex digits, value "0x0102" becomes "00000102", and the bytes 00 00 01
-            // 02 come out as "\002\001\000\000".
+            // Each byte becomes a three-digit C octal escape appended in order, so the bytes
+            // 02 01 00 00 come out as "\002\001\000\000".
             enumValue = string.Format("{3}\\{0}{1}{2}",
               (data >> 6) & 0x7,
               (data >> 3) & 0x7,
@@ -1385,8 +1387,8 @@ namespace ET9300Utilities.ApplicationHandler
         else
         {
           // Without the 0x prefix, the text is left-aligned: an odd length gets one leading zero,
-          // then zeros are added on the right up to 8 digits. So "1" becomes "01000000", while the
-          // "0x" branch turns "0x1" into "00000001".
+          // then zeros are added on the right up to 8 digits. So "1" becomes "01000000", the same as
+          // "0x1" in the "0x" branch.
           if (dataString.Length % 2 > 0)
             dataString = string.Format("0{0}", dataString);
           dataString = dataString.PadRight(8, '0');
@@ -1557,9 +1559,8 @@ namespace ET9300Utilities.ApplicationHandler
                                     Entries.NumEntries > 0 ? "," : "};"));
       if (_Entries.NumEntries > 0)
       {
-        // Subindex 1's description stands for every element, which assumes there is an entry at
-        // position 1.
-        l_pstrReturn.Add(CreateEntryDescrCode(_Entries.ElementAt(1)) + "};");
+        // The first element's description stands for every element.
+        l_pstrReturn.Add(CreateEntryDescrCode(_Entries.First(e => e.Subindex > 0)) + "};");
       }
       l_pstrReturn.Add(System.Environment.NewLine + "/**");
       l_pstrReturn.Add("* \\brief Object name definition<br>");

@@ -32,9 +32,9 @@ namespace ET9300Utilities.ApplicationHandler
 
 		public bool PdoAssignRequired {
 			get{
-				// True when any assignment object from 0x1C00 to 0x1C0F has at least one entry
+				// True when any assignment object from 0x1C10 to 0x1C1F has at least one entry
 				// that carries the wP access flag.
-				return (this.FirstOrDefault(x => x.Index >= 0x1C00 && x.Index <= 0x1C0F && x.Entries.FirstOrDefault(e => e.Flags.HasFlag(EntryFlags.wP)) != null) != null);
+				return (this.FirstOrDefault(x => x.Index >= 0x1C10 && x.Index <= 0x1C1F && x.Entries.FirstOrDefault(e => e.Flags.HasFlag(EntryFlags.wP)) != null) != null);
 			}
 		}
 		public bool PdoConfigRequired{
@@ -229,7 +229,7 @@ namespace ET9300Utilities.ApplicationHandler
 					// Entry rows that follow an invalid object row are skipped here.
 					if (lastObject == null)
 					{
-						OdFileHandler.OnNewMessage("Row " + r + " skipped because parent object could not be parsed.");
+						OdFileHandler.OnNewMessage("Row " + (r + 1) + " skipped because parent object could not be parsed.");
 						continue;
 					}
 					EntryInfo entry = new EntryInfo(lastObject);
@@ -634,10 +634,24 @@ namespace ET9300Utilities.ApplicationHandler
 						lastObject = null;
 					}
 				}
-				// The last pending object is added here because no following row closes it.
+				// The last pending object, and the copies of its index range, are added here
+				// because no following row closes it.
 				if (lastObject != null && !Contains(lastObject))
 				{
 					Add(lastObject);
+					for (int i = 1; i <= endObjIndex - lastObject.Index; i++)
+					{
+						ObjectInfo obj = lastObject.Copy();
+						obj.Index = Convert.ToUInt16(lastObject.Index + i);
+						if (!base.Contains(obj))
+						{
+							Add(obj);
+						}
+						else
+						{
+							OdFileHandler.OnNewMessage(MessageType.Error, "Object 0x" + obj.Index.ToString("X") + " already exists in object dictionary.");
+						}
+					}
 					lastObject = null;
 				}
 				OdFileHandler.OnNewMessage("<<<< " + profile.Name);
@@ -664,7 +678,7 @@ namespace ET9300Utilities.ApplicationHandler
 			if (File.Exists(file))
 			{
 				string extension = Path.GetExtension(file);
-				switch (extension)
+				switch (extension.ToLower())
 				{
 					case ".xlsx": //Office 2007 or higher file format
 						try
