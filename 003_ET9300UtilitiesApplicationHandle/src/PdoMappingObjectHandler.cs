@@ -314,8 +314,8 @@ namespace ET9300Utilities.ApplicationHandler
                         curPdoMapObject.AddEntry(newPdoMapEntry);
                         lastEntryAutoIdx++;
 
-                        cellData = BaseDataTypeHandler.uintSwap(cellData);
-                        if ((cellData == 0) || (cellData < 240))
+                        // The cell that took the remainder is the last one.
+                        if (mapSizeInBit == 0)
                         {
                             mapSizeInBit = -1;
                         }
@@ -324,13 +324,14 @@ namespace ET9300Utilities.ApplicationHandler
                     {
                         if (null != logger)
                             logger.NewMessage(MessageType.Error, string.Format("Failed to map 0x{0:X}.{1}", e.Object.Index, e.Subindex));
-                        // The object is trimmed back to deviceEntryCount entries, and the subindex
-                        // counter is reset to that value.
-                        lastEntryAutoIdx = deviceEntryCount;
-                        while (deviceEntryCount < curPdoMapObject.Entries.Count)
+                        // The object is trimmed back to deviceEntryCount cells after subindex 0,
+                        // and the subindex counter is reset to the next one.
+                        lastEntryAutoIdx = (UInt16)(deviceEntryCount + 1);
+                        while (deviceEntryCount < curPdoMapObject.Entries.NumEntries)
                         {
                             curPdoMapObject.Entries.RemoveAt(curPdoMapObject.Entries.Count - 1);
                         }
+                        pdoMappingFailed = false;
                     }
                     else
                     {
