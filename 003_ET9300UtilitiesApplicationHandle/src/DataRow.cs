@@ -105,6 +105,8 @@ namespace ET9300Utilities.ApplicationHandler {
 		public DataRow Copy(int startcolumn, int length) {
 			if (startcolumn < 0)
 				startcolumn = 0;
+			if (startcolumn > this._Cells.Length)
+				startcolumn = this._Cells.Length;
 			// Negative or overlong lengths are clamped to the rest of the row, e.g. 10 cells,
 			// start 3, length -1 copies 7.
 			if (length < 0 ||

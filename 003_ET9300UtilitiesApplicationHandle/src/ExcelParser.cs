@@ -427,10 +427,11 @@ namespace ET9300Utilities.ApplicationHandler
             if (!String.IsNullOrEmpty(odFile))
             {
                 // A null or empty path reparses the workbook already open. The file is reopened
-                // only when the path changes or no workbook is held.
-                if (OdFile != odFile || _Workbook == null)
+                // only when the path changes or no workbook is held; a file that fails to open
+                // gives null.
+                if ((OdFile != odFile || _Workbook == null) && !Open(odFile))
                 {
-                    Open(odFile);
+                    return null;
                 }
             }
 
@@ -691,7 +692,7 @@ namespace ET9300Utilities.ApplicationHandler
                 wsIndex++;
 
                 ProfileRangeCollection profiles = GetProfileRanges(ws);
-                for (int i = 0; i < profiles.Count; i++)
+                for (int i = 0; profiles != null && i < profiles.Count; i++)
                 {
                     if (profiles[i].DeviceProfile == DeviceProfile &&
                         profiles[i].ModuleProfile == ModuleProfile &&
@@ -792,6 +793,8 @@ namespace ET9300Utilities.ApplicationHandler
                                             od[rows, columns] = ws.Rows[rows - 1][columns - 1];
                                         }
                                     }
+                                    // Only the first worksheet listed is parsed.
+                                    break;
                                 }
                             }
 

@@ -122,9 +122,12 @@ namespace ET9300Utilities.ApplicationHandler
                 _SubModuleProfileNumber = string.Empty;
             }
 
-            // Replaces any number taken from the file name above, so the ETG match only shows when
-            // this line is removed; ToString of zero gives "0", not empty.
-            _DeviceProfileNumber = SubProfile.DeviceProfile.ToString();
+            // The sub-profile's device profile replaces a number taken from the file name above
+            // when it is set.
+            if (SubProfile.DeviceProfile != 0)
+            {
+                _DeviceProfileNumber = SubProfile.DeviceProfile.ToString();
+            }
             int index = SubProfile.Name.IndexOf("(");
             _ModuleProfileName = "NotSpecified";
 

@@ -13,8 +13,7 @@ namespace ET9300Utilities.ApplicationHandler
     public class RawTableParser : OdFileHandler
     {
         /// <summary>
-        /// Instance field, so a separator read from a "sep=" line stays in effect for later files
-        /// parsed by the same parser.
+        /// The separator of the file being read: ';' unless the file starts with a "sep=" line.
         /// </summary>
         private char _Sep = ';';
 
@@ -52,6 +51,7 @@ namespace ET9300Utilities.ApplicationHandler
             int index = 0;
             // A leading "sep=" line names the separator by its last character, for example "sep=,"
             // switches to ','.
+            _Sep = ';';
             if (lines[0].StartsWith("sep="))
             {
                 _Sep = lines[0].ToCharArray()[lines[0].Length - 1];
@@ -163,9 +163,8 @@ namespace ET9300Utilities.ApplicationHandler
                 // enter default extension
                 if (string.IsNullOrEmpty(Path.GetExtension(filePath)))
                 {
-                    // A path without an extension gets ".xlsx", yet the text written is the csv
-                    // template.
-                    filePath += ".xlsx";
+                    // A path without an extension gets ".csv", the format of the template.
+                    filePath += ".csv";
                 }
 
                 // create a file if does not exist

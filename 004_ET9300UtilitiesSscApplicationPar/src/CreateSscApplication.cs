@@ -121,9 +121,8 @@ namespace ET9300Utilities.SscApplicationParser
                 OdFileHandler.NewMessageEvent += new NewParsingMessageHandler(FileParser_NewMessageEvent);
                 OdFileHandler.ParsingProgressChanged += new ParsingProgressHandler(FileParser_ParsingProgressChanged);
 
-                // The extension match is case-sensitive, so ".XLSX" falls through to the invalid
-                // type message.
-                switch (Path.GetExtension(OdFilePath))
+                // The extension is matched in lower case, so ".XLSX" is taken as ".xlsx".
+                switch (Path.GetExtension(OdFilePath).ToLower())
                 {
                     case ".csv":
                         Logger.NewMessage("Run the raw table parser");
