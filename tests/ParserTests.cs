@@ -51,17 +51,53 @@ namespace ET9300.Tests
             Assert.Contains("Input1", dictionary);
         }
 
+        /// <summary>
+        /// Each index of a range, also on the table's last object, gets a copy of the object with
+        /// its requested object code, here a record of one entry.
+        /// </summary>
         [Fact]
         public void IndexRangeRowGivesObjectsThatMapTheirOwnEntries()
         {
             string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
-            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("0x6000;;Inputs", "0x6000-0x6001;;Inputs"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("0x6000;;Inputs", "0x6000-0x6001;;Inputs")
+                .Replace(";2;Input2;UINT16;RO;TX;;0x0000;;;;;\n", "").Replace("0x8000;;Settings", "0x8000-0x8001;;Settings"));
 
             CreateSscApplication.CreateApplication(new string[] { odFile });
 
             string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "MyDeviceObjects.h"));
             Assert.Contains("0x60000110", objects);
             Assert.Contains("0x60010110", objects);
+            Assert.Contains("0x6001 , {DEFTYPE_RECORD , 1 | (OBJCODE_REC << 8)}", objects);
+            Assert.Contains("/* Object 0x8001 */", objects);
+        }
+
+        /// <summary>
+        /// An entry of 480 bits is mapped in two cells of 240 bits.
+        /// </summary>
+        [Fact]
+        public void CsvTableEntryLongerThanOneMappingCellIsMappedInFullCells()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(odFile, File.ReadAllText(odFile).Replace("Input2;UINT16;RO;TX;;0x0000", "Input2;STRING(60);RO;TX;;"));
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+
+            string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "MyDeviceObjects.h"));
+            Assert.Contains("={3,0x60000110,0x600002F0,0x000000F0}", objects);
+        }
+
+        /// <summary>
+        /// One parser reads a table with a "sep=" line and then one without it.
+        /// </summary>
+        [Fact]
+        public void CsvTableParserReadsEachFileWithItsOwnSeparator()
+        {
+            string commaFile = CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"));
+            File.WriteAllText(commaFile, "sep=,\n" + File.ReadAllText(commaFile).Replace(';', ','));
+            RawTableParser parser = new RawTableParser();
+
+            Assert.True(parser.ParseFile(commaFile).Contains(0x6000));
+            Assert.True(parser.ParseFile(CopyToNewFolder(Path.Combine("Parser", "MyDevice.csv"))).Contains(0x6000));
         }
 
         [Fact]
@@ -92,11 +128,13 @@ namespace ET9300.Tests
                 ObjectInfoCollection od = parser.ParseFile(odFile);
                 Assert.True(od.Contains(0x6010));
                 Assert.False(od.Contains(0x6000));
+                Assert.Null(parser.ParseFile(Path.Combine(Path.GetDirectoryName(odFile), "Missing.xlsx")));
             }
         }
 
         /// <summary>
-        /// EDS values come out in the C initialiser as written in the file.
+        /// EDS values come out in the C initialiser as written in the file, also a value given
+        /// before its object's ObjectType and that of an array with one element and no subindex 0.
         /// </summary>
         [Fact]
         public void EdsFileGivesObjectHeaderWithItsValues()
@@ -109,6 +147,8 @@ namespace ET9300.Tests
             Assert.Contains("= 0x00001389", objects);
             Assert.Contains("={2,0x1234,0x00}", objects);
             Assert.Contains("= 0x03E8", objects);
+            Assert.Contains("={1,{0x07}}", objects);
+            Assert.Contains("= 0x0102", objects);
         }
 
         /// <summary>
@@ -127,6 +167,27 @@ namespace ET9300.Tests
             string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "DictObjects.h"));
             foreach (string index in new string[] { "0x1600", "0x1A00", "0x1C12", "0x1C13", "0x6000", "0x7000", "0x8000" })
                 Assert.Contains("/* Object " + index + " */", objects);
+        }
+
+        /// <summary>
+        /// An enum used by a record, an array and a variable gives one enum object, and its values
+        /// come out low byte first, also those given with the "0x" prefix.
+        /// </summary>
+        [Fact]
+        public void EnumObjectIsCreatedOnceWithItsValuesLowByteFirst()
+        {
+            string odFile = CopyToNewFolder(Path.Combine("Parser", "Modes.xml"));
+
+            CreateSscApplication.CreateApplication(new string[] { odFile });
+
+            string objects = File.ReadAllText(Path.Combine(Path.GetDirectoryName(odFile), "output", "ModesObjects.h"));
+            Assert.Contains("CHAR sEnum0800_Value02[] = \"\\001\\000\\000\\000On\";", objects);
+            foreach (string index in new string[] { "0x1FFF", "0x2000", "0x2001" })
+                Assert.Contains("/* Object " + index + " */", objects);
+
+            ObjectInfo enumObject = new ObjectInfo(0x800, "DT0800EN08", ObjectCode.NotSet);
+            enumObject.AddEntry(new EntryInfo(enumObject, 1, "On", "UINT8", EntryFlags.ronly, "0x1"));
+            Assert.Contains("CHAR sEnum0800_Value01[] = \"\\001\\000\\000\\000On\";", string.Join("\n", enumObject.CreateObjectDefCode()));
         }
 
         /// <summary>
@@ -170,6 +231,29 @@ namespace ET9300.Tests
 
             XmlNode device = esi.SelectSingleNode("//Device");
             Assert.Equal("Type Sm Sm Dc Eeprom", string.Join(" ", device.ChildNodes.Cast<XmlNode>().Select(n => n.Name)));
+        }
+
+        /// <summary>
+        /// The second device of an ESI gets the assignment access of its own PdoAssign flag, and
+        /// a writable assignment sets the flag on update.
+        /// </summary>
+        [Fact]
+        public void EsiPdoAssignFlagIsReadPerDeviceAndWrittenFromTheAssignmentAccess()
+        {
+            XmlDocument esi = new XmlDocument();
+            string device = "<Device><Type>{0}</Type><Mailbox><CoE PdoAssign=\"{1}\"/></Mailbox><Sm>MBoxOut</Sm><Sm>MBoxIn</Sm><Sm>Outputs</Sm><Sm>Inputs</Sm><RxPdo Sm=\"2\"><Index>#x1600</Index><Name>Outputs</Name></RxPdo></Device>";
+            esi.LoadXml("<EtherCATInfo><Descriptions><Devices>" + string.Format(device, "A", "true") + string.Format(device, "B", "false") + "</Devices></Descriptions></EtherCATInfo>");
+
+            ObjectInfoCollection od = EsiFileHandler.ParseDeviceElement(esi.SelectSingleNode("//Device[2]"));
+
+            Assert.Equal(EntryFlags.ronly, od[0x1C12].Entries[1].Flags);
+
+            ObjectInfoCollection assigned = new ObjectInfoCollection();
+            assigned.Add(new ObjectInfo(0x1C12, "SyncManager 2 assignment", ObjectCode.Array));
+            assigned[0x1C12].AddEntry(new EntryInfo(assigned[0x1C12], 1, "UINT16", EntryFlags.rw, "0016"));
+            new EsiFileHandler().UpdateEsiFile(ref esi, 2, assigned, true);
+
+            Assert.Equal("true", esi.SelectSingleNode("//Device[2]/Mailbox/CoE/@PdoAssign").Value);
         }
 
         [Fact]
