@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Threading.Tasks;
 using System.Xml;
 using ET9300Utilities.ApplicationHandler;
 using ET9300Utilities.ET9300Project;
@@ -18,6 +19,22 @@ namespace ET9300.Tests
             string cfg = ParserTests.CopyToNewFolder(Path.Combine("Project", "SlaveConfigFile.escfg"));
             folder = Path.GetDirectoryName(cfg);
             return new SlaveProject(null, cfg);
+        }
+
+        /// <summary>
+        /// Writes the test configuration, changed by <paramref name="change"/>, as a new file
+        /// beside it and gives its path.
+        /// </summary>
+        private static string ChangedConfiguration(string folder, string name, Action<XmlDocument> change)
+        {
+            XmlDocument doc = new XmlDocument();
+            using (GZipStream gzip = new GZipStream(File.OpenRead(Path.Combine(folder, "SlaveConfigFile.escfg")), CompressionMode.Decompress))
+                doc.Load(gzip);
+            change(doc);
+            string file = Path.Combine(folder, name);
+            using (GZipStream gzip = new GZipStream(File.Create(file), CompressionMode.Compress))
+                doc.Save(gzip);
+            return file;
         }
 
         [Fact]
@@ -62,6 +79,46 @@ namespace ET9300.Tests
             Assert.Contains("#define MAILBOX_SUPPORTED 1", ecatDef);
             Assert.Contains("#define MAX_MBX_SIZE 0x80", ecatDef);
             Assert.DoesNotContain("[Mailbox]", ecatDef);
+        }
+
+        [Theory]
+        // #ifndef keeps its block only where the setting is not set.
+        [InlineData(new string[] { "#ifndef MAILBOX_SUPPORTED", "    /* no mailbox */", "#else", "    MBX_Init();", "#endif" },
+            new string[] { "    MBX_Init();" })]
+        // An #elif left unresolved after removed branches opens a block of its own.
+        [InlineData(new string[] { "{", "#if !MAILBOX_SUPPORTED", "    /* no mailbox */", "#elif FOE_SUPPORTED", "    FOE_Init();", "#endif", "}" },
+            new string[] { "{", "#if FOE_SUPPORTED", "    FOE_Init();", "#endif", "}" })]
+        // A line that ends one comment and opens the next.
+        [InlineData(new string[] { "/* first", "   comment */ MBX_Init(); /* second", "   comment */" },
+            new string[] { "/* first", "   comment */ MBX_Init(); /* second", "   comment */" })]
+        public void GeneratedSourceIsTheSameEachTime(string[] content, string[] expected)
+        {
+            string folder;
+            SlaveProject project = NewProject(out folder);
+            project.SlaveFiles["ecatappl.c"].UpdateSourceFileContent((string[])content.Clone());
+
+            foreach (string output in new string[] { Path.Combine(folder, "first"), Path.Combine(folder, "second") })
+            {
+                Assert.True(Task.Run(() => project.CreateNewSourceFiles(output)).Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(expected, File.ReadAllLines(Path.Combine(output, "ecatappl.c")));
+            }
+            Assert.Equal(content, (string[])project.SlaveFiles["ecatappl.c"].Content);
+        }
+
+        [Fact]
+        public void FileWhoseExpressionWithoutSpacesIsFalseIsNotGenerated()
+        {
+            string folder;
+            NewProject(out folder);
+            string cfg = ChangedConfiguration(folder, "Or.escfg", doc => ((XmlElement)doc.SelectSingleNode("//File[@Name='mailbox.c']")).SetAttribute("ActiveExpression", "MAILBOX_SUPPORTED||COE_SUPPORTED"));
+            SlaveProject project = new SlaveProject(null, cfg);
+            string output = Path.Combine(folder, "src");
+            project.SlaveSettings["MAILBOX_SUPPORTED"].Value = "0";
+
+            project.CreateNewSourceFiles(output);
+
+            Assert.True(File.Exists(Path.Combine(output, "ecatappl.c")));
+            Assert.False(File.Exists(Path.Combine(output, "mailbox.c")));
         }
 
         [Fact]
@@ -113,6 +170,24 @@ namespace ET9300.Tests
             Assert.Empty(coe.ActiveConflicts);
         }
 
+        [Fact]
+        public void ConflictLinksTheSettingAfterAnOrWithoutSpaces()
+        {
+            string folder;
+            NewProject(out folder);
+            string cfg = ChangedConfiguration(folder, "Or.escfg", doc => ((XmlElement)doc.SelectSingleNode("//SettingConflict")).SetAttribute("LinkedExpression", "!MAILBOX_SUPPORTED||EL9800_HW"));
+            SlaveProject project = new SlaveProject(null, cfg);
+            SlaveSetting board = project.SlaveSettings["EL9800_HW"];
+
+            Assert.True(project.Conflicts[0].Active);
+            Assert.Contains(project.Conflicts[0], board.ActiveConflicts);
+
+            board.Value = "0";
+
+            Assert.False(project.Conflicts[0].Active);
+            Assert.Empty(board.ActiveConflicts);
+        }
+
         [Theory]
         [InlineData("MAILBOX_SUPPORTED", true)]
         [InlineData("!MAILBOX_SUPPORTED", false)]
@@ -133,13 +208,7 @@ namespace ET9300.Tests
         {
             string folder;
             NewProject(out folder);
-            XmlDocument doc = new XmlDocument();
-            using (GZipStream gzip = new GZipStream(File.OpenRead(Path.Combine(folder, "SlaveConfigFile.escfg")), CompressionMode.Decompress))
-                doc.Load(gzip);
-            doc.DocumentElement.SetAttribute("ToolVersion", "9.0.0.0");
-            string newer = Path.Combine(folder, "Newer.escfg");
-            using (GZipStream gzip = new GZipStream(File.Create(newer), CompressionMode.Compress))
-                doc.Save(gzip);
+            string newer = ChangedConfiguration(folder, "Newer.escfg", doc => doc.DocumentElement.SetAttribute("ToolVersion", "9.0.0.0"));
 
             XmlException e = Assert.Throws<XmlException>(() => new SlaveProject(null, newer));
             Assert.Contains("9.0.0.0", e.Message);
@@ -162,6 +231,22 @@ namespace ET9300.Tests
             Assert.Equal("MyDevice", reopened.SelectedApplication);
             Assert.Equal(new string[] { "/* edited */" }, (string[])reopened.SlaveFiles["MyDevice.c"].Content);
             Assert.True(reopened.SlaveFiles.Contains("MyDeviceObjects.h"));
+        }
+
+        [Fact]
+        public void AdaptingTakesAStepThatALaterStepInTheListFollows()
+        {
+            string folder;
+            NewProject(out folder);
+            string cfg = ChangedConfiguration(folder, "Steps.escfg", doc => doc.SelectSingleNode("//Migrations").InnerXml =
+                "<Migration From=\"5.11\" To=\"5.12\">Mailbox size renamed.</Migration><Migration From=\"5.12\" To=\"5.13\" />");
+            SlaveProject older = new SlaveProject(null, ParserTests.CopyToNewFolder(Path.Combine("Configurator", "Older.escfg")));
+            SlaveProject installed = new SlaveProject(null, cfg);
+
+            MigrationResult result = installed.AdaptProject(older);
+
+            Assert.True(result.succeed);
+            Assert.Equal(1, result.Steps);
         }
 
         [Fact]

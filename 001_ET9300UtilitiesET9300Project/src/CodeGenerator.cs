@@ -18,7 +18,7 @@ namespace ET9300Utilities.ET9300Project
         /// Identifiers need at least two characters. Names that begin with a lowercase letter or a
         /// digit, such as defined or 0x10, are not matched and stay in the expression as written.
         /// </summary>
-        private const string RegExPattern = "(?<define>[A-Z|_][A-Za-z0-9_]+)";
+        private const string RegExPattern = "(?<define>[A-Z_][A-Za-z0-9_]+)";
 
         /// <summary>
         /// Static, so all instances share them. They are reset by each constructor and at the start
@@ -599,13 +599,14 @@ namespace ET9300Utilities.ET9300Project
                                 }
                                 else if (if_type == SrcCodeType.unknown)
                                 {
-                                    // The earlier branches were removed, so the unresolved #elif
-                                    // becomes #if and opens a block of its own in the output. With
-                                    // if_type now unknown, it and every later directive up to
-                                    // #endif are copied. This writes into the caller's array.
-                                    Lines[curr_line] = Lines[curr_line].Replace("#elif", "#if");
+                                    // The earlier branches were removed, so the unresolved #elif is
+                                    // written as #if, in place of the copy below, and opens a
+                                    // block of its own in the output; Lines stays as it is. With
+                                    // if_type now unknown, every later directive up to #endif is
+                                    // copied.
+                                    _OutputContent.Add(Lines[curr_line].Replace("#elif", "#if"));
                                     ProjectLogger.AppendToLogger(LogLevel.Warning, "Unknown define \"" + line + "\"within known #if block");
-                     
+                                    continue;
                                 }									
                             }
                             else
@@ -745,6 +746,10 @@ namespace ET9300Utilities.ET9300Project
                             // Evaluated against the parent state, as if the insert block were not
                             // there.
                             curr_line = HandleIfBlock(ref _OutputContent, _ParentCodeType, Lines, curr_line, ConfigDefines, options, _ParentToolString);
+                            if (curr_line < 0)
+                            {
+                                return -1;
+                            }
                         }
                         else
                         {
@@ -810,7 +815,7 @@ namespace ET9300Utilities.ET9300Project
                 pos = rvLine.IndexOf("/*");
                 while (pos >= 0)
                 {
-                    int endpos = rvLine.IndexOf("*/");
+                    int endpos = rvLine.IndexOf("*/", pos + 2);
 
                     if (endpos > 0) //object to * for blocks like #if #endif /**/#elif!!!
                     {
@@ -859,7 +864,9 @@ namespace ET9300Utilities.ET9300Project
             // and KeyNotFoundException give unknown. Any other exception, including the recursion
             // guard, gives unexpected, which makes the file keep its original content. #ifndef is
             // stripped before #if; the other order would leave "ndef" in front of the expression.
+            // The truth of an #ifndef expression is negated.
             object result;
+            bool negate = NormLine.StartsWith("#ifndef");
 
             //remove the "#if","#ifndef" & "#elif" from commmand
             NormLine = NormLine.Replace("#ifndef", "").Replace("#if", "").Replace("#elif", "");
@@ -868,6 +875,10 @@ namespace ET9300Utilities.ET9300Project
             {
 
                 result = EvaluateExpression(null, NormLine, ConfigDefines);
+                if (negate && result is Boolean)
+                {
+                    result = !(Boolean)result;
+                }
 
                 if (result is Boolean && (Boolean)result)
                 {

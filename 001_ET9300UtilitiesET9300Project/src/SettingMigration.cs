@@ -211,9 +211,10 @@ namespace ET9300Utilities.ET9300Project
             OnItemsChanged();
         }
         /// <summary>
-        /// Follows the chain of steps from 'from' until it reaches 'to'. With steps 1.0-&gt;1.1 and
-        /// 1.1-&gt;1.2, one pass moves 1.0 to 1.2 and the next pass returns true. The pass limit of
-        /// 30 makes cyclic chains such as A-&gt;B, B-&gt;A stop.
+        /// Follows the chain of steps from 'from' until it reaches 'to', one step per pass as the
+        /// migration applies them. With steps 1.0-&gt;1.1 and 1.1-&gt;1.2, the first pass moves 1.0
+        /// to 1.1 and the second to 1.2. The pass limit of 30 makes cyclic chains such as A-&gt;B,
+        /// B-&gt;A stop.
         /// </summary>
         internal bool IsMigrationDefined(string from, string to)
         {
@@ -233,6 +234,7 @@ namespace ET9300Utilities.ET9300Project
                     {
                         actFrom = Items[i].To;
                         bFound = true;
+                        break;
                     }
                 }
                 inc--;

@@ -25,7 +25,7 @@ namespace ET9300Utilities.ET9300Project
         /// Finds candidate define names in the expression. Each match is looked up as a project
         /// setting, so "USE_X &amp;&amp; !MBX_SIZE" links USE_X and MBX_SIZE.
         /// </summary>
-        const string RegExPattern = @"(?<define>[A-Z|_][A-Za-z0-9_]+)";
+        const string RegExPattern = @"(?<define>[A-Z_][A-Za-z0-9_]+)";
         private System.Drawing.Image _ConflictImage;
         private ConflictType _Type;
         private SlaveSettingCollection _LinkedSettings;
