@@ -50,15 +50,16 @@ namespace ET9300Utilities.ET9300Project
                     {
                         // Both project formats are gzip-compressed XML, so the file is always
                         // decompressed on read.
-                        GZipStream gzipin = new GZipStream(new FileStream(configuratorfile, FileMode.Open, FileAccess.Read, FileShare.None), CompressionMode.Decompress);
-                        Load(gzipin);
-                        gzipin.Close();
+                        using (GZipStream gzipin = new GZipStream(new FileStream(configuratorfile, FileMode.Open, FileAccess.Read, FileShare.None), CompressionMode.Decompress))
+                        {
+                            Load(gzipin);
+                        }
                     }
                     catch (Exception ex)
                     {
-                        // A load failure is only logged, so the document stays empty and
-                        // ValidateDocument then fails on the missing root element.
+                        // A load failure is logged and passed on to the caller.
                         OnDumpToLogStream(LogLevel.Error, "Failed load configuration file \"" + configuratorfile + "\"" + ex.Message);
+                        throw;
                     }
                 }
                 else
@@ -114,16 +115,14 @@ namespace ET9300Utilities.ET9300Project
             try
             {
                 // FileMode.Create truncates an existing file, so a failure partway through leaves
-                // an incomplete file behind.
-                FileStream filestream = new FileStream(dstfile, FileMode.Create, FileAccess.Write);
-                GZipStream gzipout = new GZipStream(filestream, CompressionMode.Compress);
-                // The writers are closed innermost first so the StreamWriter flush reaches the
-                // gzip stream before the gzip footer is written.
-                StreamWriter xmlwriter = new StreamWriter(gzipout);
-                xmlwriter.Write(InnerXml);
-                xmlwriter.Close();
-                gzipout.Close();
-                filestream.Close();
+                // an incomplete file behind. The writers are closed innermost first so the
+                // StreamWriter flush reaches the gzip stream before the gzip footer is written.
+                using (FileStream filestream = new FileStream(dstfile, FileMode.Create, FileAccess.Write))
+                using (GZipStream gzipout = new GZipStream(filestream, CompressionMode.Compress))
+                using (StreamWriter xmlwriter = new StreamWriter(gzipout))
+                {
+                    xmlwriter.Write(InnerXml);
+                }
             }
             catch (Exception e)
             {
@@ -158,9 +157,9 @@ namespace ET9300Utilities.ET9300Project
                     XmlAttribute attribute = this.DocumentElement.Attributes["ToolVersion"];
                     if (attribute != null)
                     {
-                        // The versions are compared as plain strings, so "10.0" sorts before "9.0"
-                        // and the ordering is lexical rather than numeric.
-                        int nRet = AssemblyInfo.AssemblyVersion.CompareTo(GetClearValue(attribute.Value));
+                        // The versions are compared part by part as numbers, so "10.0" is newer
+                        // than "9.0".
+                        int nRet = new Version(AssemblyInfo.AssemblyVersion).CompareTo(new Version(GetClearValue(attribute.Value)));
                         if ((nRet == 0) || (nRet > 0))
                         {
                             return true;

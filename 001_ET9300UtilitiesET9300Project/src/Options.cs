@@ -215,8 +215,8 @@ namespace ET9300Utilities.ET9300Project
 			{
 				if (this._DependentSettingChangeBehaviour != value)
 				{
-					this.OnOptionchanged("DependentSettingChangeBehaviour");
 					this._DependentSettingChangeBehaviour = value;
+					this.OnOptionchanged("DependentSettingChangeBehaviour");
 				}
 			}
 		}
@@ -843,7 +843,10 @@ namespace ET9300Utilities.ET9300Project
 						}
 
 						//Update list of configurations files
-						this._ExternalConfigurationFiles.Add(path);
+						if (!this._ExternalConfigurationFiles.Contains(path))
+						{
+							this._ExternalConfigurationFiles.Add(path);
+						}
 					}
 					catch (Exception e)
 					{

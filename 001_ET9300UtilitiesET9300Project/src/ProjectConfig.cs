@@ -219,8 +219,7 @@ namespace ET9300Utilities.ET9300Project
         }
 
         /// <summary>
-        /// Defines with the same Name compare equal, but the hash code stays per instance, so a
-        /// hash-based set can still hold two equal Defines.
+        /// Defines with the same Name compare equal and give the same hash code.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -231,7 +230,7 @@ namespace ET9300Utilities.ET9300Project
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name ?? string.Empty).GetHashCode();
         }
         #endregion
 
