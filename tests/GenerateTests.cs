@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -89,7 +88,7 @@ namespace ET9300.Tests
             // Doxygen's output.
             string hhc = Path.Combine(folder, "hhc");
             File.WriteAllText(hhc, "#!/bin/sh\nprintf 'HTML Help Compiler\\n\\n'\nexec \"" + project.Options.HtmlHelpWorkshopPath + "\" \"$@\"\n");
-            Run("chmod", "+x \"" + hhc + "\"");
+            UdpMasterTests.Run("chmod", "+x \"" + hhc + "\"");
             project.Options.HtmlHelpWorkshopPath = hhc;
             CodeDocumentation documentation = new CodeDocumentation();
             List<string> progress = new List<string>();
@@ -140,7 +139,7 @@ namespace ET9300.Tests
             // An immutable file can't be deleted, not even by root.
             string locked = Path.Combine(output, "old.c");
             File.WriteAllText(locked, string.Empty);
-            Run("chattr", "+i \"" + locked + "\"");
+            UdpMasterTests.Run("chattr", "+i \"" + locked + "\"");
             try
             {
                 using (GenerateFilesDialog dialog = new GenerateFilesDialog(project, project.Options))
@@ -158,7 +157,7 @@ namespace ET9300.Tests
             }
             finally
             {
-                Run("chattr", "-i \"" + locked + "\"");
+                UdpMasterTests.Run("chattr", "-i \"" + locked + "\"");
             }
 
             // The ESI file can't be written into a missing folder; the exception escapes the worker.
@@ -189,15 +188,6 @@ namespace ET9300.Tests
                 Assert.False(finishedShown);
                 Assert.Contains("Exception during file generation.", dialog.Controls.Find("rtbProgressLogger", true)[0].Text);
                 Assert.True(dialog.Controls.Find("btnStart", true)[0].Enabled);
-            }
-        }
-
-        private static void Run(string program, string arguments)
-        {
-            using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
-            {
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
             }
         }
 

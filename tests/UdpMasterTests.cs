@@ -15,12 +15,20 @@ namespace ET9300.Tests
     {
         private static void Ip(string arguments)
         {
-            using (Process ip = Process.Start(new ProcessStartInfo("ip", arguments) { UseShellExecute = false }))
+            Run("ip", arguments);
+        }
+
+        /// <summary>
+        /// Runs the program and waits for it; a failed run throws.
+        /// </summary>
+        internal static void Run(string program, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
             {
-                ip.WaitForExit();
-                if (ip.ExitCode != 0)
+                process.WaitForExit();
+                if (process.ExitCode != 0)
                 {
-                    throw new InvalidOperationException("ip " + arguments + " failed");
+                    throw new InvalidOperationException(program + " " + arguments + " failed");
                 }
             }
         }
