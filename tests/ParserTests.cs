@@ -134,7 +134,8 @@ namespace ET9300.Tests
 
         /// <summary>
         /// EDS values come out in the C initialiser as written in the file, also a value given
-        /// before its object's ObjectType and that of an array with one element and no subindex 0.
+        /// before its object's ObjectType and that of an array with one element and no subindex 0,
+        /// and a string's bit length comes from its value.
         /// </summary>
         [Fact]
         public void EdsFileGivesObjectHeaderWithItsValues()
@@ -149,6 +150,7 @@ namespace ET9300.Tests
             Assert.Contains("= 0x03E8", objects);
             Assert.Contains("={1,{0x07}}", objects);
             Assert.Contains("= 0x0102", objects);
+            Assert.Contains("sEntryDesc0x2000 = { DEFTYPE_VISIBLESTRING , 0x40 ,", objects);
         }
 
         /// <summary>

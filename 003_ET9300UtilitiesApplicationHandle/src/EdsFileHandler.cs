@@ -223,11 +223,10 @@ namespace ET9300Utilities.ApplicationHandler
 				else
 					OnNewMessage("Not supported Information (line " + n + ") : '" + edsLines[n] + "'.");
 			}
-			// The bit length and the values are worked out only after all keys are read, because
-			// DataType may appear at any point in the section.
+			// The values and then the bit length (a string's comes from its value) are worked out
+			// only after all keys are read, because DataType may appear at any point in the section.
 			if (ent != null)
 			{
-				ent.Bitlength = BaseDataTypeHandler.GetBitLength(ent);
 				if (!string.IsNullOrEmpty(defString))
 				{
 					// A plain "0" becomes one zero byte directly, with no type conversion.
@@ -279,6 +278,7 @@ namespace ET9300Utilities.ApplicationHandler
 						}
 					}
 				}
+				ent.Bitlength = BaseDataTypeHandler.GetBitLength(ent);
 				retVal.AddEntry(ent);
 			}
 			return retVal;
