@@ -69,6 +69,9 @@ namespace ET9300.Tests
             DeviceDescription small = EsiSiiHandler.GetDeviceDescriptions(esi)[0];
             small.DeviceNode.SelectSingleNode("Eeprom/ByteSize").InnerText = "256";
             Assert.Equal(256, EsiSiiHandler.GetEEPROMContent(small).Length);
+            // In 260 bytes the strings category's own bytes are counted too, so it doesn't overflow.
+            small.DeviceNode.SelectSingleNode("Eeprom/ByteSize").InnerText = "260";
+            Assert.Equal(260, EsiSiiHandler.GetEEPROMContent(small).Length);
         }
 
         [Fact]

@@ -296,7 +296,10 @@ namespace ET9300Utilities
             if( eepromFreeSpace < 0 || ( mailbox && !CoE ) ) { throw new Exception( "EEPROM too small for calculated data." ); }
 
             // String references are added by priority (general, DC, then PDO) and each only if its
-            // string bytes still fit. A skipped group adds no references.
+            // string bytes still fit beside the strings category's header and string count (5
+            // bytes). The category is padded to an even length, for which an even free space
+            // always leaves room. A skipped group adds no references.
+            eepromFreeSpace -= 5 + eepromFreeSpace % 2;
             UInt16 strCatLength = generalCat.GetRequiredStringCatBytes();
             if( eepromFreeSpace >= strCatLength ) { generalCat.AddStringReferences( ref stringCat ); eepromFreeSpace -= strCatLength; }
 
