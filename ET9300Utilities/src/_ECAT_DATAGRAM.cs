@@ -17,24 +17,23 @@ namespace ET9300Utilities
             Command = 0;
             Index = 0x97;
             Address = 0;
-            LengthFlags = 0;
             Irq = 0;
             Wc = 0;
-            int _l = length;
+            int dataLength = length;
             // Data is capped at 0x5B2 (1458) bytes; the header length counts at least 20 data
             // bytes even when fewer are sent.
             if (length > 0x5B2)
             {
-                _l = 0x5B2;
+                dataLength = 0x5B2;
             }
-            Data = new byte[_l];
+            Data = new byte[dataLength];
             if (length < 20)
             {
-                _l = 20;
+                dataLength = 20;
             }
             // Example: length 1 gives header 0x1000 | (20 + 12) = 0x1020, while LengthFlags still
             // says 1.
-            EcatHeader |= Convert.ToUInt16(_l + 12);
+            EcatHeader |= Convert.ToUInt16(dataLength + 12);
             LengthFlags = Convert.ToUInt16(length);
         }
 
@@ -44,26 +43,25 @@ namespace ET9300Utilities
         /// </summary>
         internal bool SetData(byte[] _Data)
         {
-            int _l = _Data.Length;           
-            if (((Data == null) || (_l != Data.Length)) && (_l <= 0x5B2))
+            int bufferLength = _Data.Length;           
+            if (((Data == null) || (bufferLength != Data.Length)) && (bufferLength <= 0x5B2))
             {
-                if (_l < 48)
+                if (bufferLength < 48)
                 {
-                    _l = 48;
+                    bufferLength = 48;
                 }
-                Data = new byte[_l];
+                Data = new byte[bufferLength];
             }
-            if (_l == Data.Length)
+            if (bufferLength == Data.Length)
             {
-                Int32 _lminimal = _l;
+                Int32 copyLength = bufferLength;
 
-                if (_Data.Length < _l)
-                    _lminimal = _Data.Length;
+                if (_Data.Length < bufferLength)
+                    copyLength = _Data.Length;
 
-                Array.Copy(_Data, Data, _lminimal); 
-                EcatHeader &= (ushort)0x1000;
-                EcatHeader |= Convert.ToUInt16(_l + 12);
-                LengthFlags = 0;
+                Array.Copy(_Data, Data, copyLength); 
+                EcatHeader &= 0x1000;
+                EcatHeader |= Convert.ToUInt16(bufferLength + 12);
                 // LengthFlags takes the caller's real length even though the buffer, and the
                 // header length, may be padded to 48.
                 LengthFlags = Convert.ToUInt16(_Data.Length);

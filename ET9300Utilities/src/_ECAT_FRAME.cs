@@ -41,7 +41,7 @@ namespace ET9300Utilities
                     Array.Copy(_Data, this.Data, _Data.Length);
                     // Keeps only the type bit before OR-ing in the new length, so a stale length
                     // cannot mix into it.
-                    this.EcatHeader &= (ushort)0x1000;
+                    this.EcatHeader &= 0x1000;
                     this.EcatHeader = (ushort)(this.EcatHeader | Convert.ToUInt16(_Data.Length));
                     return true;
                 }
