@@ -113,7 +113,7 @@ namespace ET9300Utilities
         {
             _SlaveList.Clear();
             ushort adrcntr = 0;
-            ushort abort = 0;    
+            ushort slavesLeft = 0;    
             _ECAT_DATAGRAM testFrame = new _ECAT_DATAGRAM(32);
             _ECAT_DATAGRAM rxFrame = new _ECAT_DATAGRAM(32);
 
@@ -135,7 +135,7 @@ namespace ET9300Utilities
                         _SlaveList.Add(slv);
                         // The reply's address field gives how many slaves remain to visit, not a
                         // register value.
-                        abort = Convert.ToUInt16(rxFrame.Address);
+                        slavesLeft = Convert.ToUInt16(rxFrame.Address);
                     }
                     else
                     {
@@ -150,13 +150,13 @@ namespace ET9300Utilities
                 return _SlaveList;
             }
 
-            if (abort > 1)
+            if (slavesLeft > 1)
             {
                 do
                 {
-                    abort = (abort -= 1);
+                    slavesLeft -= 1;
                     adrcntr = (ushort)(adrcntr - 1);
-                    if (abort > 0)
+                    if (slavesLeft > 0)
                     {
                         testFrame.SetDatagramHeader(1, adrcntr, 0);
                         tx = testFrame.GetBytes();
@@ -189,7 +189,7 @@ namespace ET9300Utilities
                             return null;
                         }
                     }
-                } while (abort > 0 && rxFrame.Wc > 0);
+                } while (slavesLeft > 0 && rxFrame.Wc > 0);
             }
 
             return _SlaveList;
@@ -424,7 +424,7 @@ namespace ET9300Utilities
                 if (data == null)
                     return null;
                 lstrb.AddRange(data);
-                WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
+                WordAddress = (ushort)(WordAddress + DatagramLength / 2);
 
             } while ((lstrb.Count < 256) || ((lstrb[(lstrb.Count - 1)] != 255) || (lstrb[(lstrb.Count - 2)] != 255)));
 
@@ -498,7 +498,7 @@ namespace ET9300Utilities
                 if (data == null)
                     return null;
                 lstrb.AddRange(data);
-                WordAddress = (ushort)(WordAddress + ((UInt16)(DatagramLength / 2)));
+                WordAddress = (ushort)(WordAddress + DatagramLength / 2);
 
             }
 
@@ -537,8 +537,7 @@ namespace ET9300Utilities
         /// </summary>
         private bool GetEepromEcatControlled(cEcatSlave slv)
         {
-            byte[] status = null;
-            status = ReadRegister(2, 0x500, slv);
+            byte[] status = ReadRegister(2, 0x500, slv);
             if (status == null)
             {
                 _LastError = "Failed to get EEPROM access status";
@@ -569,17 +568,17 @@ namespace ET9300Utilities
 
         public UInt32 GetSIIVendorID(cEcatSlave Slv)
         {
-            return ReadEEPROMContent(Slv, (UInt16)0x08);
+            return ReadEEPROMContent(Slv, 0x08);
         }
 
         public UInt32 GetSIIProductCode(cEcatSlave Slv)
         {
-            return ReadEEPROMContent(Slv, (UInt16)0x0A);
+            return ReadEEPROMContent(Slv, 0x0A);
         }
 
         public UInt32 GetSIIRevisionNumber(cEcatSlave Slv)
         {
-            return ReadEEPROMContent(Slv, (UInt16)0x0C);
+            return ReadEEPROMContent(Slv, 0x0C);
         }
 
         /// <summary>
