@@ -68,22 +68,19 @@ namespace ET9300Utilities
         /// </summary>
         private string GetProductCodeString()
         {
-            UInt16 field1;
-            UInt16 field2;
-            UInt16 field3;
-            UInt16 field4;
+            UInt16 number;
+            UInt16 letter0;
+            UInt16 letter1;
 
             UInt16 supp = 0x40;
 
             // Example: 0x1B2C5002 gives bits 4..9 = 0x00 and bits 10..15 = 0x14, so the letters
             // are '@' and 'T', then 6956.
-            field1 = Convert.ToUInt16((_ProductCode >> 0x10) & 0xFFFF);
-            UInt16 temp1 = Convert.ToUInt16(_ProductCode & 0xF);
-            field2 = Convert.ToUInt16((_ProductCode >> 0x4) & 0x3F);
-            field3 = Convert.ToUInt16((_ProductCode >> 0xA) & 0x3F);
-            field4 = supp;
+            number = Convert.ToUInt16((_ProductCode >> 0x10) & 0xFFFF);
+            letter0 = Convert.ToUInt16((_ProductCode >> 0x4) & 0x3F);
+            letter1 = Convert.ToUInt16((_ProductCode >> 0xA) & 0x3F);
 
-            return (char.ConvertFromUtf32(field2 | field4) + char.ConvertFromUtf32(field3 | field4) + field1);
+            return (char.ConvertFromUtf32(letter0 | supp) + char.ConvertFromUtf32(letter1 | supp) + number);
         }
 
         /// <summary>
@@ -91,20 +88,17 @@ namespace ET9300Utilities
         /// </summary>
         private static string GetProductCodeString(uint ProductCode)
         {
-            UInt16 field1;
-            UInt16 field2;
-            UInt16 field3;
-            UInt16 field4;
+            UInt16 number;
+            UInt16 letter0;
+            UInt16 letter1;
 
             UInt16 supp = 0x40;
 
-            field1 = Convert.ToUInt16((ProductCode >> 0x10) & 0xFFFF);
-            UInt16 temp1 = Convert.ToUInt16(ProductCode & 0xF);
-            field2 = Convert.ToUInt16((ProductCode >> 0x4) & 0x3F);
-            field3 = Convert.ToUInt16((ProductCode >> 0xA) & 0x3F);
-            field4 = supp;
+            number = Convert.ToUInt16((ProductCode >> 0x10) & 0xFFFF);
+            letter0 = Convert.ToUInt16((ProductCode >> 0x4) & 0x3F);
+            letter1 = Convert.ToUInt16((ProductCode >> 0xA) & 0x3F);
 
-            return (char.ConvertFromUtf32(field2 | field4) + char.ConvertFromUtf32(field3 | field4) + field1);
+            return (char.ConvertFromUtf32(letter0 | supp) + char.ConvertFromUtf32(letter1 | supp) + number);
         }
     }
 
