@@ -126,7 +126,7 @@ namespace ET9300Utilities
 
             // Multi-byte header fields are written with BitConverter, which gives little-endian on
             // the usual platforms.
-            siiData.AddRange( BitConverter.GetBytes( (UInt32)description.VendorID ) );
+            siiData.AddRange( BitConverter.GetBytes( description.VendorID ) );
 
             node = description.DeviceNode.SelectSingleNode( "Type" );
             // Without a Type element an empty array is returned, not null and not an exception.
@@ -146,7 +146,7 @@ namespace ET9300Utilities
                 siiData.AddRange( StringToByteArray( node.InnerText, false ) );
             } else { siiData.AddRange( new byte[8] ); }
 
-            XmlAttribute SmStartAddressAttr = null;
+            XmlAttribute SmAttr = null;
             XmlNode NodeSmOut = null;
             XmlNode NodeSmIn = null;
             // Only direct Sm children count; the first MBoxOut and the first MBoxIn win, and the
@@ -163,26 +163,26 @@ namespace ET9300Utilities
             // zero-filled when the Sm or its attribute is missing, so the layout never shifts.
             if( NodeSmOut != null )
             {
-                SmStartAddressAttr = NodeSmOut.Attributes["StartAddress"];
-                if( SmStartAddressAttr != null )
+                SmAttr = NodeSmOut.Attributes["StartAddress"];
+                if( SmAttr != null )
                 {
                     UInt16 startaddr = 0;
-                    if( SmStartAddressAttr.Value.StartsWith( "#x" ) )
+                    if( SmAttr.Value.StartsWith( "#x" ) )
                     {
-                        startaddr = UInt16.Parse( SmStartAddressAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
-                    } else { startaddr = Convert.ToUInt16( SmStartAddressAttr.Value ); }
+                        startaddr = UInt16.Parse( SmAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
+                    } else { startaddr = Convert.ToUInt16( SmAttr.Value ); }
                     siiData.AddRange( BitConverter.GetBytes( startaddr ) );
                 }
                 else { siiData.Add( 0 ); siiData.Add( 0 ); }
 
-                SmStartAddressAttr = NodeSmOut.Attributes["DefaultSize"];
-                if( SmStartAddressAttr != null )
+                SmAttr = NodeSmOut.Attributes["DefaultSize"];
+                if( SmAttr != null )
                 {
                     UInt16 defaultsize = 0;
-                    if( SmStartAddressAttr.Value.StartsWith( "#x" ) )
+                    if( SmAttr.Value.StartsWith( "#x" ) )
                     {
-                        defaultsize = UInt16.Parse( SmStartAddressAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
-                    } else { defaultsize = Convert.ToUInt16( SmStartAddressAttr.Value ); }
+                        defaultsize = UInt16.Parse( SmAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
+                    } else { defaultsize = Convert.ToUInt16( SmAttr.Value ); }
                     siiData.AddRange( BitConverter.GetBytes( defaultsize ) );
                 }
                 else { siiData.Add( 0 ); siiData.Add( 0 ); }
@@ -191,28 +191,28 @@ namespace ET9300Utilities
 
             if( NodeSmIn != null )
             {
-                SmStartAddressAttr = NodeSmIn.Attributes["StartAddress"];
-                if( SmStartAddressAttr != null )
+                SmAttr = NodeSmIn.Attributes["StartAddress"];
+                if( SmAttr != null )
                 {
                     UInt16 startaddr = 0;
-                    if( SmStartAddressAttr.Value.StartsWith( "#x" ) )
+                    if( SmAttr.Value.StartsWith( "#x" ) )
                     {
-                        startaddr = UInt16.Parse( SmStartAddressAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
+                        startaddr = UInt16.Parse( SmAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
                     }
-                    else { startaddr = Convert.ToUInt16( SmStartAddressAttr.Value ); }
+                    else { startaddr = Convert.ToUInt16( SmAttr.Value ); }
                     siiData.AddRange( BitConverter.GetBytes( startaddr ) );
                 }
                 else { siiData.Add( 0 ); siiData.Add( 0 ); }
 
-                SmStartAddressAttr = NodeSmIn.Attributes["DefaultSize"];
-                if( SmStartAddressAttr != null )
+                SmAttr = NodeSmIn.Attributes["DefaultSize"];
+                if( SmAttr != null )
                 {
                     UInt16 defaultsize = 0;
-                    if( SmStartAddressAttr.Value.StartsWith( "#x" ) )
+                    if( SmAttr.Value.StartsWith( "#x" ) )
                     {
-                        defaultsize = UInt16.Parse( SmStartAddressAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
+                        defaultsize = UInt16.Parse( SmAttr.Value.Replace( "#x", "" ), NumberStyles.AllowHexSpecifier );
                     }
-                    else { defaultsize = Convert.ToUInt16( SmStartAddressAttr.Value ); }
+                    else { defaultsize = Convert.ToUInt16( SmAttr.Value ); }
                     siiData.AddRange( BitConverter.GetBytes( defaultsize ) );
                 }
                 else { siiData.Add( 0 ); siiData.Add( 0 ); }
@@ -274,23 +274,23 @@ namespace ET9300Utilities
             // Two bytes are held back for the end marker, besides the header bytes already in
             // siiData.
             int eepromFreeSpace = ByteSize - 2 - siiData.Count;
-            int nextFreeSpace = 0;
+            int pdoCatLength = 0;
 
             eepromFreeSpace -= generalCat.GetSiiData().Length;
             eepromFreeSpace -= fmmuCat.GetSiiData().Length;
             eepromFreeSpace -= syncMCat.GetSiiData().Length;
             eepromFreeSpace -= dcCat.GetSiiData().Length;
 
-            nextFreeSpace = pdoInCat.GetSiiData().Length;
-            nextFreeSpace += pdoOutCat.GetSiiData().Length;
+            pdoCatLength = pdoInCat.GetSiiData().Length;
+            pdoCatLength += pdoOutCat.GetSiiData().Length;
 
             bool mailbox = false;
             // If the PDO categories do not fit, they are left out and the mailbox flag is set;
             // that is fatal unless CoE is supported.
             if( eepromFreeSpace > 0 )
             {
-                if( nextFreeSpace > eepromFreeSpace ) { mailbox = true; }
-                else { eepromFreeSpace -= nextFreeSpace; }
+                if( pdoCatLength > eepromFreeSpace ) { mailbox = true; }
+                else { eepromFreeSpace -= pdoCatLength; }
             }
 
             if( eepromFreeSpace < 0 || ( mailbox && !CoE ) ) { throw new Exception( "EEPROM too small for calculated data." ); }
@@ -448,16 +448,16 @@ namespace ET9300Utilities
         /// </summary>
         private static byte[] StringToByteArray( string str, bool swapped )
         {
-            int arraylength = str.Length / 2;
-            byte[] array = new byte[arraylength];
+            int byteCount = str.Length / 2;
+            byte[] bytes = new byte[byteCount];
 
-            for( int i = 0; i < arraylength; i++ )
+            for( int i = 0; i < byteCount; i++ )
             {
-                if( !swapped ) { array[i] = Byte.Parse( str.Substring( 2 * i, 2 ), NumberStyles.HexNumber ); }
-                else { array[arraylength - i - 1] = Byte.Parse( str.Substring( 2 * i, 2 ), NumberStyles.HexNumber ); }
+                if( !swapped ) { bytes[i] = Byte.Parse( str.Substring( 2 * i, 2 ), NumberStyles.HexNumber ); }
+                else { bytes[byteCount - i - 1] = Byte.Parse( str.Substring( 2 * i, 2 ), NumberStyles.HexNumber ); }
             }
 
-            return array;
+            return bytes;
         }
 
         /// <summary>
