@@ -59,8 +59,7 @@ namespace ET9300Utilities.Sii
       XmlNode node = description.DeviceNode.SelectSingleNode("Dc/OpMode");
       if (node != null)
       {
-        XmlNode tempNode = null;
-        tempNode = node.SelectSingleNode("CycleTimeSync0");
+        XmlNode tempNode = node.SelectSingleNode("CycleTimeSync0");
         if (tempNode != null)
         {
           // When TryParse fails it leaves the field at 0, so non-decimal text such as hex becomes

@@ -117,8 +117,8 @@ namespace ET9300Utilities.Sii
       {
         // The upper-cased text is compared, so "true", "True" and "1" all set the flag. Any other
         // value leaves it clear.
-        string templowercase = temp.InnerText.ToUpper();
-        if (templowercase == "TRUE" || templowercase == "1")
+        string tempuppercase = temp.InnerText.ToUpper();
+        if (tempuppercase == "TRUE" || tempuppercase == "1")
         {
           this._Flags |= 0x2;
         }
@@ -126,8 +126,8 @@ namespace ET9300Utilities.Sii
       temp = description.DeviceNode.SelectSingleNode("Info/IdentificationReg134");
       if (temp != null)
       {
-        string templowercase = temp.InnerText.ToUpper();
-        if (templowercase == "TRUE" || templowercase == "1")
+        string tempuppercase = temp.InnerText.ToUpper();
+        if (tempuppercase == "TRUE" || tempuppercase == "1")
         {
           this._Flags |= 0x8;
         }
@@ -179,12 +179,12 @@ namespace ET9300Utilities.Sii
       // foe (from last settings used by easy cat)
       temp = description.DeviceNode.SelectSingleNode("Mailbox/FoE");
       if (temp != null)
-        this._FoEDetails = (byte)1;
+        this._FoEDetails = 1;
 
       // eoe (from last settings used by easy cat)
       temp = description.DeviceNode.SelectSingleNode("Mailbox/EoE");
       if (temp != null)
-        this._EoEDetails = (byte)1;
+        this._EoEDetails = 1;
       #endregion
 
       #region Physics

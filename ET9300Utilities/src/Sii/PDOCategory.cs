@@ -88,12 +88,12 @@ namespace ET9300Utilities.Sii
 
     internal override UInt16 GetRequiredStringCatBytes()
     {
-      ushort tempint = 0;
+      ushort rtnVal = 0;
       for (int i = 0; i < this._PDOList.Count; i++)
       {
-        tempint += this._PDOList[i].GetRequiredStringCatBytes();
+        rtnVal += this._PDOList[i].GetRequiredStringCatBytes();
       }
-      return tempint;
+      return rtnVal;
     }
 
     internal override void AddStringReferences(ref StringCategory strcat)
