@@ -158,7 +158,7 @@ namespace ET9300Utilities.ApplicationHandler
 
     public override int GetHashCode()
     {
-      return (int)_Index;
+      return _Index;
     }
 
     #endregion /==== /OVERRIDE ====/
@@ -568,12 +568,12 @@ namespace ET9300Utilities.ApplicationHandler
         xEntryType = xParentDoc.CreateElement("BitSize");
         // 16 bits for the subindex 0 slot plus the payload, rounded up to whole bytes. For
         // example, 3 x 1 bit = 3, plus 16 = 19, rounded up to 24.
-        int number = nElements * arrayEntry.Bitlength + 16;
+        int bitSize = nElements * arrayEntry.Bitlength + 16;
 
-        if (number % 8 > 0)
-          number += 8 - (number % 8);
+        if (bitSize % 8 > 0)
+          bitSize += 8 - (bitSize % 8);
 
-        xEntryType.InnerText = string.Format("{0}", number);
+        xEntryType.InnerText = string.Format("{0}", bitSize);
         xDataType.AppendChild(xEntryType);
 
         xDataType.AppendChild(CreateSi0DataTypeElement(xParentDoc));
@@ -1248,26 +1248,25 @@ namespace ET9300Utilities.ApplicationHandler
 
       // if flags registry is empty, return empty Flags
       int iFlags = flags.GetHashCode();
-      if ((iFlags & 0x3F) > 0)
+      if ((iFlags & (int)EntryFlags.rw) > 0)
       {
-        iFlags = iFlags & 0x3F;
+        iFlags = iFlags & (int)EntryFlags.rw;
 
         // Check for read access
-        if ((iFlags & 0x7) > 0)
+        if ((iFlags & (int)EntryFlags.ronly) > 0)
         {
           accessFlags = "r";
-          if ((iFlags & 0x7) != 0x7)
+          if ((iFlags & (int)EntryFlags.ronly) != (int)EntryFlags.ronly)
           {
-            restrictions = string.Empty;
-            if ((iFlags & 0x1) > 0)
+            if ((iFlags & (int)EntryFlags.rP) > 0)
               restrictions = "PreOP";
-            if ((iFlags & 0x2) > 0)
+            if ((iFlags & (int)EntryFlags.rS) > 0)
             {
               if (restrictions.Length > 0)
                 restrictions = string.Format("{0}_", restrictions);
               restrictions = string.Format("{0}SafeOP", restrictions);
             }
-            if ((iFlags & 0x4) > 0)
+            if ((iFlags & (int)EntryFlags.rO) > 0)
             {
               if (restrictions.Length > 0)
                 restrictions = string.Format("{0}_", restrictions);
@@ -1282,22 +1281,21 @@ namespace ET9300Utilities.ApplicationHandler
           }
         }
         // Check for write access
-        if ((iFlags & 0x38) > 0)
+        if ((iFlags & (int)EntryFlags.wonly) > 0)
         {
           accessFlags = string.Format("{0}w", accessFlags);
           restrictions = string.Empty;
-          if ((iFlags & 0x38) != 0x38)
+          if ((iFlags & (int)EntryFlags.wonly) != (int)EntryFlags.wonly)
           {
-            restrictions = string.Empty;
-            if ((iFlags & 0x08) > 0)
+            if ((iFlags & (int)EntryFlags.wP) > 0)
               restrictions = "PreOP";
-            if ((iFlags & 0x10) > 0)
+            if ((iFlags & (int)EntryFlags.wS) > 0)
             {
               if (restrictions.Length > 0)
                 restrictions = string.Format("{0}_", restrictions);
               restrictions = string.Format("{0}SafeOP", restrictions);
             }
-            if ((iFlags & 0x20) > 0)
+            if ((iFlags & (int)EntryFlags.wO) > 0)
             {
               if (restrictions.Length > 0)
                 restrictions = string.Format("{0}_", restrictions);
@@ -2084,14 +2082,12 @@ namespace ET9300Utilities.ApplicationHandler
       string returnName = string.Empty;
       if (!string.IsNullOrEmpty(name))
       {
-        string illegalStr = name;
-        char[] charArray = illegalStr.ToCharArray();
-        string[] arr = illegalStr.Split(new char[] { Convert.ToChar(160), '\n', '\r', '\t', ' ', '(', ')', '-', ':', '.', ',', ';', '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
-        foreach (string str3 in arr)
+        string[] words = name.Split(new char[] { Convert.ToChar(160), '\n', '\r', '\t', ' ', '(', ')', '-', ':', '.', ',', ';', '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+        foreach (string word in words)
         {
-          char[] indexCharArray = str3.ToCharArray();
-          indexCharArray[0] = char.ToUpper(indexCharArray[0]);
-          returnName = string.Format("{0}{1}", returnName, new string(indexCharArray));
+          char[] wordChars = word.ToCharArray();
+          wordChars[0] = char.ToUpper(wordChars[0]);
+          returnName = string.Format("{0}{1}", returnName, new string(wordChars));
         }
       }
 
