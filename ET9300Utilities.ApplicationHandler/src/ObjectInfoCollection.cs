@@ -90,31 +90,31 @@ namespace ET9300Utilities.ApplicationHandler
 					{
 						continue;
 					}
-					string index = profile.Table[r][ColumnType.Index];
+					string cell = profile.Table[r][ColumnType.Index];
 
-					if (!index.StartsWith("0x") && !string.IsNullOrEmpty(index))
+					if (!cell.StartsWith("0x") && !string.IsNullOrEmpty(cell))
 					{
-						OdFileHandler.OnNewMessage("Invalid line : '" + index + "' (Comment lines shall marked with // in the Index cell)");
+						OdFileHandler.OnNewMessage("Invalid line : '" + cell + "' (Comment lines shall marked with // in the Index cell)");
 						continue;
 					}
 					UInt16 objectIndex = 0;
-					if (index.StartsWith("0x"))
+					if (cell.StartsWith("0x"))
 					{
 						UInt16 objEnd = 0;
-						index = index.Replace("0x", "");
+						cell = cell.Replace("0x", "");
 						// Splits index ranges such as 0x1600-0x1603 into a start and an end; a
 						// single index gives one part.
-						string[] range = index.Split(new string[] { "...", "..", "-" }, StringSplitOptions.None);
+						string[] range = cell.Split(new string[] { "...", "..", "-" }, StringSplitOptions.None);
 						if (range == null || range.Length == 0 || range.Length > 2)
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, "Invalid Object Index : " + index + "Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, "Invalid Object Index : " + cell + "Row " + (r + 1));
 							objectIndex = 0;
 						}
 						else
 						{
 							// The placeholder 'n' in an index is read as 0, e.g. 0x6n00 is taken
 							// as 0x6000.
-							index = range[0].Replace('n', '0');
+							cell = range[0].Replace('n', '0');
 							int xpow = range[0].LastIndexOf('n');
 							if (xpow >= 0)
 							{
@@ -129,9 +129,9 @@ namespace ET9300Utilities.ApplicationHandler
 								}
 							}
 						}
-						if (!UInt16.TryParse(index.Trim(), NumberStyles.AllowHexSpecifier, null, out objectIndex))
+						if (!UInt16.TryParse(cell.Trim(), NumberStyles.AllowHexSpecifier, null, out objectIndex))
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, "Failed to parse \"" + index.Trim() + "\" to UINT16. Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, "Failed to parse \"" + cell.Trim() + "\" to UINT16. Row " + (r + 1));
 							objectIndex = 0;
 						}
 						// A new or unparsable index ends the pending object, so it is added here
@@ -211,14 +211,14 @@ namespace ET9300Utilities.ApplicationHandler
 								OdFileHandler.OnNewMessage("ObjectIndex " + endObjIndex + " < " + objectIndex + ". Only object " + objectIndex + " will be added to OD");
 								endObjIndex = 0;
 							}
-							index = profile.Table[r][ColumnType.DataType];
-							if (!string.IsNullOrEmpty(index))
+							cell = profile.Table[r][ColumnType.DataType];
+							if (!string.IsNullOrEmpty(cell))
 							{
-								index = profile.Table[r][ColumnType.Subindex];
+								cell = profile.Table[r][ColumnType.Subindex];
 								// A data type on the object row itself means that row is also an
 								// entry, so its subindex cell must be empty, 0, or one of the
 								// placeholder ranges.
-								if (!(string.IsNullOrEmpty(index) || index == "0" || Regex.IsMatch(index, "0x01[/./-/…]+0xnn") || index.Contains("0xnn+")))
+								if (!(string.IsNullOrEmpty(cell) || cell == "0" || Regex.IsMatch(cell, "0x01[/./-/…]+0xnn") || cell.Contains("0xnn+")))
 								{
 									OdFileHandler.OnNewMessage(MessageType.Warning, "Invalid SubIndex for variable object. Row " + (r + 1));
 									continue;
@@ -267,10 +267,10 @@ namespace ET9300Utilities.ApplicationHandler
 						OdFileHandler.OnNewMessage(MessageType.Warning, "Exception while parsing DataType " + eAll.Message + ". Row " + (r + 1));
 						continue;
 					}
-					index = profile.Table[r][ColumnType.Name].ToUpper().Trim();
+					cell = profile.Table[r][ColumnType.Name].ToUpper().Trim();
 					// RESERVED rows without a bit length are dropped; those with one are kept as
 					// unnamed gap entries.
-					if (index == "RESERVED")
+					if (cell == "RESERVED")
 					{
 						if (entry.Bitlength <= 0)
 						{
@@ -283,29 +283,29 @@ namespace ET9300Utilities.ApplicationHandler
 						entry.Name = profile.Table[r][ColumnType.Name];
 					}
 					entry.Comment = profile.Table[r][ColumnType.Comment];
-					index = profile.Table[r][ColumnType.Subindex];
-					if (index == "partial")
+					cell = profile.Table[r][ColumnType.Subindex];
+					if (cell == "partial")
 					{
 						lastObject.TestFlags |= TestFlags.PartialObject;
-						index = index.Replace("partial", "");
+						cell = cell.Replace("partial", "");
 					}
-					if (!string.IsNullOrEmpty(index))
+					if (!string.IsNullOrEmpty(cell))
 					{
 						objectIndex = 0;
 						// 0xnn+ followed by an offset marks a module-relative subindex; only the
 						// text after '+' is parsed as the subindex.
-						if (index.Contains("0xnn+"))
+						if (cell.Contains("0xnn+"))
 						{
 							entry.ModuleInc = 1;
-							index = index.Substring(index.IndexOf("+") + 1);
+							cell = cell.Substring(cell.IndexOf("+") + 1);
 						}
-						else if (index.Contains("n"))
+						else if (cell.Contains("n"))
 						{
 							entry.ModuleInc = 1;
-							index = index.Replace("n", "0");
+							cell = cell.Replace("n", "0");
 						}
 
-						string[] range = index.Split(new string[] { "…", "-", "...", ".." }, StringSplitOptions.RemoveEmptyEntries);
+						string[] range = cell.Split(new string[] { "…", "-", "...", ".." }, StringSplitOptions.RemoveEmptyEntries);
 						if (!EsiFileHandler.TryGetUint16(range[0], out objectIndex))
 						{
 							OdFileHandler.OnNewMessage(MessageType.Warning, "Failed to parse \"" + range[0] + "\" to UINT16. Row " + (r + 1));
@@ -400,20 +400,20 @@ namespace ET9300Utilities.ApplicationHandler
 							continue;
 						}
 					}
-					index = profile.Table[r][ColumnType.DefaultData];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.DefaultData];
+					if (!string.IsNullOrEmpty(cell))
 					{
-						if (index.StartsWith("[") && index.EndsWith("]"))
+						if (cell.StartsWith("[") && cell.EndsWith("]"))
 						{
 							entry.TestFlags |= TestFlags.DefaultShallBeOnline;
-							index = index.Substring(1, index.Length - 2);
+							cell = cell.Substring(1, cell.Length - 2);
 						}
 						// Default, min and max values are stored as hex strings and padded on the
 						// right with '0' to bitlength/4 digits, e.g. 32 bits gives 8 digits.
-						entry.DefaultData = DataTable.GetHexString(index);
+						entry.DefaultData = DataTable.GetHexString(cell);
 						if (lastObject != null && lastObject.Index > 0x1000 && Regex.IsMatch(entry.DefaultData, @"([^0-9a-fA-FxX])"))
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + index + "\" is not a valid hex string. Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + cell + "\" is not a valid hex string. Row " + (r + 1));
 							entry.DefaultData = "00";
 						}
 						if ((entry.Bitlength / 4) > entry.DefaultData.Length)
@@ -421,13 +421,13 @@ namespace ET9300Utilities.ApplicationHandler
 							entry.DefaultData = entry.DefaultData.PadRight(entry.Bitlength / 4, '0');
 						}
 					}
-					index = profile.Table[r][ColumnType.MinData];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.MinData];
+					if (!string.IsNullOrEmpty(cell))
 					{
-						entry.MinData = DataTable.GetHexString(index);
+						entry.MinData = DataTable.GetHexString(cell);
 						if (lastObject != null && lastObject.Index > 0x1000 && Regex.IsMatch(entry.MinData, @"([^0-9a-fA-FxX])"))
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + index + "\" is not a valid hex string. Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + cell + "\" is not a valid hex string. Row " + (r + 1));
 							entry.MinData = "00";
 						}
 						if ((entry.Bitlength / 4) > entry.MinData.Length)
@@ -435,13 +435,13 @@ namespace ET9300Utilities.ApplicationHandler
 							entry.MinData = entry.MinData.PadRight(entry.Bitlength / 4, '0');
 						}
 					}
-					index = profile.Table[r][ColumnType.MaxData];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.MaxData];
+					if (!string.IsNullOrEmpty(cell))
 					{
-						entry.MaxData = DataTable.GetHexString(index);
+						entry.MaxData = DataTable.GetHexString(cell);
 						if (lastObject != null && lastObject.Index > 0x1000 && Regex.IsMatch(entry.MaxData, @"([^0-9a-fA-FxX])"))
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + index + "\" is not a valid hex string. Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, lastObject, entry, "The string \"" + cell + "\" is not a valid hex string. Row " + (r + 1));
 							entry.MaxData = "00";
 						}
 						if ((entry.Bitlength / 4) > entry.MaxData.Length)
@@ -450,13 +450,13 @@ namespace ET9300Utilities.ApplicationHandler
 						}
 					}
 					entry.Flags = EntryFlags.none;
-					index = profile.Table[r][ColumnType.Access];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.Access];
+					if (!string.IsNullOrEmpty(cell))
 					{
 						try
 						{
 							TestFlags tflags;
-							entry.Flags = EntryFlagsHandler.GetAccessFlags(index, out tflags);
+							entry.Flags = EntryFlagsHandler.GetAccessFlags(cell, out tflags);
 							entry.TestFlags |= tflags;
 						}
 						catch (Exception eFlag)
@@ -468,26 +468,26 @@ namespace ET9300Utilities.ApplicationHandler
 					{
 						entry.Flags = EntryFlags.ronly;
 					}
-					index = profile.Table[r][ColumnType.RxTxMappable];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.RxTxMappable];
+					if (!string.IsNullOrEmpty(cell))
 					{
-						bool unknownSyntax = false;
-						string mapDef = index.ToUpper().Trim();
-						// unknownSyntax actually becomes true when RX or TX is found; if neither
+						bool knownSyntax = false;
+						string mapDef = cell.ToUpper().Trim();
+						// knownSyntax becomes true when RX or TX is found; if neither
 						// appears, the row is rejected.
 						if (mapDef.Contains("RX"))
 						{
 							entry.Flags |= EntryFlags.mapRxPDO;
-							unknownSyntax = true;
+							knownSyntax = true;
 						}
 						if (mapDef.Contains("TX"))
 						{
 							entry.Flags |= EntryFlags.mapTxPDO;
-							unknownSyntax = true;
+							knownSyntax = true;
 						}
-						if (!unknownSyntax)
+						if (!knownSyntax)
 						{
-							OdFileHandler.OnNewMessage(MessageType.Warning, "Unsupported Mapping Syntax \"" + index + "\". Row " + (r + 1));
+							OdFileHandler.OnNewMessage(MessageType.Warning, "Unsupported Mapping Syntax \"" + cell + "\". Row " + (r + 1));
 							continue;
 						}
 					}
@@ -501,10 +501,10 @@ namespace ET9300Utilities.ApplicationHandler
 					{
 						entry.Flags |= EntryFlags.setting;
 					}
-					index = profile.Table[r][ColumnType.Category];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.Category];
+					if (!string.IsNullOrEmpty(cell))
 					{
-						switch (index.ToLower())
+						switch (cell.ToLower())
 						{
 							case "o":
 								entry.Required = EntryRequired.o;
@@ -518,11 +518,11 @@ namespace ET9300Utilities.ApplicationHandler
 							default:
 								// Any category other than o, m or c aborts parsing of the whole
 								// table through the outer catch.
-								throw new XmlException(string.Format("the entry category '{0}' is not supported", index));
+								throw new XmlException(string.Format("the entry category '{0}' is not supported", cell));
 						}
 					}
-					index = profile.Table[r][ColumnType.CoEReadCallback];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.CoEReadCallback];
+					if (!string.IsNullOrEmpty(cell))
 					{
 						// CoE callbacks can be registered only on the object row (subindex 0 and
 						// no range).
@@ -531,17 +531,17 @@ namespace ET9300Utilities.ApplicationHandler
 							OdFileHandler.OnNewMessage(MessageType.Error, lastObject, entry, "A CoE callback shall only be registered for an object");
 							continue;
 						}
-						lastObject.CoeReadCallback = index;
+						lastObject.CoeReadCallback = cell;
 					}
-					index = profile.Table[r][ColumnType.CoEWriteCallback];
-					if (!string.IsNullOrEmpty(index))
+					cell = profile.Table[r][ColumnType.CoEWriteCallback];
+					if (!string.IsNullOrEmpty(cell))
 					{
 						if (entry.Subindex > 0 || endSubIndex > 1)
 						{
 							OdFileHandler.OnNewMessage(MessageType.Error, lastObject, entry, "A CoE callback shall only be registered for an object");
 							continue;
 						}
-						lastObject.CoeWriteCallback = index;
+						lastObject.CoeWriteCallback = cell;
 					}
 					string entryNamePrefix = entry.Name;
 					int counter = 1;
@@ -744,16 +744,16 @@ namespace ET9300Utilities.ApplicationHandler
 		/// </summary>
 		protected override void InsertItem(int index, ObjectInfo item)
 		{
-			int _index = this.Count;
+			int insertIndex = this.Count;
 			for (int i = 0; i < this.Count; i++)
 			{
 				if (this.Items[i].Index > item.Index)
 				{
-					_index = i;
+					insertIndex = i;
 					break;
 				}
 			}
-			base.InsertItem(_index, item);
+			base.InsertItem(insertIndex, item);
 		}
 
 		internal int GetNumberOfObjects(ushort start, ushort stop)
