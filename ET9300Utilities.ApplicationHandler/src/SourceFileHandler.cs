@@ -19,8 +19,8 @@ namespace ET9300Utilities.ApplicationHandler
         /// <param name="od">object dictionary</param>
         public static void CreateApplicationOdHeader(string file,  string applName, ObjectInfoCollection od, ObjectInfoCollection sscDefaultObjects)        
         {
-            List<string> coeCallback = new List<string>();
-            List<string> extWriteStd = new List<string>();
+            List<string> readCallbacks = new List<string>();
+            List<string> writeCallbacks = new List<string>();
 
             // The name is checked before any output, because every placeholder is derived from it.
             if (string.IsNullOrEmpty(applName))
@@ -53,16 +53,16 @@ namespace ET9300Utilities.ApplicationHandler
 
 
 
-            EntryInfo versDumy = null;
+            EntryInfo versionEntry = null;
             // Any failure here only drops the \version line, and the header is still written.
             try
             {
-                if (od.Contains((ushort)0x100A))
+                if (od.Contains(0x100A))
                 {
                     //in this case we do know that there is an object... so use it
-                    versDumy = od[(ushort)0x100A].Entries.First();
+                    versionEntry = od[(ushort)0x100A].Entries.First();
                     // Quotes are removed so the version appears as bare text in the doc comment.
-                    appl_h.Add(@"\version " + BaseDataTypeHandler.GetDataSscSyntax(versDumy.DataTypeId, versDumy.DefaultData).Replace("\"", ""));
+                    appl_h.Add(@"\version " + BaseDataTypeHandler.GetDataSscSyntax(versionEntry.DataTypeId, versionEntry.DefaultData).Replace("\"", ""));
                 }
             }
             catch
@@ -87,38 +87,38 @@ namespace ET9300Utilities.ApplicationHandler
             #endregion
 
             
-            foreach (var entry in od)
+            foreach (var oi in od)
             {
                 // Objects 0x0400 to 0x04FF are left out. The dictionary loop below uses the same
                 // filter, so every table entry has a matching definition.
-                if (entry.Index < 0x0400 || entry.Index > 0x04FF)
+                if (oi.Index < 0x0400 || oi.Index > 0x04FF)
                 {
                     // With no default object collection, every object in range gets its own
                     // definition.
-                    if (sscDefaultObjects != null && sscDefaultObjects.Contains(entry))
-                        appl_h.Add(@"/* Object 0x" + entry.Index.ToString("X4") + @" already defined in the default SSC sources. */");
+                    if (sscDefaultObjects != null && sscDefaultObjects.Contains(oi))
+                        appl_h.Add(@"/* Object 0x" + oi.Index.ToString("X4") + @" already defined in the default SSC sources. */");
                     else
-                        appl_h.AddRange(entry.CreateObjectDefCode());
+                        appl_h.AddRange(oi.CreateObjectDefCode());
 
                     // Callback names are collected even for objects already defined in the default
                     // sources. Each name is kept once, in first-seen order.
-                    if (!string.IsNullOrEmpty(entry.CoeReadCallback) && !coeCallback.Contains(entry.CoeReadCallback))
-                        coeCallback.Add(entry.CoeReadCallback);
+                    if (!string.IsNullOrEmpty(oi.CoeReadCallback) && !readCallbacks.Contains(oi.CoeReadCallback))
+                        readCallbacks.Add(oi.CoeReadCallback);
 
-                    if (!string.IsNullOrEmpty(entry.CoeWriteCallback) && !extWriteStd.Contains(entry.CoeWriteCallback))
-                        extWriteStd.Add(entry.CoeWriteCallback);
+                    if (!string.IsNullOrEmpty(oi.CoeWriteCallback) && !writeCallbacks.Contains(oi.CoeWriteCallback))
+                        writeCallbacks.Add(oi.CoeWriteCallback);
                 }
             }
 
             //Add callback declarations
             appl_h.Add(Environment.NewLine);
-            foreach (var cbName in coeCallback)
+            foreach (var cbName in readCallbacks)
             {
                 // Read and write callbacks share this prototype; the stubs in the .c file must
                 // match it.
                 appl_h.Add(@"PROTO UINT8 " + cbName + @"(UINT16 index, UINT8 subindex, UINT32 dataSize, UINT16 MBXMEM * pData, UINT8 bCompleteAccess);");
             }
-            foreach (var cbName in extWriteStd)
+            foreach (var cbName in writeCallbacks)
             {
                 appl_h.Add(@"PROTO UINT8 " + cbName + @"(UINT16 index, UINT8 subindex, UINT32 dataSize, UINT16 MBXMEM * pData, UINT8 bCompleteAccess);");
             }
@@ -129,14 +129,14 @@ namespace ET9300Utilities.ApplicationHandler
             appl_h.Add(@"#if COE_SUPPORTED" + Environment.NewLine + @"#ifdef _OBJD_");
             appl_h.Add(@"TOBJECT    OBJMEM ApplicationObjDic[] = {");
 
-            foreach (var entry in od)
+            foreach (var oi in od)
             {
-                if (entry.Index < 0x0400 || entry.Index > 0x04FF)
+                if (oi.Index < 0x0400 || oi.Index > 0x04FF)
                 {
-                    if (sscDefaultObjects != null && sscDefaultObjects.Contains(entry))
-                        appl_h.Add(@"/* Object 0x" + entry.Index.ToString("X4") + @" already defined in the default SSC sources. */");
+                    if (sscDefaultObjects != null && sscDefaultObjects.Contains(oi))
+                        appl_h.Add(@"/* Object 0x" + oi.Index.ToString("X4") + @" already defined in the default SSC sources. */");
                     else
-                        appl_h.AddRange(entry.CreateObjectDictionaryEntry());
+                        appl_h.AddRange(oi.CreateObjectDictionaryEntry());
                 }
             }
 
