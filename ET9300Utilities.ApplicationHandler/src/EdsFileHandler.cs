@@ -159,43 +159,43 @@ namespace ET9300Utilities.ApplicationHandler
 						DataTypeString = edsLines[n].Replace("DataType=", "");
 					else
 					{
-						string str=edsLines[n].Replace("DataType=", "");
-						if(str.StartsWith("0x"))
-							ent.DataTypeId = UInt16.Parse(str.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
+						string dataType=edsLines[n].Replace("DataType=", "");
+						if(dataType.StartsWith("0x"))
+							ent.DataTypeId = UInt16.Parse(dataType.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
 						else
-							ent.DataTypeId = UInt16.Parse(str);
+							ent.DataTypeId = UInt16.Parse(dataType);
 					}
 				}
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
-					string str = edsLines[n].Replace("AccessType=", "");
+					string accessType = edsLines[n].Replace("AccessType=", "");
 
 					// const, rww and rwr are downgraded to the nearest access type the flag parser
 					// is given.
-					if (str == "const")
+					if (accessType == "const")
 					{
 						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'const' to 'ro'.");
-						str = "ro";
+						accessType = "ro";
 					}
-					if (str == "rww")
+					if (accessType == "rww")
 					{
 						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'rww' to 'rw'.");
-						str = "rw";
+						accessType = "rw";
 					}
-					if (str == "rwr")
+					if (accessType == "rwr")
 					{
 						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'rwr' to 'rw'.");
-						str = "rw";
+						accessType = "rw";
 					}
 					if (ent == null)
-						AccessTypeString = str;
+						AccessTypeString = accessType;
 					else
 					{
 						ent.Flags &= ~EntryFlags.AllAccessRights;
 						try
 						{
 							TestFlags testFlag;
-							ent.Flags |= EntryFlagsHandler.GetAccessFlags(str, out testFlag);
+							ent.Flags |= EntryFlagsHandler.GetAccessFlags(accessType, out testFlag);
 							ent.TestFlags = testFlag;
 						}
 						catch (Exception e)
@@ -325,35 +325,35 @@ namespace ET9300Utilities.ApplicationHandler
 				}
 				else if (edsLines[n].StartsWith("DataType="))
 				{
-					string str = edsLines[n].Replace("DataType=", "");
-					if (str.StartsWith("0x"))
-						entry.DataTypeId = UInt16.Parse(str.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
+					string dataType = edsLines[n].Replace("DataType=", "");
+					if (dataType.StartsWith("0x"))
+						entry.DataTypeId = UInt16.Parse(dataType.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
 					else
-						entry.DataTypeId = UInt16.Parse(str);
+						entry.DataTypeId = UInt16.Parse(dataType);
 				}
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
-					string str = edsLines[n].Replace("AccessType=", "");
-					if (str == "const")
+					string accessType = edsLines[n].Replace("AccessType=", "");
+					if (accessType == "const")
 					{
 						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'const' to 'ro'.");
-						str = "ro";
+						accessType = "ro";
 					}
-					if (str == "rww")
+					if (accessType == "rww")
 					{
 						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rww' to 'rw'.");
-						str = "rw";
+						accessType = "rw";
 					}
-					if (str == "rwr")
+					if (accessType == "rwr")
 					{
 						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rwr' to 'rw'.");
-						str = "rw";
+						accessType = "rw";
 					}
 					entry.Flags &= ~EntryFlags.AllAccessRights;
 					try
 					{
 						TestFlags testFlag;
-						entry.Flags |= EntryFlagsHandler.GetAccessFlags(str, out testFlag);
+						entry.Flags |= EntryFlagsHandler.GetAccessFlags(accessType, out testFlag);
 						entry.TestFlags = testFlag;
 					}
 					catch (Exception e)
