@@ -309,12 +309,12 @@ namespace ET9300Utilities.ApplicationHandler
                         else
                         {
                             // The configured OD contains channel. The ESI file shall be conform with the FoE specification
-                            ObjectInfo channelCount = objectlist[0xF010];
-                            foreach (EntryInfo Ch in channelCount.Entries)
+                            ObjectInfo channelObject = objectlist[0xF010];
+                            foreach (EntryInfo Ch in channelObject.Entries)
                             {
                                 // Subindex 0 of 0xF010 holds the channel count, not a channel
                                 // profile, so it is skipped.
-                                if (Ch.Subindex == (ushort)0) { continue; }
+                                if (Ch.Subindex == 0) { continue; }
 
                                 XmlNode xChannelInfo = xEsiDoc.CreateElement("ChannelInfo");
                                 // create ProfileNo element
@@ -405,7 +405,7 @@ namespace ET9300Utilities.ApplicationHandler
                     String smType = string.Empty;
                     if (xSm.SelectSingleNode("text()") != null)
                     {
-                        smType = (String)(xSm.SelectSingleNode("text()").InnerText);
+                        smType = xSm.SelectSingleNode("text()").InnerText;
                     }
                     UInt16 startAddress = GetUint16((xSm.Attributes["StartAddress"] != null) ? xSm.Attributes["StartAddress"].Value : null);
                     switch (smType)
