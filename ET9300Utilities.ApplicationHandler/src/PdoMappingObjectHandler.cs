@@ -79,7 +79,7 @@ namespace ET9300Utilities.ApplicationHandler
             {
                 deviceRxMappingObjects[0].Index = 0x17FF;
                 if (deviceRxMappingObjects[0].IsNameDefined)
-                    deviceRxMappingObjects[0].Name = deviceRxMappingObjects[0].Name.Replace("[PDO_CNT]", ((int)0x1ff).ToString());
+                    deviceRxMappingObjects[0].Name = deviceRxMappingObjects[0].Name.Replace("[PDO_CNT]", 0x1ff.ToString());
                 oiList.Add(deviceRxMappingObjects[0]);
             }
 
@@ -105,7 +105,7 @@ namespace ET9300Utilities.ApplicationHandler
             {
                 deviceTxMappingObjects[0].Index = 0x1BFF;
                 if (deviceTxMappingObjects[0].IsNameDefined)
-                    deviceTxMappingObjects[0].Name = deviceTxMappingObjects[0].Name.Replace("[PDO_CNT]", ((int)0x1ff).ToString());
+                    deviceTxMappingObjects[0].Name = deviceTxMappingObjects[0].Name.Replace("[PDO_CNT]", 0x1ff.ToString());
                 oiList.Add(deviceTxMappingObjects[0]);
             }
 
@@ -435,12 +435,12 @@ namespace ET9300Utilities.ApplicationHandler
         {
             UInt16 manModuleStartRange = 0;
             UInt16 manModuleEndRange = 0;
-            EntryFlags flag;
+            EntryFlags mappingFlag;
             List<EntryInfo> procDataList = new List<EntryInfo>();
 
             if (rxtxPdo == "RxPdo")
             {
-                flag = EntryFlags.mapRxPDO;
+                mappingFlag = EntryFlags.mapRxPDO;
                 if (is5001)
                 {
                     manModuleStartRange = 0x7000;
@@ -449,7 +449,7 @@ namespace ET9300Utilities.ApplicationHandler
             }
             else if (rxtxPdo == "TxPdo")
             {
-                flag = EntryFlags.mapTxPDO;
+                mappingFlag = EntryFlags.mapTxPDO;
                 if (is5001)
                 {
                     manModuleStartRange = 0x6000;
@@ -469,7 +469,7 @@ namespace ET9300Utilities.ApplicationHandler
                     {
                         if (ei.Bitlength != 0)
                         {
-                            if (ei.Flags.HasFlag(flag))
+                            if (ei.Flags.HasFlag(mappingFlag))
                             {
                                 procDataList.Add(ei);
                             }
