@@ -44,7 +44,7 @@ namespace ET9300Utilities.ApplicationHandler {
 			for (int r = 0; r < rows; r++) {
 				DataRow nrow = new DataRow((uint)columns);
 
-				for (int c = 0; c < (int)columns; c++) {
+				for (int c = 0; c < columns; c++) {
 					// Reads from 1-based indices, as in a one-based array from a spreadsheet
 					// range; a zero-based array of the same size would go out of range.
 					string content = (data[r + 1, c + 1] as string);
@@ -71,7 +71,7 @@ namespace ET9300Utilities.ApplicationHandler {
 			for (int r = 0; r < rows; r++) {
 				DataRow nrow = new DataRow((uint)columns);
 
-				for (int c = 0; c < (int)columns; c++) {
+				for (int c = 0; c < columns; c++) {
 					if (this.StringIsEmpty(data[r, c]))
 						nrow[c] = string.Empty;
 					else
