@@ -90,13 +90,13 @@ namespace ET9300Utilities.ApplicationHandler
             m = Regex.Match(file, @"V(?<version>[0-9i]+)_");
             if (m.Success)
             {
-                string f = m.Groups["version"].Value;
-                if (!string.IsNullOrEmpty(f))
+                string version = m.Groups["version"].Value;
+                if (!string.IsNullOrEmpty(version))
                 {
                     // Version digits are written with "i" as the separator, so "1i0i2" becomes
                     // "1.0.2".
-                    f = f.Replace("i", ".");
-                    _SpecVersion = f;
+                    version = version.Replace("i", ".");
+                    _SpecVersion = version;
                 }
             }
             //  Extract Module Profile and Sub profile from SubProfile info
