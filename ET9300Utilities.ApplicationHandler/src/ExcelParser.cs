@@ -216,17 +216,17 @@ namespace ET9300Utilities.ApplicationHandler
                 }
 
                 // List all worksheets
-                List<String> worksheet = new List<string>();
+                List<String> worksheetNames = new List<string>();
 
                 if(_Workbook != null)
                 {
                     foreach (Worksheet ws in _Workbook.Worksheets)
                     {
-                        worksheet.Add(ws.Name);
+                        worksheetNames.Add(ws.Name);
                     }
                 }
 
-                _Worksheets = worksheet.ToArray();
+                _Worksheets = worksheetNames.ToArray();
             }
             catch (Exception e)
             {
@@ -752,7 +752,7 @@ namespace ET9300Utilities.ApplicationHandler
                     // using block quits on exit.
                     using (ExcelParser excelParser = new ExcelParser())
                     {
-                        object[,] od = null;
+                        object[,] cellData = null;
                         // HDR=No reads the first row as data rather than column names. IMEX=1
                         // reads mixed-type columns as text.
                         using (OleDbConnection myCon = new OleDbConnection
@@ -785,12 +785,12 @@ namespace ET9300Utilities.ApplicationHandler
                                     int columnsCount = ws.Columns.Count;
 
                                     // Copy datas
-                                    od = Array.CreateInstance(typeof(object), new int[] { rowsCount, columnsCount }, new int[] { 1, 1 }) as object[,];
+                                    cellData = Array.CreateInstance(typeof(object), new int[] { rowsCount, columnsCount }, new int[] { 1, 1 }) as object[,];
                                     for (int rows = 1; rows <= rowsCount; rows++)
                                     {
                                         for (int columns = 1; columns <= columnsCount; columns++)
                                         {
-                                            od[rows, columns] = ws.Rows[rows - 1][columns - 1];
+                                            cellData[rows, columns] = ws.Rows[rows - 1][columns - 1];
                                         }
                                     }
                                     // Only the first worksheet listed is parsed.
@@ -805,9 +805,9 @@ namespace ET9300Utilities.ApplicationHandler
 
                         RawTableParser rawTableParser = new RawTableParser();
 
-                        // If no worksheet table was found, od stays null, GetRawData returns null,
+                        // If no worksheet table was found, cellData stays null, GetRawData returns null,
                         // and that null reaches the parser.
-                        return rawTableParser.GetObjectDictionary(excelParser.GetRawData(od));
+                        return rawTableParser.GetObjectDictionary(excelParser.GetRawData(cellData));
                     }
                 }
                 else
