@@ -113,10 +113,10 @@ namespace ET9300Utilities.ApplicationHandler {
 				(length + startcolumn) > this._Cells.Length)
 				length = (this._Cells.Length - startcolumn);
 
-			DataRow dat = new DataRow((uint)length);
-			Array.Copy(this._Cells, startcolumn, dat._Cells, 0, length);
+			DataRow copy = new DataRow((uint)length);
+			Array.Copy(this._Cells, startcolumn, copy._Cells, 0, length);
 
-			return dat;
+			return copy;
 		}
 
 		public override string ToString() {

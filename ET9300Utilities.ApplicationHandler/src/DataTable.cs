@@ -148,9 +148,9 @@ namespace ET9300Utilities.ApplicationHandler {
 
 
 				retval = string.Empty;
-				char[] ca = value.ToCharArray();
-				for (int i = ca.Length - 1; i >= 1; i -= 2) {
-					retval += ca[i - 1] + "" + ca[i];
+				char[] digits = value.ToCharArray();
+				for (int i = digits.Length - 1; i >= 1; i -= 2) {
+					retval += digits[i - 1] + "" + digits[i];
 				}
 			}
 
