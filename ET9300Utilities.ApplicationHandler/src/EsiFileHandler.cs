@@ -267,7 +267,7 @@ namespace ET9300Utilities.ApplicationHandler
                     // &&&&&&&&&&&&&&     Update ProfileNo entry     &&&&&&&&&&&&&&
 
                     // Default value if the device type object 0x1000 is not available
-                    uint xProfileNo = objectlist.DeviceProfile;
+                    uint deviceType = objectlist.DeviceProfile;
 
                     // If the device type object 0x1000 is available the default values shall be overwritten with its value
                     if (objectlist.Contains(0x1000))
@@ -275,12 +275,12 @@ namespace ET9300Utilities.ApplicationHandler
                         // Object 0x1000 default data is stored byte swapped, so it is swapped
                         // before splitting: the low 16 bits are the profile number, the high 16
                         // bits the additional info.
-                        xProfileNo = BaseDataTypeHandler.uintSwap(uint.Parse(objectlist[0x1000].Entries[0x0].DefaultData, NumberStyles.AllowHexSpecifier));
+                        deviceType = BaseDataTypeHandler.uintSwap(uint.Parse(objectlist[0x1000].Entries[0x0].DefaultData, NumberStyles.AllowHexSpecifier));
                     }
 
                     // extract profile number 2 bytes
-                    ushort profileNo = (ushort)(xProfileNo & 0xFFFF);
-                    ushort addInfo = (ushort)((xProfileNo >> 16) & 0xFFFF);
+                    ushort profileNo = (ushort)(deviceType & 0xFFFF);
+                    ushort addInfo = (ushort)((deviceType >> 16) & 0xFFFF);
 
                     // A profile number of 0 leaves the Profile element without ProfileNo and
                     // ChannelInfo, since the old ones were already deleted above.
@@ -322,14 +322,14 @@ namespace ET9300Utilities.ApplicationHandler
                                 xProfileNoElement.InnerText = profileNo.ToString();
                                 xChannelInfo.AppendChild(xProfileNoElement);
 
-                                uint temp = BaseDataTypeHandler.uintSwap(uint.Parse(Ch.DefaultData, NumberStyles.AllowHexSpecifier));
+                                uint channelValue = BaseDataTypeHandler.uintSwap(uint.Parse(Ch.DefaultData, NumberStyles.AllowHexSpecifier));
                                 // Only the low 16 bits of each swapped channel value are used as
                                 // AddInfo; zero means no AddInfo element.
-                                if (((ushort)(temp & 0xFFFF)) != 0)
+                                if (((ushort)(channelValue & 0xFFFF)) != 0)
                                 {
                                     // create AddInfo element
                                     xProfileNoElement = xEsiDoc.CreateElement("AddInfo");
-                                    xProfileNoElement.InnerText = ((ushort)(temp & 0xFFFF)).ToString();
+                                    xProfileNoElement.InnerText = ((ushort)(channelValue & 0xFFFF)).ToString();
                                     xChannelInfo.AppendChild(xProfileNoElement);
                                 }
 
