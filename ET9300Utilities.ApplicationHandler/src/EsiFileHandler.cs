@@ -267,7 +267,7 @@ namespace ET9300Utilities.ApplicationHandler
                     // &&&&&&&&&&&&&&     Update ProfileNo entry     &&&&&&&&&&&&&&
 
                     // Default value if the device type object 0x1000 is not available
-                    uint xProfileNo = objectlist.DeviceProfile;
+                    uint deviceType = objectlist.DeviceProfile;
 
                     // If the device type object 0x1000 is available the default values shall be overwritten with its value
                     if (objectlist.Contains(0x1000))
@@ -275,12 +275,12 @@ namespace ET9300Utilities.ApplicationHandler
                         // Object 0x1000 default data is stored byte swapped, so it is swapped
                         // before splitting: the low 16 bits are the profile number, the high 16
                         // bits the additional info.
-                        xProfileNo = BaseDataTypeHandler.uintSwap(uint.Parse(objectlist[0x1000].Entries[0x0].DefaultData, NumberStyles.AllowHexSpecifier));
+                        deviceType = BaseDataTypeHandler.uintSwap(uint.Parse(objectlist[0x1000].Entries[0x0].DefaultData, NumberStyles.AllowHexSpecifier));
                     }
 
                     // extract profile number 2 bytes
-                    ushort profileNo = (ushort)(xProfileNo & 0xFFFF);
-                    ushort addInfo = (ushort)((xProfileNo >> 16) & 0xFFFF);
+                    ushort profileNo = (ushort)(deviceType & 0xFFFF);
+                    ushort addInfo = (ushort)((deviceType >> 16) & 0xFFFF);
 
                     // A profile number of 0 leaves the Profile element without ProfileNo and
                     // ChannelInfo, since the old ones were already deleted above.
@@ -309,12 +309,12 @@ namespace ET9300Utilities.ApplicationHandler
                         else
                         {
                             // The configured OD contains channel. The ESI file shall be conform with the FoE specification
-                            ObjectInfo channelCount = objectlist[0xF010];
-                            foreach (EntryInfo Ch in channelCount.Entries)
+                            ObjectInfo channelObject = objectlist[0xF010];
+                            foreach (EntryInfo Ch in channelObject.Entries)
                             {
                                 // Subindex 0 of 0xF010 holds the channel count, not a channel
                                 // profile, so it is skipped.
-                                if (Ch.Subindex == (ushort)0) { continue; }
+                                if (Ch.Subindex == 0) { continue; }
 
                                 XmlNode xChannelInfo = xEsiDoc.CreateElement("ChannelInfo");
                                 // create ProfileNo element
@@ -322,14 +322,14 @@ namespace ET9300Utilities.ApplicationHandler
                                 xProfileNoElement.InnerText = profileNo.ToString();
                                 xChannelInfo.AppendChild(xProfileNoElement);
 
-                                uint temp = BaseDataTypeHandler.uintSwap(uint.Parse(Ch.DefaultData, NumberStyles.AllowHexSpecifier));
+                                uint channelValue = BaseDataTypeHandler.uintSwap(uint.Parse(Ch.DefaultData, NumberStyles.AllowHexSpecifier));
                                 // Only the low 16 bits of each swapped channel value are used as
                                 // AddInfo; zero means no AddInfo element.
-                                if (((ushort)(temp & 0xFFFF)) != 0)
+                                if (((ushort)(channelValue & 0xFFFF)) != 0)
                                 {
                                     // create AddInfo element
                                     xProfileNoElement = xEsiDoc.CreateElement("AddInfo");
-                                    xProfileNoElement.InnerText = ((ushort)(temp & 0xFFFF)).ToString();
+                                    xProfileNoElement.InnerText = ((ushort)(channelValue & 0xFFFF)).ToString();
                                     xChannelInfo.AppendChild(xProfileNoElement);
                                 }
 
@@ -405,7 +405,7 @@ namespace ET9300Utilities.ApplicationHandler
                     String smType = string.Empty;
                     if (xSm.SelectSingleNode("text()") != null)
                     {
-                        smType = (String)(xSm.SelectSingleNode("text()").InnerText);
+                        smType = xSm.SelectSingleNode("text()").InnerText;
                     }
                     UInt16 startAddress = GetUint16((xSm.Attributes["StartAddress"] != null) ? xSm.Attributes["StartAddress"].Value : null);
                     switch (smType)
