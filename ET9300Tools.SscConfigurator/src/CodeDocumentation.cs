@@ -173,7 +173,7 @@ namespace ET9300Tools.SscConfigurator
                 string[] DoxygenCnf = new ASCIIEncoding().GetString(Resources.doxygen).Split(Separator, StringSplitOptions.None);
 
                 // This will overwrite the existing file 
-                StreamWriter Streamy = new StreamWriter(DoxyConfigPath, false, Encoding.Default);
+                StreamWriter ConfigWriter = new StreamWriter(DoxyConfigPath, false, Encoding.Default);
 
                 for (int i = 0; i < DoxygenCnf.Length; i++)
                 {
@@ -233,16 +233,16 @@ namespace ET9300Tools.SscConfigurator
 
                         if (string.IsNullOrEmpty(CHMFile))
                         {
-                            CHMFile = ((Define)project.SlaveSettings[SettingNames.DeviceName]).Value;
+                            CHMFile = project.SlaveSettings[SettingNames.DeviceName].Value;
                         }
 
                         CHMFile += ".chm";
 
                         // GetFullPath makes a relative documentation folder absolute. The CHM
                         // lands outside the temp folder, so it survives the cleanup at the end.
-                        string htmFilePath = Path.GetFullPath(documentationfolder + "\\" + CHMFile);
+                        string CHMFilePath = Path.GetFullPath(documentationfolder + "\\" + CHMFile);
 
-                        DoxygenCnf[i] = "CHM_FILE           = \"" + htmFilePath + "\"";
+                        DoxygenCnf[i] = "CHM_FILE           = \"" + CHMFilePath + "\"";
                     }
                     else if (DoxygenCnf[i].StartsWith("HHC_LOCATION "))
                     {
@@ -262,11 +262,11 @@ namespace ET9300Tools.SscConfigurator
 
                     // Every line is written back, whether replaced or not, so unmatched keys and
                     // the template order are kept.
-                    Streamy.Write(DoxygenCnf[i] + "\n");
+                    ConfigWriter.Write(DoxygenCnf[i] + "\n");
                 }
 
                 // The file must be closed before Doxygen is started and reads it.
-                Streamy.Close();
+                ConfigWriter.Close();
             }
             else
             {
