@@ -22,12 +22,12 @@ namespace ET9300Tools.SscConfigurator.UI
         private System.ComponentModel.IContainer components;
 
         //Constructors
-        protected internal ConfiguratorBasicControl(SlaveProject project, ConfiguratorTreeNode _LinkedNode, SscToolMainWindow parent)
+        protected internal ConfiguratorBasicControl(SlaveProject project, ConfiguratorTreeNode linkedNode, SscToolMainWindow parent)
         {
             InitializeComponent();
 
             _Project = project;
-            LinkedNode = _LinkedNode;
+            LinkedNode = linkedNode;
             Dock = DockStyle.Fill;
             TabStop = false;
             Enabled = false;

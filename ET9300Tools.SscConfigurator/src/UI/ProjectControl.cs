@@ -39,13 +39,13 @@ namespace ET9300Tools.SscConfigurator.UI
         private ToolTip toolTipItems;
 
         //Constructors
-        protected internal ProjectControl(SlaveProject project, ConfiguratorTreeNode _LinkedNode,SscToolMainWindow parent)
-            : base(project,_LinkedNode, parent)
+        protected internal ProjectControl(SlaveProject project, ConfiguratorTreeNode linkedNode,SscToolMainWindow parent)
+            : base(project,linkedNode, parent)
         {
             InitializeComponent();
 
             _Project = project;
-            _Project.ProjectPropertyChanged += new PropertyChangedEventHandler(_ProjectInterface_ProjectPropertyChanged);
+            _Project.ProjectPropertyChanged += new PropertyChangedEventHandler(Project_ProjectPropertyChanged);
 
             tbBaseSscVersion.Text = _Project.Version;
             tbCfgFileVersion.Text = _Project.CfgVersion;
@@ -77,7 +77,7 @@ namespace ET9300Tools.SscConfigurator.UI
             ((CurrencyManager)dgvFiles.BindingContext[_Project.SlaveFiles]).Refresh();
             dgvFiles.DataSource = _Project.SlaveFiles;
         }
-        private void _ProjectInterface_ProjectPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void Project_ProjectPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // The node name follows the project file name only after a save. The fallback must
             // match the one in ConfiguratorTreeNode.
@@ -177,7 +177,7 @@ namespace ET9300Tools.SscConfigurator.UI
                     // Files are added one at a time. If one fails, the files added before it stay
                     // in the project.
                     foreach (SlaveFile newFile in newSlaveFiles)
-                        ((Collection<SlaveFile>)_Project.SlaveFiles).Add(newFile);
+                        _Project.SlaveFiles.Add(newFile);
                 }
                 catch (Exception exc)
                 {
@@ -211,7 +211,7 @@ namespace ET9300Tools.SscConfigurator.UI
                         else
                         {
                             someFilesRemoved = true;
-                            ((Collection<SlaveFile>)_Project.SlaveFiles).Remove(currentRow);
+                            _Project.SlaveFiles.Remove(currentRow);
                         }
                     }
                 }
@@ -410,8 +410,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 {
                     if (file.Flags.HasFlag(FileFlags.UserFile))
                     {
-                        DateTime dateTime = file.LastChanged;
-                        e.ToolTipText = file.LocalFile + " (update " + dateTime.ToString("T") + ")";
+                        e.ToolTipText = file.LocalFile + " (update " + file.LastChanged.ToString("T") + ")";
                     }
                 }
             }

@@ -31,8 +31,8 @@ namespace ET9300Tools.SscConfigurator.UI
         private bool _Filling;
 
         //Constructors
-        protected internal SettingControl(SlaveProject project, ConfiguratorTreeNode _LinkedNode, SscToolMainWindow parent)
-            : base(project, _LinkedNode, parent)
+        protected internal SettingControl(SlaveProject project, ConfiguratorTreeNode linkedNode, SscToolMainWindow parent)
+            : base(project, linkedNode, parent)
         {
             InitializeComponent();
         }
