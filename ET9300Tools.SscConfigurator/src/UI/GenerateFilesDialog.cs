@@ -195,17 +195,17 @@ namespace ET9300Tools.SscConfigurator.UI
         /// <summary>
         /// call back for dialog progress bars
         /// </summary>
-        private void ProgressStateChanged(int CurVal, int maximum, string Text)
+        private void ProgressStateChanged(int cur, int max, string text)
         {
             if (CreateFileBackgroundWorker.IsBusy == true)
             {
                 // Handlers raised while the worker runs are marshalled to the UI thread through
                 // ReportProgress; otherwise the progress view is updated directly.
-                CreateFileBackgroundWorker.ReportProgress(0, new CreateFilesProgressChangedArguments(CurVal, maximum, Text));
+                CreateFileBackgroundWorker.ReportProgress(0, new CreateFilesProgressChangedArguments(cur, max, text));
             }
             else
             {
-                UpdateProgressview(CurVal, maximum, Text);
+                UpdateProgressview(cur, max, text);
             }
         }
 
@@ -599,14 +599,14 @@ namespace ET9300Tools.SscConfigurator.UI
         {
             if (File.Exists(_Project.ProjectFile))
             {
-                string ConfigFileName = Path.GetFileNameWithoutExtension(_Project.ProjectFile);
-                string ConfigFilePath = tbOutputFolder.Text;
+                string FileName = Path.GetFileNameWithoutExtension(_Project.ProjectFile);
+                string FileFolder = tbOutputFolder.Text;
 
-                if (string.IsNullOrEmpty(ConfigFileName))
+                if (string.IsNullOrEmpty(FileName))
                 {
                     // Falls back to the DeviceName setting when the project file name has no name
                     // part.
-                    ConfigFileName = _Project.SlaveSettings[SettingNames.DeviceName].Value;
+                    FileName = _Project.SlaveSettings[SettingNames.DeviceName].Value;
                 }
 
                 // check if file are placed in source folder. (often the source folder is name Src)
@@ -614,13 +614,13 @@ namespace ET9300Tools.SscConfigurator.UI
                 {
                     // When the output folder sits directly inside the project folder (for example
                     // C:\P\Src), the file goes to the project folder instead.
-                    if (Path.GetDirectoryName(_Project.ProjectFile) == Directory.GetParent(ConfigFilePath).FullName)
+                    if (Path.GetDirectoryName(_Project.ProjectFile) == Directory.GetParent(FileFolder).FullName)
                     {
-                        ConfigFilePath = Path.GetDirectoryName(_Project.ProjectFile);
+                        FileFolder = Path.GetDirectoryName(_Project.ProjectFile);
                     }
                 }
 
-                return Path.GetFullPath(ConfigFilePath + "\\" + ConfigFileName);
+                return Path.GetFullPath(FileFolder + "\\" + FileName);
             }
 
             return string.Empty;
