@@ -29,40 +29,40 @@ namespace ET9300Tools.SscConfigurator.UI
             
             // If the reported folder ends with " (x86)", the suffix is stripped and that path is
             // tried first below; the unmodified folder is the fallback.
-            string ProgramFilesx86 = ProgramFiles;
+            string NativeProgramFiles = ProgramFiles;
             if (Environment.Is64BitOperatingSystem)
             {
                 if (ProgramFiles.EndsWith(" (x86)"))
                 {
-                    ProgramFilesx86 = ProgramFiles.Replace(" (x86)", "");
+                    NativeProgramFiles = ProgramFiles.Replace(" (x86)", "");
                 }
             }
 
             // Each packer gets an entry even when neither path holds its executable; the fallback
             // path is recorded so the OK handler can offer browsing.
-            if (File.Exists(ProgramFilesx86 + "\\WinRAR\\winrar.exe"))
+            if (File.Exists(NativeProgramFiles + "\\WinRAR\\winrar.exe"))
             {
-                PreconfiguredPacker.Add(new PackerSetup("WinRAR", ProgramFilesx86 + "\\WinRAR\\winrar.exe", "x " + ArchivVariable + " " + DstFolderVar));
+                PreconfiguredPacker.Add(new PackerSetup("WinRAR", NativeProgramFiles + "\\WinRAR\\winrar.exe", "x " + ArchivVariable + " " + DstFolderVar));
             }
             else
             {
                 PreconfiguredPacker.Add(new PackerSetup("WinRAR", ProgramFiles + "\\WinRAR\\winrar.exe", "x " + ArchivVariable + " " + DstFolderVar));
             }
 
-            if (File.Exists(ProgramFilesx86 + "\\Winzip\\winzip32.exe"))
+            if (File.Exists(NativeProgramFiles + "\\Winzip\\winzip32.exe"))
             {
-                PreconfiguredPacker.Add(new PackerSetup("Winzip", ProgramFilesx86 + "\\Winzip\\winzip32.exe", "-e -o " + ArchivVariable + " " + DstFolderVar));
+                PreconfiguredPacker.Add(new PackerSetup("Winzip", NativeProgramFiles + "\\Winzip\\winzip32.exe", "-e -o " + ArchivVariable + " " + DstFolderVar));
             }
             else
             {
                 PreconfiguredPacker.Add(new PackerSetup("Winzip", ProgramFiles + "\\Winzip\\winzip32.exe", "-e -o " + ArchivVariable + " " + DstFolderVar));
             }
 
-            if (File.Exists(ProgramFilesx86 + "\\7-zip\\7z.exe"))
+            if (File.Exists(NativeProgramFiles + "\\7-zip\\7z.exe"))
             {
                 // 7-Zip needs the destination glued to -o without a space; -y answers every prompt
                 // with yes.
-                PreconfiguredPacker.Add(new PackerSetup("7-zip", ProgramFilesx86 + "\\7-zip\\7z.exe", "x " + ArchivVariable + " -o" + DstFolderVar + " -y"));
+                PreconfiguredPacker.Add(new PackerSetup("7-zip", NativeProgramFiles + "\\7-zip\\7z.exe", "x " + ArchivVariable + " -o" + DstFolderVar + " -y"));
             }
             else
             {
@@ -126,7 +126,6 @@ namespace ET9300Tools.SscConfigurator.UI
                 open.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
                 open.Title = this.PreconfiguredPacker[this.comboBoxPreConfiguration.SelectedIndex].Name + " installation path";
                 open.Multiselect = false;
-                open.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
                 // The filter matches only the expected file name, e.g. "WinRAR|winrar.exe".
                 open.Filter = this.PreconfiguredPacker[this.comboBoxPreConfiguration.SelectedIndex].Name + "|" + file.Name;
                 ConfigMessageBox.ShowDialog("The selected packer is not located in the default installation folder." +
