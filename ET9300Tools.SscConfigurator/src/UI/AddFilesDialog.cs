@@ -61,12 +61,12 @@ namespace ET9300Tools.SscConfigurator.UI
       if (ofdSlaveFiles.ShowDialog() == DialogResult.OK)
       {
         lvSelectedFiles.Items.Clear();
-        SlaveFile File = null;
-        foreach (string Path in ofdSlaveFiles.FileNames)
+        SlaveFile NewFile = null;
+        foreach (string FileName in ofdSlaveFiles.FileNames)
         {
-          File = new SlaveFile(Path, true);
-          _Files.Add(File);
-          lvSelectedFiles.Items.Add(File.LocalFile, File.Name, string.Empty);
+          NewFile = new SlaveFile(FileName, true);
+          _Files.Add(NewFile);
+          lvSelectedFiles.Items.Add(NewFile.LocalFile, NewFile.Name, string.Empty);
         }
 
         // Selecting the first item raises SelectedIndexChanged, which fills the settings panel
