@@ -170,7 +170,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 foreach (TreeNode subNode in Nodes)
                 {
                     // This is an exact type match, so nodes of a derived type are skipped here,
-                    // unlike in UpateaccessState.
+                    // unlike in UpdateAccessState.
                     if (subNode.GetType().Equals(typeof(ConfiguratorTreeNode)))
                         ((ConfiguratorTreeNode)subNode).FreeResources();
                 }
@@ -184,7 +184,7 @@ namespace ET9300Tools.SscConfigurator.UI
             Nodes.Clear();
         }
 
-        protected internal void UpateaccessState(Options options)
+        protected internal void UpdateAccessState(Options options)
         {
             //First update access state for subnodes recursive
             if (Nodes != null)
@@ -192,7 +192,7 @@ namespace ET9300Tools.SscConfigurator.UI
                 foreach (TreeNode subNode in Nodes)
                 {
                     if(subNode is ConfiguratorTreeNode)
-                        ((ConfiguratorTreeNode)subNode).UpateaccessState(options);
+                        ((ConfiguratorTreeNode)subNode).UpdateAccessState(options);
                 }
             }
 

@@ -328,7 +328,7 @@ namespace ET9300Tools.SscConfigurator.UI
         {
             // Advanced nodes are locked or unlocked with the option.
             if (optionName.Equals("ShowAdvancedSettings") && _RootNode != null)
-                _RootNode.UpateaccessState(_Options);
+                _RootNode.UpdateAccessState(_Options);
         }
 
         #endregion project handling
