@@ -167,9 +167,9 @@ namespace ET9300Utilities.ET9300Project
                         {
                             EEPROMContent = EsiSiiHandler.GetEEPROMContent(devDescrForEEPROM[0]);
                         }
-                        catch (Exception ex3)
+                        catch (Exception ex)
                         {
-                            OnDumpToLogStream(LogLevel.Error, string.Format("Create EEPROM data failed. {0}", ex3.Message));
+                            OnDumpToLogStream(LogLevel.Error, string.Format("Create EEPROM data failed. {0}", ex.Message));
                             ProjectLogger.AppendToLogger(LogLevel.Error, "Create EEPROM data failed.");
                         }
 
@@ -177,11 +177,10 @@ namespace ET9300Utilities.ET9300Project
                     }
                     if (EEPROMContent != null)
                     {
-                        int size = 0;
                         // EepromSize is parsed as hex after removing a "0x" prefix. For example
                         // "0x800" gives 2048. A value that is not hex throws, and the outer catch
                         // logs it.
-                        size = int.Parse(SlaveSettings[SettingNames.EepromSize].Value.Replace("0x", ""), System.Globalization.NumberStyles.AllowHexSpecifier);
+                        int size = int.Parse(SlaveSettings[SettingNames.EepromSize].Value.Replace("0x", ""), System.Globalization.NumberStyles.AllowHexSpecifier);
                         EsiSiiHandler.CreateSscEepromHeader(EEPROMContent, Path.Combine(outfolder, "eeprom.h"), size, "/*" + Environment.NewLine + "The EEPROM data is created based on the information in the file \"" + eepromEsiFile + "\"" + Environment.NewLine + "*/");
                         OnDumpToLogStream(LogLevel.Info, "Create header file for EEPORM content finished");
                     }
@@ -191,9 +190,9 @@ namespace ET9300Utilities.ET9300Project
                         ProjectLogger.AppendToLogger(LogLevel.Error, "Create header file for EEPORM content failed (device description empty)");
                     }
                 }
-                catch (Exception ex4)
+                catch (Exception ex)
                 {
-                    ProjectLogger.AppendToLogger(LogLevel.Error, "Failed to create eeprom content header file. " + ex4.Message);
+                    ProjectLogger.AppendToLogger(LogLevel.Error, "Failed to create eeprom content header file. " + ex.Message);
                     OnDumpToLogStream(LogLevel.Error, "Create header file for EEPORM content failed.");
                 }
                 //remove temporary ESI File

@@ -303,9 +303,7 @@ namespace ET9300Utilities.ET9300Project
         oiObject.AddEntry(EntryInfo.CreatePadding(oiObject, 0x03, 32));
         oiObject.AddEntry(new EntryInfo(oiObject, 0x04, "Synchronization Types supported", "UINT16", EntryFlags.Read, "0780"));
 
-        uint uiValue = 0;
-        
-        uiValue = Convert.ToUInt32(SlaveSettings[SettingNames.MinPdCycleTime].FormattedValue);
+        uint uiValue = Convert.ToUInt32(SlaveSettings[SettingNames.MinPdCycleTime].FormattedValue);
         // A zero setting gives a null default instead of a swapped hex zero. The same rule applies
         // to calc-and-copy time and delay time.
         oiObject.AddEntry(new EntryInfo(oiObject, 0x05, "Minimum Cycle Time", "UINT32", EntryFlags.Read, uiValue == 0 ? null : BaseDataTypeHandler.uintSwap(uiValue).ToString("X")));
@@ -353,9 +351,7 @@ namespace ET9300Utilities.ET9300Project
         oiObject.AddEntry(EntryInfo.CreatePadding(oiObject, 0x03, 32));
         oiObject.AddEntry(new EntryInfo(oiObject, 0x04, "Synchronization Types supported", "UINT16", EntryFlags.Read, "0780"));
 
-        uint uiValue = 0;
-        
-        uiValue = Convert.ToUInt32(SlaveSettings[SettingNames.MinPdCycleTime].FormattedValue);
+        uint uiValue = Convert.ToUInt32(SlaveSettings[SettingNames.MinPdCycleTime].FormattedValue);
         oiObject.AddEntry(new EntryInfo(oiObject, 0x05, "Minimum Cycle Time", "UINT32", EntryFlags.Read, uiValue == 0 ? null : BaseDataTypeHandler.uintSwap(uiValue).ToString("X")));
         
         // The input object reads the output calc-and-copy and output delay settings, so 0x1C33

@@ -334,15 +334,14 @@ namespace ET9300Utilities.ET9300Project
             // are ignored and leave the path empty.
             if (string.IsNullOrEmpty(cfgfile))
             {
-                RegistryKey MyKeyLM = Registry.LocalMachine;
-                MyKeyLM = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Privalix\ET9300", false);
+                RegistryKey MyKeyLM = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Privalix\ET9300", false);
                 if (MyKeyLM is RegistryKey)
                 {
                     try
                     {
-                        object obj = MyKeyLM.GetValue("et9300configfile");
-                        if (obj != null)
-                            cfgfile = obj.ToString();
+                        object regValue = MyKeyLM.GetValue("et9300configfile");
+                        if (regValue != null)
+                            cfgfile = regValue.ToString();
                     }
                     catch
                     { }
@@ -355,9 +354,9 @@ namespace ET9300Utilities.ET9300Project
                     {
                         try
                         {
-                            object obj = MyKeyLM.GetValue("et9300configfile");
-                            if (obj != null)
-                                cfgfile = obj.ToString();
+                            object regValue = MyKeyLM.GetValue("et9300configfile");
+                            if (regValue != null)
+                                cfgfile = regValue.ToString();
                         }
                         catch
                         { }
@@ -1065,7 +1064,7 @@ namespace ET9300Utilities.ET9300Project
             XmlDeclaration declaration = configDoc.CreateXmlDeclaration("1.0", null, null);
             configDoc.AppendChild(declaration);
             XmlElement childelement = null;
-            XmlAttribute attribute1 = null;
+            XmlAttribute attribute = null;
 
             if (bCfgfile)
             {
@@ -1074,23 +1073,23 @@ namespace ET9300Utilities.ET9300Project
             else
             {
                 childelement = configDoc.CreateElement("SlaveConfiguratorProject");
-                attribute1 = configDoc.CreateAttribute("ToolVersion");
-                attribute1.Value = AssemblyInfo.AssemblyVersion;
-                childelement.Attributes.Append(attribute1);
-                attribute1 = configDoc.CreateAttribute("SSCVersion");
-                attribute1.Value = _BasicSscVersion;
-                childelement.Attributes.Append(attribute1);
+                attribute = configDoc.CreateAttribute("ToolVersion");
+                attribute.Value = AssemblyInfo.AssemblyVersion;
+                childelement.Attributes.Append(attribute);
+                attribute = configDoc.CreateAttribute("SSCVersion");
+                attribute.Value = _BasicSscVersion;
+                childelement.Attributes.Append(attribute);
                 if (!string.IsNullOrEmpty(_SourceCodeOutputDir))
                 {
-                    attribute1 = configDoc.CreateAttribute("SourceCodeOutputDir");
-                    attribute1.Value = _SourceCodeOutputDir;
-                    childelement.Attributes.Append(attribute1);
+                    attribute = configDoc.CreateAttribute("SourceCodeOutputDir");
+                    attribute.Value = _SourceCodeOutputDir;
+                    childelement.Attributes.Append(attribute);
                 }
                 if (!string.IsNullOrEmpty(_EsiOutputDir))
                 {
-                    attribute1 = configDoc.CreateAttribute("EsiOutputDir");
-                    attribute1.Value = _EsiOutputDir;
-                    childelement.Attributes.Append(attribute1);
+                    attribute = configDoc.CreateAttribute("EsiOutputDir");
+                    attribute.Value = _EsiOutputDir;
+                    childelement.Attributes.Append(attribute);
                 }
             }
             configDoc.AppendChild(childelement);
@@ -1107,13 +1106,13 @@ namespace ET9300Utilities.ET9300Project
                     {
                         GroupToInc.Add(setting.NodePath);
 
-                        attribute1 = configDoc.CreateAttribute("Path");
-                        attribute1.Value = setting.NodePath;
+                        attribute = configDoc.CreateAttribute("Path");
+                        attribute.Value = setting.NodePath;
                         XmlNode child = configDoc.CreateNode(XmlNodeType.Element, "SettingNode", null);
-                        child.Attributes.Append(attribute1);
-                        attribute1 = configDoc.CreateAttribute("ControlType");
-                        attribute1.Value = "SettingControl";
-                        child.Attributes.Append(attribute1);
+                        child.Attributes.Append(attribute);
+                        attribute = configDoc.CreateAttribute("ControlType");
+                        attribute.Value = "SettingControl";
+                        child.Attributes.Append(attribute);
                         parentnode.AppendChild(child);
                     }
                 }
@@ -1124,17 +1123,17 @@ namespace ET9300Utilities.ET9300Project
                 {
                     GroupToInc.Add(gpinf.Path);
 
-                    attribute1 = configDoc.CreateAttribute("Path");
-                    attribute1.Value = gpinf.Path;
+                    attribute = configDoc.CreateAttribute("Path");
+                    attribute.Value = gpinf.Path;
                     XmlNode child = configDoc.CreateNode(XmlNodeType.Element, "SettingNode", null);
-                    child.Attributes.Append(attribute1);
-                    attribute1 = configDoc.CreateAttribute("ControlType");
-                    attribute1.Value = "SettingControl";
-                    child.Attributes.Append(attribute1);
+                    child.Attributes.Append(attribute);
+                    attribute = configDoc.CreateAttribute("ControlType");
+                    attribute.Value = "SettingControl";
+                    child.Attributes.Append(attribute);
 
-                    attribute1 = configDoc.CreateAttribute("Advanced");
-                    attribute1.Value = gpinf.Advanced.ToString();
-                    child.Attributes.Append(attribute1);
+                    attribute = configDoc.CreateAttribute("Advanced");
+                    attribute.Value = gpinf.Advanced.ToString();
+                    child.Attributes.Append(attribute);
 
                     parentnode.AppendChild(child);
                 }
@@ -1190,9 +1189,9 @@ namespace ET9300Utilities.ET9300Project
                 parentnode = configDoc.CreateNode(XmlNodeType.Element, "Configurations", null);
                 if (!string.IsNullOrEmpty(_PredefConfigSscVersion))
                 {
-                    attribute1 = configDoc.CreateAttribute("MinSSCVersion");
-                    attribute1.Value = _PredefConfigSscVersion;
-                    parentnode.Attributes.Append(attribute1);
+                    attribute = configDoc.CreateAttribute("MinSSCVersion");
+                    attribute.Value = _PredefConfigSscVersion;
+                    parentnode.Attributes.Append(attribute);
                 }
                 childelement.AppendChild(parentnode);
                 foreach (PredefConfig config in Configurations)
@@ -1236,9 +1235,9 @@ namespace ET9300Utilities.ET9300Project
 
                 if (!bCfgfile &&  !string.IsNullOrEmpty(SelectedApplication))
                 {
-                    attribute1 = configDoc.CreateAttribute("SelectedApplication");
-                    attribute1.Value = SelectedApplication;
-                    parentnode.Attributes.Append(attribute1);
+                    attribute = configDoc.CreateAttribute("SelectedApplication");
+                    attribute.Value = SelectedApplication;
+                    parentnode.Attributes.Append(attribute);
                 }
                 foreach (SlaveApplication app in Applications)
                 {
