@@ -1198,7 +1198,7 @@ namespace ET9300Utilities.ET9300Project
                 {
                     // Only configurations with vendor ID 2 or 0xE0000002 and no additional file
                     // references are written.
-                    if ((config.VendorID == 2 || config.VendorID == 0xE0000002)
+                    if ((config.VendorID == (uint)ProductCode.PrivalixAutomationGmbH || config.VendorID == (uint)ProductCode.PrivalixAutomationGmbHDevKit)
                         && (config.AdditionalFileReferences == null || config.AdditionalFileReferences.Count == 0))
                     {
                         if (!config.CreateXmlElemet(parentnode))
