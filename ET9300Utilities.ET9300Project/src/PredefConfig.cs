@@ -214,7 +214,7 @@ namespace ET9300Utilities.ET9300Project
         /// <exception cref="System.Xml.XmlException">Invalid file node in configuration " + Name</exception>
         internal PredefConfig(uint vId, string vName, string file, XmlNode xNode, SlaveProject project, string sscVersion)
         {
-            bool tmpSettingListAllEmpty = false;
+            bool anySettingRead = false;
             _SlvProject = project;
             _ReferencedSscVersion = sscVersion;
 
@@ -326,8 +326,8 @@ namespace ET9300Utilities.ET9300Project
                                         // constructor ends in SetDefaultValues, which throws away
                                         // the name, file references, ESI fragments and vendor data
                                         // read above.
-                                        if (!tmpSettingListAllEmpty)
-                                            tmpSettingListAllEmpty = true;
+                                        if (!anySettingRead)
+                                            anySettingRead = true;
                                     }
                                     else if (cNode.Name.Equals("File"))
                                     {
@@ -401,7 +401,7 @@ namespace ET9300Utilities.ET9300Project
                 }
             }
 
-            if (!tmpSettingListAllEmpty)
+            if (!anySettingRead)
             {
                 SetDefaultValues();
             }
