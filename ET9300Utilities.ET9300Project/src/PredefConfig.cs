@@ -637,16 +637,16 @@ namespace ET9300Utilities.ET9300Project
 
                             SettingFlags tmpFlags = _SlvProject.SlaveSettings[_SettingList[ii].Name].Flags;
 
-                            // Each flag left at 0 in the configuration keeps the project's flag.
-                            // Only the non-zero ones override it. The merged flags are assigned
-                            // back as a whole.
-                            if (_SettingList[ii].Flags.bAdvanced != 0)
+                            // Each flag left Unspecified in the configuration keeps the project's
+                            // flag. Only the specified ones override it. The merged flags are
+                            // assigned back as a whole.
+                            if (_SettingList[ii].Flags.bAdvanced != Tristate.Unspecified)
                                 tmpFlags.bAdvanced = _SettingList[ii].Flags.bAdvanced;
-                            if (_SettingList[ii].Flags.bEvaluate != 0)
+                            if (_SettingList[ii].Flags.bEvaluate != Tristate.Unspecified)
                                 tmpFlags.bEvaluate = _SettingList[ii].Flags.bEvaluate;
-                            if (_SettingList[ii].Flags.bReadOnly != 0)
+                            if (_SettingList[ii].Flags.bReadOnly != Tristate.Unspecified)
                                 tmpFlags.bReadOnly = _SettingList[ii].Flags.bReadOnly;
-                            if (_SettingList[ii].Flags.bVisible != 0)
+                            if (_SettingList[ii].Flags.bVisible != Tristate.Unspecified)
                                 tmpFlags.bVisible = _SettingList[ii].Flags.bVisible;
 
                             _SlvProject.SlaveSettings[_SettingList[ii].Name].Flags = tmpFlags;
