@@ -806,7 +806,7 @@ namespace ET9300Utilities.ET9300Project
                 return true;
             List<SlaveFile> SlvFilesToAdd = new List<SlaveFile>();
             string path = string.Empty;
-            string path2 = string.Empty;
+            string absFilePath = string.Empty;
 
 
             foreach (XmlNode fileNode in _AdditionalFilesReferences)
@@ -857,7 +857,7 @@ namespace ET9300Utilities.ET9300Project
                         warningDialogShown = true;
                     }
 
-                    path2 = string.Empty;
+                    absFilePath = string.Empty;
 
                     // path keeps the directory of the last file found, across iterations. It is
                     // passed as altDir and used as the prefix in the checks below. A File node
@@ -867,16 +867,16 @@ namespace ET9300Utilities.ET9300Project
                     {
                         try
                         {
-                            path2 = GetAbsoluteFilePath(fileNode.Attributes["Path"].Value, fileNode.Attributes["Name"].Value, path, gui);
+                            absFilePath = GetAbsoluteFilePath(fileNode.Attributes["Path"].Value, fileNode.Attributes["Name"].Value, path, gui);
 
-                            if (System.IO.File.Exists(path2))
-                                path = Path.GetDirectoryName(path2) + "\\";
+                            if (System.IO.File.Exists(absFilePath))
+                                path = Path.GetDirectoryName(absFilePath) + "\\";
                         }
                         catch (Exception ex)
                         {
                             ProjectLogger.AppendToLogger(LogLevel.Error, "Failed to get absolute file reference from 'Path : " +
                                 fileNode.Attributes["Path"].Value + "'; 'File : " + fileNode.Attributes["Name"].Value + "' | " + ex.Message);
-                            path2 = string.Empty;
+                            absFilePath = string.Empty;
                         }
                     }
                     // Check if the file is located in the directory specified in the configxml
@@ -1215,32 +1215,31 @@ namespace ET9300Utilities.ET9300Project
         /// </summary>
         private string[] GetFilePath(string CurDir, string SubPath)
         {
-            List<string> tmpStr = new List<string>();
-            var tmp = SubPath.Split('\\');
+            List<string> foundPaths = new List<string>();
+            var segments = SubPath.Split('\\');
             String[] tmpDirs;
-            for (int i = 0; i < tmp.Length; i++)
+            for (int i = 0; i < segments.Length; i++)
             {
-                var searchPattern = tmp[i];
+                var searchPattern = segments[i];
                 tmpDirs = Directory.GetDirectories(CurDir, searchPattern, System.IO.SearchOption.TopDirectoryOnly);
                 for (int s = 0; s < tmpDirs.Length; s++)
                 {
                     var d = tmpDirs[s];
                     //search recursive for matching files...
-                    tmpStr.AddRange(GetFilePath(d + "\\", SubPath.Replace(searchPattern + "\\", "")));
+                    foundPaths.AddRange(GetFilePath(d + "\\", SubPath.Replace(searchPattern + "\\", "")));
                 }
                 try
                 {
                     if (System.IO.File.Exists(CurDir + searchPattern))
                     {
-                        tmpStr.Add(CurDir + searchPattern);
-                        tmpDirs = tmpStr.ToArray();
-                        return tmpDirs;
+                        foundPaths.Add(CurDir + searchPattern);
+                        return foundPaths.ToArray();
                     }
                 }               
                 catch { }
-                return tmpStr.ToArray();    
+                return foundPaths.ToArray();    
             }
-            return tmpStr.ToArray();
+            return foundPaths.ToArray();
         }
 
         #region ----- internal Methods -----
