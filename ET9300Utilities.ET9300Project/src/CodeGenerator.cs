@@ -349,9 +349,7 @@ namespace ET9300Utilities.ET9300Project
                     group_index = this.GetGroupIndex(group_list, define.FileArea);
                     if (group_index >= 0)
                     {
-                        DefineGroup[] list = group_list.ToArray();
-                        list[group_index].SettingList.Add(define);
-                        group_list = list.ToList<DefineGroup>();
+                        group_list[group_index].SettingList.Add(define);
                     }
                     else
                     {
@@ -1164,7 +1162,7 @@ namespace ET9300Utilities.ET9300Project
                     }
 
 
-                    if ((define as Define).Value == null)
+                    if (define.Value == null)
                     {
                         if (TriggerDefine == null)
                         {
@@ -1173,11 +1171,11 @@ namespace ET9300Utilities.ET9300Project
                             TriggerDefine = define;
                         }
 
-                        stringValue = (define as Define).CalculateValue(TriggerDefine, settings, false);
+                        stringValue = define.CalculateValue(TriggerDefine, settings, false);
                     }
                     else
                     {
-                        stringValue = (define as Define).Value;
+                        stringValue = define.Value;
                     }
 
 
