@@ -221,11 +221,11 @@ namespace ET9300Utilities.ET9300Project.ESI
                 return null;
             }
 
-            System.Xml.Serialization.XmlSerializer sm_serializer1 = new System.Xml.Serialization.XmlSerializer(typeof(DeviceTypeSM));
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(DeviceTypeSM));
             DeviceTypeSM sm = null;
             using(System.IO.TextReader sr = new System.IO.StringReader(SmNode.OuterXml)) {
                 try {
-                    sm = (DeviceTypeSM)sm_serializer1.Deserialize(sr);
+                    sm = (DeviceTypeSM)serializer.Deserialize(sr);
                 }
                 catch(Exception e){
                     throw new Exception("Failed to parse SM element", e);

@@ -230,8 +230,8 @@ namespace ET9300Utilities.ET9300Project.ESI
             UInt16 MAXESCconfigMappingAdress = 4096;
             // The output address is always added before the input address. That order matches the
             // Outputs/Inputs order used for SM2 and SM3.
-            ESCconfigPdSMStartaddresses.Add((int)(UInt16)project.SlaveSettings[SettingNames.OutPdSmAddress].FormattedValue);
-            ESCconfigPdSMStartaddresses.Add((int)(UInt16)project.SlaveSettings[SettingNames.InPdSmAddress].FormattedValue);
+            ESCconfigPdSMStartaddresses.Add((UInt16)project.SlaveSettings[SettingNames.OutPdSmAddress].FormattedValue);
+            ESCconfigPdSMStartaddresses.Add((UInt16)project.SlaveSettings[SettingNames.InPdSmAddress].FormattedValue);
             if (!((Boolean)project.SlaveSettings[SettingNames.MailboxSupported].FormattedValue))
             {
                 // Without a mailbox the SyncManager array is shrunk to two entries and no mailbox

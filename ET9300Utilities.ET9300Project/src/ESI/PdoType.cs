@@ -630,7 +630,7 @@ namespace ET9300Utilities.ET9300Project.ESI
                     catch { }
 
                     if (refPdo == PdoIdx)
-                        return (int)(info.Index - 0x1C10);
+                        return info.Index - 0x1C10;
                 }
             }
             return -1;
