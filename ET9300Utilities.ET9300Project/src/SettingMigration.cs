@@ -218,7 +218,7 @@ namespace ET9300Utilities.ET9300Project
         /// </summary>
         internal bool IsMigrationDefined(string from, string to)
         {
-            int inc = 30;
+            int stepsLeft = 30;
             string actFrom = from;
             bool bFound = false;
             do
@@ -237,8 +237,8 @@ namespace ET9300Utilities.ET9300Project
                         break;
                     }
                 }
-                inc--;
-            } while (bFound && inc > 0);
+                stepsLeft--;
+            } while (bFound && stepsLeft > 0);
             if (actFrom.Equals(to))
             {
                 return true;
