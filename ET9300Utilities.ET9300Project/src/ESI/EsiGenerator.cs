@@ -188,8 +188,8 @@ namespace ET9300Utilities.ET9300Project.ESI
 
             //Profile
             device.Profile = new DeviceTypeProfile[1];
-            // The profile element may come back null. Line 170 creates an empty one so the
-            // dictionary and diagnostics can still be attached.
+            // The profile element may come back null. The dictionary block below creates an empty
+            // one so the dictionary and diagnostics can still be attached.
             device.Profile[0] = DeviceTypeProfile.CreateProfileElement(ObjectDictionary, (UInt32)project.SlaveSettings[SettingNames.DeviceProfile0x1000].FormattedValue);
             //Dictionary
             if ((Boolean)project.SlaveSettings[SettingNames.CoeSupported].FormattedValue
@@ -386,8 +386,8 @@ namespace ET9300Utilities.ET9300Project.ESI
 
             //Eeprom
             device.Eeprom = new DeviceTypeEeprom();
-            // The array length decides which EEPROM items exist. Line 353 relies on this length to
-            // add the bootstrap entry.
+            // The array length decides which EEPROM items exist. The bootstrap block below relies
+            // on this length to add the bootstrap entry.
             if ((Boolean)project.SlaveSettings[SettingNames.BootStateSupported].FormattedValue)
             {
                 device.Eeprom.ItemsElementName = new ItemsChoiceType3[3];
