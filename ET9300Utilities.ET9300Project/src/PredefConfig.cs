@@ -746,21 +746,21 @@ namespace ET9300Utilities.ET9300Project
                         // "Motor".
                         string applName = Path.GetFileNameWithoutExtension(odFilepath);
 
-                        // Default index pair for the generated PDO mapping objects. Device profile
-                        // 402 gets its own pair.
-                        ushort DefMin = 0x10;
-                        ushort DefMax = 0x1;
+                        // Default object and PDO index offsets for the generated PDO mapping objects.
+                        // Device profile 402 gets its own pair.
+                        ushort ObjIdxOffset = 0x10;
+                        ushort PdoIdxOffset = 0x1;
 
                         if (od.DeviceProfile == 402)
                         {
-                            DefMax = 0x10;
-                            DefMin = 0x800;
+                            PdoIdxOffset = 0x10;
+                            ObjIdxOffset = 0x800;
                         }
 
                         // Mapping and SM assignment objects are generated before validation so
                         // that validation sees them. The application is added and selected before
                         // the project settings are updated from it.
-                        od.AutoCreatePdoMappingObjects(od.DeviceProfile, DefMin, DefMax, appLogger, false);
+                        od.AutoCreatePdoMappingObjects(od.DeviceProfile, ObjIdxOffset, PdoIdxOffset, appLogger, false);
                         od.AutoCreateSmAssignObjects(appLogger, false);
                         od.ValidateObjects(true, appLogger);
 
