@@ -214,7 +214,7 @@ namespace ET9300Utilities.ET9300Project
         /// <exception cref="System.Xml.XmlException">Invalid file node in configuration " + Name</exception>
         internal PredefConfig(uint vId, string vName, string file, XmlNode xNode, SlaveProject project, string sscVersion)
         {
-            bool tmpSettingListAllEmpty = false;
+            bool anySettingRead = false;
             _SlvProject = project;
             _ReferencedSscVersion = sscVersion;
 
@@ -326,8 +326,8 @@ namespace ET9300Utilities.ET9300Project
                                         // constructor ends in SetDefaultValues, which throws away
                                         // the name, file references, ESI fragments and vendor data
                                         // read above.
-                                        if (!tmpSettingListAllEmpty)
-                                            tmpSettingListAllEmpty = true;
+                                        if (!anySettingRead)
+                                            anySettingRead = true;
                                     }
                                     else if (cNode.Name.Equals("File"))
                                     {
@@ -401,7 +401,7 @@ namespace ET9300Utilities.ET9300Project
                 }
             }
 
-            if (!tmpSettingListAllEmpty)
+            if (!anySettingRead)
             {
                 SetDefaultValues();
             }
@@ -637,16 +637,16 @@ namespace ET9300Utilities.ET9300Project
 
                             SettingFlags tmpFlags = _SlvProject.SlaveSettings[_SettingList[ii].Name].Flags;
 
-                            // Each flag left at 0 in the configuration keeps the project's flag.
-                            // Only the non-zero ones override it. The merged flags are assigned
-                            // back as a whole.
-                            if (_SettingList[ii].Flags.bAdvanced != 0)
+                            // Each flag left Unspecified in the configuration keeps the project's
+                            // flag. Only the specified ones override it. The merged flags are
+                            // assigned back as a whole.
+                            if (_SettingList[ii].Flags.bAdvanced != Tristate.Unspecified)
                                 tmpFlags.bAdvanced = _SettingList[ii].Flags.bAdvanced;
-                            if (_SettingList[ii].Flags.bEvaluate != 0)
+                            if (_SettingList[ii].Flags.bEvaluate != Tristate.Unspecified)
                                 tmpFlags.bEvaluate = _SettingList[ii].Flags.bEvaluate;
-                            if (_SettingList[ii].Flags.bReadOnly != 0)
+                            if (_SettingList[ii].Flags.bReadOnly != Tristate.Unspecified)
                                 tmpFlags.bReadOnly = _SettingList[ii].Flags.bReadOnly;
-                            if (_SettingList[ii].Flags.bVisible != 0)
+                            if (_SettingList[ii].Flags.bVisible != Tristate.Unspecified)
                                 tmpFlags.bVisible = _SettingList[ii].Flags.bVisible;
 
                             _SlvProject.SlaveSettings[_SettingList[ii].Name].Flags = tmpFlags;
@@ -746,21 +746,21 @@ namespace ET9300Utilities.ET9300Project
                         // "Motor".
                         string applName = Path.GetFileNameWithoutExtension(odFilepath);
 
-                        // Default index pair for the generated PDO mapping objects. Device profile
-                        // 402 gets its own pair.
-                        ushort DefMin = 0x10;
-                        ushort DefMax = 0x1;
+                        // Default object and PDO index offsets for the generated PDO mapping objects.
+                        // Device profile 402 gets its own pair.
+                        ushort ObjIdxOffset = 0x10;
+                        ushort PdoIdxOffset = 0x1;
 
                         if (od.DeviceProfile == 402)
                         {
-                            DefMax = 0x10;
-                            DefMin = 0x800;
+                            PdoIdxOffset = 0x10;
+                            ObjIdxOffset = 0x800;
                         }
 
                         // Mapping and SM assignment objects are generated before validation so
                         // that validation sees them. The application is added and selected before
                         // the project settings are updated from it.
-                        od.AutoCreatePdoMappingObjects(od.DeviceProfile, DefMin, DefMax, appLogger, false);
+                        od.AutoCreatePdoMappingObjects(od.DeviceProfile, ObjIdxOffset, PdoIdxOffset, appLogger, false);
                         od.AutoCreateSmAssignObjects(appLogger, false);
                         od.ValidateObjects(true, appLogger);
 
@@ -806,7 +806,7 @@ namespace ET9300Utilities.ET9300Project
                 return true;
             List<SlaveFile> SlvFilesToAdd = new List<SlaveFile>();
             string path = string.Empty;
-            string path2 = string.Empty;
+            string absFilePath = string.Empty;
 
 
             foreach (XmlNode fileNode in _AdditionalFilesReferences)
@@ -857,7 +857,7 @@ namespace ET9300Utilities.ET9300Project
                         warningDialogShown = true;
                     }
 
-                    path2 = string.Empty;
+                    absFilePath = string.Empty;
 
                     // path keeps the directory of the last file found, across iterations. It is
                     // passed as altDir and used as the prefix in the checks below. A File node
@@ -867,16 +867,16 @@ namespace ET9300Utilities.ET9300Project
                     {
                         try
                         {
-                            path2 = GetAbsoluteFilePath(fileNode.Attributes["Path"].Value, fileNode.Attributes["Name"].Value, path, gui);
+                            absFilePath = GetAbsoluteFilePath(fileNode.Attributes["Path"].Value, fileNode.Attributes["Name"].Value, path, gui);
 
-                            if (System.IO.File.Exists(path2))
-                                path = Path.GetDirectoryName(path2) + "\\";
+                            if (System.IO.File.Exists(absFilePath))
+                                path = Path.GetDirectoryName(absFilePath) + "\\";
                         }
                         catch (Exception ex)
                         {
                             ProjectLogger.AppendToLogger(LogLevel.Error, "Failed to get absolute file reference from 'Path : " +
                                 fileNode.Attributes["Path"].Value + "'; 'File : " + fileNode.Attributes["Name"].Value + "' | " + ex.Message);
-                            path2 = string.Empty;
+                            absFilePath = string.Empty;
                         }
                     }
                     // Check if the file is located in the directory specified in the configxml
@@ -1215,32 +1215,31 @@ namespace ET9300Utilities.ET9300Project
         /// </summary>
         private string[] GetFilePath(string CurDir, string SubPath)
         {
-            List<string> tmpStr = new List<string>();
-            var tmp = SubPath.Split('\\');
+            List<string> foundPaths = new List<string>();
+            var segments = SubPath.Split('\\');
             String[] tmpDirs;
-            for (int i = 0; i < tmp.Length; i++)
+            for (int i = 0; i < segments.Length; i++)
             {
-                var searchPattern = tmp[i];
+                var searchPattern = segments[i];
                 tmpDirs = Directory.GetDirectories(CurDir, searchPattern, System.IO.SearchOption.TopDirectoryOnly);
                 for (int s = 0; s < tmpDirs.Length; s++)
                 {
                     var d = tmpDirs[s];
                     //search recursive for matching files...
-                    tmpStr.AddRange(GetFilePath(d + "\\", SubPath.Replace(searchPattern + "\\", "")));
+                    foundPaths.AddRange(GetFilePath(d + "\\", SubPath.Replace(searchPattern + "\\", "")));
                 }
                 try
                 {
                     if (System.IO.File.Exists(CurDir + searchPattern))
                     {
-                        tmpStr.Add(CurDir + searchPattern);
-                        tmpDirs = tmpStr.ToArray();
-                        return tmpDirs;
+                        foundPaths.Add(CurDir + searchPattern);
+                        return foundPaths.ToArray();
                     }
                 }               
                 catch { }
-                return tmpStr.ToArray();    
+                return foundPaths.ToArray();    
             }
-            return tmpStr.ToArray();
+            return foundPaths.ToArray();
         }
 
         #region ----- internal Methods -----
