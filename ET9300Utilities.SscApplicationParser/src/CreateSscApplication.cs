@@ -213,15 +213,15 @@ namespace ET9300Utilities.SscApplicationParser
                                     break;
                                 case ConsoleKey.D1:
                                 case ConsoleKey.NumPad1:
-                                    selectedSheet = 0 + 1;
+                                    selectedSheet = 1;
                                     break;
                                 case ConsoleKey.D2:
                                 case ConsoleKey.NumPad2:
-                                    selectedSheet = 0 + 2;
+                                    selectedSheet = 2;
                                     break;
                                 case ConsoleKey.D3:
                                 case ConsoleKey.NumPad3:
-                                    selectedSheet = 0 + 3;
+                                    selectedSheet = 3;
                                     break;
                                 default:
                                     // Any other key ends the run instead of prompting again. The
@@ -237,7 +237,7 @@ namespace ET9300Utilities.SscApplicationParser
                     {
                         // A negative SelectedWorksheet means none was chosen, so the first sheet
                         // is used.
-                        ProfileRangeCollection profileRanges = ((ExcelParser)FileParser).GetProfileRanges(excelParser.SelectedWorksheet >= 0 ? excelParser.SelectedWorksheet : 0);
+                        ProfileRangeCollection profileRanges = excelParser.GetProfileRanges(excelParser.SelectedWorksheet >= 0 ? excelParser.SelectedWorksheet : 0);
 
                         if ((profileRanges != null) && (profileRanges.Count > 0))
                         {
