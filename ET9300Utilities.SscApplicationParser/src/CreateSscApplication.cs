@@ -274,16 +274,16 @@ namespace ET9300Utilities.SscApplicationParser
                 if (defOD != null)
                 {
                     #region Create dummy Object for Tpdo and Rpdo parameter mapping
-                    // Profile 402 gets 16 PDOs with a mapping limit of 2048. Every other profile
-                    // gets one PDO with 16 entries.
-                    ushort MaxPdo = 1;
-                    ushort MaxPdoMapping = 16;
+                    // Profile 402 gets an object index offset of 2048 and a PDO index offset of 16.
+                    // Every other profile gets offsets of 16 and 1.
+                    ushort PdoIdxOffset = 1;
+                    ushort ObjIdxOffset = 16;
                     if (defOD.DeviceProfile == 402)
                     {
-                        MaxPdo = 16;
-                        MaxPdoMapping = 2048;
+                        PdoIdxOffset = 16;
+                        ObjIdxOffset = 2048;
                     }
-                    defOD.AutoCreatePdoMappingObjects(defOD.DeviceProfile, MaxPdoMapping, MaxPdo, Logger, false);
+                    defOD.AutoCreatePdoMappingObjects(defOD.DeviceProfile, ObjIdxOffset, PdoIdxOffset, Logger, false);
                     #endregion
 
                     // PDO mapping objects are created before the SM assignment objects, and both
