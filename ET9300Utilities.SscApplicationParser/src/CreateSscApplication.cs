@@ -27,7 +27,7 @@ namespace ET9300Utilities.SscApplicationParser
             string OdFilePath = string.Empty;
             string EsiFilePath = string.Empty;
             string ApplSourcePath = string.Empty;
-            string ApplicationSuffix = "MyAppl";
+            string ApplicationName = "MyAppl";
 
             Logger.NewMessage("Parse arguments...");
             if (args.Length > 0)
@@ -69,7 +69,7 @@ namespace ET9300Utilities.SscApplicationParser
                 {
                     // The OD file name becomes the prefix for every generated file, e.g.
                     // "Drive.xlsx" gives "DriveObjects.h" and "Drive.*".
-                    ApplicationSuffix = Path.GetFileNameWithoutExtension(OdFilePath);
+                    ApplicationName = Path.GetFileNameWithoutExtension(OdFilePath);
                 }
             }
             
@@ -107,7 +107,7 @@ namespace ET9300Utilities.SscApplicationParser
                 {
                     // An ESI file with the same base name is picked up automatically. It is
                     // skipped when it is the OD file itself, which happens for an ".xml" OD.
-                    string EsiFile = Path.Combine(Path.GetDirectoryName(OdFilePath), ApplicationSuffix + ".xml");
+                    string EsiFile = Path.Combine(Path.GetDirectoryName(OdFilePath), ApplicationName + ".xml");
                     if (File.Exists(EsiFile) && EsiFile != OdFilePath)
                         EsiFilePath = EsiFile;
                 }
@@ -295,13 +295,13 @@ namespace ET9300Utilities.SscApplicationParser
                     Logger.NewMessage("Check objects finished.");
                     try
                     {
-                        string cFile = Path.Combine(ApplSourcePath, ApplicationSuffix + "Objects.h");
+                        string cFile = Path.Combine(ApplSourcePath, ApplicationName + "Objects.h");
                         Logger.NewMessage("Create application object header file '" + cFile + "' ...");
                         // Any existing header is kept as ".bak" because this file is regenerated
                         // on every run.
                         if (File.Exists(cFile))
                             File.Copy(cFile, cFile + ".bak", true);
-                        SourceFileHandler.CreateApplicationOdHeader(cFile, ApplicationSuffix, defOD, null);
+                        SourceFileHandler.CreateApplicationOdHeader(cFile, ApplicationName, defOD, null);
                         Logger.NewMessage("Create application object header file finished.");
                     }
                     catch (Exception ex)
@@ -312,18 +312,18 @@ namespace ET9300Utilities.SscApplicationParser
                     {
                         // Skeleton sources are written only when no file with the prefix exists,
                         // so user code in them is never overwritten.
-                        if (Directory.GetFiles(ApplSourcePath, ApplicationSuffix + ".*").Length == 0)
+                        if (Directory.GetFiles(ApplSourcePath, ApplicationName + ".*").Length == 0)
                         {
                             // CreateBasicSscApplFiles is given the folder with a trailing
                             // backslash.
                             if (!ApplSourcePath.EndsWith("\\"))
                                 ApplSourcePath += "\\";
-                            Logger.NewMessage("Create basic application files '" + Path.Combine(ApplSourcePath, ApplicationSuffix + ".*") + "' ...");
-                            SourceFileHandler.CreateBasicSscApplFiles(ApplSourcePath, ApplicationSuffix, defOD);
+                            Logger.NewMessage("Create basic application files '" + Path.Combine(ApplSourcePath, ApplicationName + ".*") + "' ...");
+                            SourceFileHandler.CreateBasicSscApplFiles(ApplSourcePath, ApplicationName, defOD);
                             Logger.NewMessage("Create basic application files finished.");
                         }
                         else
-                            Logger.NewMessage("Skip create basic application files (the files '" + ApplicationSuffix + ".*' already exists).");
+                            Logger.NewMessage("Skip create basic application files (the files '" + ApplicationName + ".*' already exists).");
                     }
                     catch (Exception ex)
                     {
@@ -342,7 +342,7 @@ namespace ET9300Utilities.SscApplicationParser
                     {
                         try
                         {
-                            string OfflineObjectFile = Path.Combine(Path.GetDirectoryName(OdFilePath), "output\\" + ApplicationSuffix + "Objects.xml");
+                            string OfflineObjectFile = Path.Combine(Path.GetDirectoryName(OdFilePath), "output\\" + ApplicationName + "Objects.xml");
                             Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(OdFilePath), "output\\"));
                             if (File.Exists(OfflineObjectFile))
                                 File.Copy(OfflineObjectFile, OfflineObjectFile + ".bak", true);
