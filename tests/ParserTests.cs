@@ -284,8 +284,15 @@ namespace ET9300.Tests
             start.RedirectStandardOutput = true;
             using (Process process = Process.Start(start))
             {
-                process.StandardInput.Write("x");
-                process.StandardInput.Close();
+                try
+                {
+                    process.StandardInput.Write("x");
+                    process.StandardInput.Close();
+                }
+                catch (IOException)
+                {
+                    // The parser has ended without reading its input.
+                }
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);
