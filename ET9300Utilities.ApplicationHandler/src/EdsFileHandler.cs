@@ -124,12 +124,7 @@ namespace ET9300Utilities.ApplicationHandler
 						ent = new EntryInfo(retVal);
 						if (DataTypeString != null)
 						{
-							// A held DataType is read as below: hex after a "0x" prefix, else
-							// decimal.
-							if (DataTypeString.StartsWith("0x"))
-								ent.DataTypeId = UInt16.Parse(DataTypeString.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
-							else
-								ent.DataTypeId = UInt16.Parse(DataTypeString);
+							ent.DataTypeId = GetDataTypeId(DataTypeString);
 							DataTypeString = null;
 						}
 						if(AccessTypeString!=null)
@@ -158,13 +153,7 @@ namespace ET9300Utilities.ApplicationHandler
 					if (ent == null)
 						DataTypeString = edsLines[n].Replace("DataType=", "");
 					else
-					{
-						string dataType=edsLines[n].Replace("DataType=", "");
-						if(dataType.StartsWith("0x"))
-							ent.DataTypeId = UInt16.Parse(dataType.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
-						else
-							ent.DataTypeId = UInt16.Parse(dataType);
-					}
+						ent.DataTypeId = GetDataTypeId(edsLines[n].Replace("DataType=", ""));
 				}
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
@@ -324,13 +313,7 @@ namespace ET9300Utilities.ApplicationHandler
 					// do nothing for subindex entry
 				}
 				else if (edsLines[n].StartsWith("DataType="))
-				{
-					string dataType = edsLines[n].Replace("DataType=", "");
-					if (dataType.StartsWith("0x"))
-						entry.DataTypeId = UInt16.Parse(dataType.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
-					else
-						entry.DataTypeId = UInt16.Parse(dataType);
-				}
+					entry.DataTypeId = GetDataTypeId(edsLines[n].Replace("DataType=", ""));
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
 					string accessType = edsLines[n].Replace("AccessType=", "");
@@ -434,6 +417,16 @@ namespace ET9300Utilities.ApplicationHandler
 			entry.Bitlength = BaseDataTypeHandler.GetBitLength(entry);
 			oi.AddEntry(entry);
 			#endregion - Implementation -
+		}
+
+		/// <summary>
+		/// Reads a DataType value: hex after a "0x" prefix, else decimal; other text throws.
+		/// </summary>
+		private static UInt16 GetDataTypeId(string dataType)
+		{
+			if (dataType.StartsWith("0x"))
+				return UInt16.Parse(dataType.Substring(2), System.Globalization.NumberStyles.AllowHexSpecifier);
+			return UInt16.Parse(dataType);
 		}
 	}
 }
