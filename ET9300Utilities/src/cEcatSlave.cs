@@ -63,28 +63,16 @@ namespace ET9300Utilities
         }
 
         /// <summary>
-        /// Builds a name from the product code: bits 4..9 and 10..15 each become a letter by OR-ing
-        /// with 0x40, and the high 16 bits follow as a decimal number.
+        /// The name of this slave's product code.
         /// </summary>
         private string GetProductCodeString()
         {
-            UInt16 number;
-            UInt16 letter0;
-            UInt16 letter1;
-
-            UInt16 supp = 0x40;
-
-            // Example: 0x1B2C5002 gives bits 4..9 = 0x00 and bits 10..15 = 0x14, so the letters
-            // are '@' and 'T', then 6956.
-            number = Convert.ToUInt16((_ProductCode >> 0x10) & 0xFFFF);
-            letter0 = Convert.ToUInt16((_ProductCode >> 0x4) & 0x3F);
-            letter1 = Convert.ToUInt16((_ProductCode >> 0xA) & 0x3F);
-
-            return (char.ConvertFromUtf32(letter0 | supp) + char.ConvertFromUtf32(letter1 | supp) + number);
+            return GetProductCodeString(_ProductCode);
         }
 
         /// <summary>
-        /// Static twin of the instance decoder, working on a passed product code.
+        /// Builds a name from the product code: bits 4..9 and 10..15 each become a letter by OR-ing
+        /// with 0x40, and the high 16 bits follow as a decimal number.
         /// </summary>
         private static string GetProductCodeString(uint ProductCode)
         {
@@ -94,6 +82,8 @@ namespace ET9300Utilities
 
             UInt16 supp = 0x40;
 
+            // Example: 0x1B2C5002 gives bits 4..9 = 0x00 and bits 10..15 = 0x14, so the letters
+            // are '@' and 'T', then 6956.
             number = Convert.ToUInt16((ProductCode >> 0x10) & 0xFFFF);
             letter0 = Convert.ToUInt16((ProductCode >> 0x4) & 0x3F);
             letter1 = Convert.ToUInt16((ProductCode >> 0xA) & 0x3F);
