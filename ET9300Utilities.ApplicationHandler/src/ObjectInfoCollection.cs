@@ -151,20 +151,7 @@ namespace ET9300Utilities.ApplicationHandler
 							// 0x1602.
 							if (endObjIndex > 0)
 							{
-								int startObjIndex = lastObject.Index;
-								for (int i = 1; i <= endObjIndex - startObjIndex; i++)
-								{
-									ObjectInfo obj = lastObject.Copy();
-									obj.Index = Convert.ToUInt16(startObjIndex + i);
-									if (!base.Contains(obj))
-									{
-										Add(obj);
-									}
-									else
-									{
-										OdFileHandler.OnNewMessage(MessageType.Error, "Object 0x" + obj.Index.ToString("X") + " already exists in object dictionary.");
-									}
-								}
+								AddRangeCopies(lastObject, endObjIndex);
 							}
 							lastObject = null;
 						}
@@ -639,19 +626,7 @@ namespace ET9300Utilities.ApplicationHandler
 				if (lastObject != null && !Contains(lastObject))
 				{
 					Add(lastObject);
-					for (int i = 1; i <= endObjIndex - lastObject.Index; i++)
-					{
-						ObjectInfo obj = lastObject.Copy();
-						obj.Index = Convert.ToUInt16(lastObject.Index + i);
-						if (!base.Contains(obj))
-						{
-							Add(obj);
-						}
-						else
-						{
-							OdFileHandler.OnNewMessage(MessageType.Error, "Object 0x" + obj.Index.ToString("X") + " already exists in object dictionary.");
-						}
-					}
+					AddRangeCopies(lastObject, endObjIndex);
 					lastObject = null;
 				}
 				OdFileHandler.OnNewMessage("<<<< " + profile.Name);
@@ -754,6 +729,28 @@ namespace ET9300Utilities.ApplicationHandler
 				}
 			}
 			base.InsertItem(insertIndex, item);
+		}
+
+		/// <summary>
+		/// Adds a copy of the object at every following index up to the end index of its range;
+		/// an index that already holds an object is reported and skipped.
+		/// </summary>
+		private void AddRangeCopies(ObjectInfo first, int endObjIndex)
+		{
+			int startObjIndex = first.Index;
+			for (int i = 1; i <= endObjIndex - startObjIndex; i++)
+			{
+				ObjectInfo obj = first.Copy();
+				obj.Index = Convert.ToUInt16(startObjIndex + i);
+				if (!base.Contains(obj))
+				{
+					Add(obj);
+				}
+				else
+				{
+					OdFileHandler.OnNewMessage(MessageType.Error, "Object 0x" + obj.Index.ToString("X") + " already exists in object dictionary.");
+				}
+			}
 		}
 
 		internal int GetNumberOfObjects(ushort start, ushort stop)
