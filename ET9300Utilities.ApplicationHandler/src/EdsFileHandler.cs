@@ -216,57 +216,9 @@ namespace ET9300Utilities.ApplicationHandler
 			// only after all keys are read, because DataType may appear at any point in the section.
 			if (ent != null)
 			{
-				if (!string.IsNullOrEmpty(defString))
-				{
-					// A plain "0" becomes one zero byte directly, with no type conversion.
-					// Other values that fail to convert are reported and leave the field
-					// unset.
-					if (defString == "0")
-						ent.DefaultData = "00";
-					else
-					{
-						try
-						{
-							ent.DefaultData  = BaseDataTypeHandler.GetData(ent.DataTypeId , defString);
-						}
-						catch (Exception e)
-						{
-							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-						}
-					}
-				}
-				if (!string.IsNullOrEmpty(lowString))
-				{
-					if (lowString == "0")
-						ent.MinData = "00";
-					else
-					{
-						try
-						{
-							ent.MinData = BaseDataTypeHandler.GetData(ent.DataTypeId , lowString);
-						}
-						catch (Exception e)
-						{
-							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-						}
-					}
-				}
-				if (!string.IsNullOrEmpty(highString))
-				{
-					if (highString == "0")
-						ent.MaxData = "00";
-					else
-					{
-						try
-						{
-							ent.MaxData = BaseDataTypeHandler.GetData(ent.DataTypeId , highString);
-						}
-						catch (Exception e)
-						{
-							OnNewMessage( MessageType.Error, retVal, ent, e.Message);
-						}
-					}
-				}
+				ent.DefaultData = GetValueData(retVal, ent, defString) ?? ent.DefaultData;
+				ent.MinData = GetValueData(retVal, ent, lowString) ?? ent.MinData;
+				ent.MaxData = GetValueData(retVal, ent, highString) ?? ent.MaxData;
 				ent.Bitlength = BaseDataTypeHandler.GetBitLength(ent);
 				retVal.AddEntry(ent);
 			}
@@ -351,65 +303,11 @@ namespace ET9300Utilities.ApplicationHandler
 						entry.Flags |= EntryFlags.PdoFlags;
 				}
 				else if (edsLines[n].StartsWith("DefaultValue="))
-				{
-					string defString = edsLines[n].Replace("DefaultValue=", "");
-					if (!string.IsNullOrEmpty(defString))
-					{
-						if (defString == "0") 
-							entry.DefaultData = "00";
-						else
-						{
-							try
-							{
-								entry.DefaultData = BaseDataTypeHandler.GetData(entry.DataTypeId, defString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage(MessageType.Error , oi, entry, e.Message);
-							}
-						}
-					}
-				}
+					entry.DefaultData = GetValueData(oi, entry, edsLines[n].Replace("DefaultValue=", "")) ?? entry.DefaultData;
 				else if (edsLines[n].StartsWith("LowLimit="))
-				{
-					string lowString = edsLines[n].Replace("LowLimit=", "");
-					if (!string.IsNullOrEmpty(lowString))
-					{
-						if (lowString == "0")
-							entry.MinData = "00";
-						else
-						{
-							try
-							{
-								entry.MinData = BaseDataTypeHandler.GetData(entry.DataTypeId, lowString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage(MessageType.Error, oi, entry, e.Message);
-							}
-						}
-					}
-				}
+					entry.MinData = GetValueData(oi, entry, edsLines[n].Replace("LowLimit=", "")) ?? entry.MinData;
 				else if (edsLines[n].StartsWith("HighLimit="))
-				{
-					string highString = edsLines[n].Replace("HighLimit=", "");
-					if (!string.IsNullOrEmpty(highString))
-					{
-						if (highString == "0")
-							entry.MaxData = "00";
-						else
-						{
-							try
-							{
-								entry.MaxData = BaseDataTypeHandler.GetData(entry.DataTypeId , highString);
-							}
-							catch (Exception e)
-							{
-								OnNewMessage( MessageType.Error, oi, entry, e.Message);
-							}
-						}
-					}
-				}
+					entry.MaxData = GetValueData(oi, entry, edsLines[n].Replace("HighLimit=", "")) ?? entry.MaxData;
 				else 
 					OnNewMessage("Not supported Information (line " + n + ") : '" + edsLines[n] + "'.");
 			}
@@ -417,6 +315,29 @@ namespace ET9300Utilities.ApplicationHandler
 			entry.Bitlength = BaseDataTypeHandler.GetBitLength(entry);
 			oi.AddEntry(entry);
 			#endregion - Implementation -
+		}
+
+		/// <summary>
+		/// Gives the data of a DefaultValue, LowLimit or HighLimit value. A plain "0" becomes one
+		/// zero byte directly, with no type conversion; other values are converted to the entry's
+		/// data type. An empty value gives null, as does one that fails to convert, which is
+		/// reported; the field then keeps what it held.
+		/// </summary>
+		private static string GetValueData(ObjectInfo oi, EntryInfo entry, string value)
+		{
+			if (string.IsNullOrEmpty(value))
+				return null;
+			if (value == "0")
+				return "00";
+			try
+			{
+				return BaseDataTypeHandler.GetData(entry.DataTypeId, value);
+			}
+			catch (Exception e)
+			{
+				OnNewMessage(MessageType.Error, oi, entry, e.Message);
+				return null;
+			}
 		}
 
 		/// <summary>
