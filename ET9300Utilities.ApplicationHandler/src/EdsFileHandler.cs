@@ -157,25 +157,7 @@ namespace ET9300Utilities.ApplicationHandler
 				}
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
-					string accessType = edsLines[n].Replace("AccessType=", "");
-
-					// const, rww and rwr are downgraded to the nearest access type the flag parser
-					// is given.
-					if (accessType == "const")
-					{
-						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'const' to 'ro'.");
-						accessType = "ro";
-					}
-					if (accessType == "rww")
-					{
-						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'rww' to 'rw'.");
-						accessType = "rw";
-					}
-					if (accessType == "rwr")
-					{
-						OdFileHandler.OnNewMessage(retVal, ent, "Convert access type 'rwr' to 'rw'.");
-						accessType = "rw";
-					}
+					string accessType = GetAccessType(retVal, ent, edsLines[n].Replace("AccessType=", ""));
 					if (ent == null)
 						AccessTypeString = accessType;
 					else
@@ -268,22 +250,7 @@ namespace ET9300Utilities.ApplicationHandler
 					entry.DataTypeId = GetDataTypeId(edsLines[n].Replace("DataType=", ""));
 				else if (edsLines[n].StartsWith("AccessType="))
 				{
-					string accessType = edsLines[n].Replace("AccessType=", "");
-					if (accessType == "const")
-					{
-						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'const' to 'ro'.");
-						accessType = "ro";
-					}
-					if (accessType == "rww")
-					{
-						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rww' to 'rw'.");
-						accessType = "rw";
-					}
-					if (accessType == "rwr")
-					{
-						OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rwr' to 'rw'.");
-						accessType = "rw";
-					}
+					string accessType = GetAccessType(oi, entry, edsLines[n].Replace("AccessType=", ""));
 					entry.Flags &= ~EntryFlags.AllAccessRights;
 					try
 					{
@@ -315,6 +282,30 @@ namespace ET9300Utilities.ApplicationHandler
 			entry.Bitlength = BaseDataTypeHandler.GetBitLength(entry);
 			oi.AddEntry(entry);
 			#endregion - Implementation -
+		}
+
+		/// <summary>
+		/// Gives the access type for the flag parser: const, rww and rwr are downgraded to the
+		/// nearest access type it is given, and the conversion is reported.
+		/// </summary>
+		private static string GetAccessType(ObjectInfo oi, EntryInfo entry, string accessType)
+		{
+			if (accessType == "const")
+			{
+				OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'const' to 'ro'.");
+				accessType = "ro";
+			}
+			if (accessType == "rww")
+			{
+				OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rww' to 'rw'.");
+				accessType = "rw";
+			}
+			if (accessType == "rwr")
+			{
+				OdFileHandler.OnNewMessage(oi, entry, "Convert access type 'rwr' to 'rw'.");
+				accessType = "rw";
+			}
+			return accessType;
 		}
 
 		/// <summary>
